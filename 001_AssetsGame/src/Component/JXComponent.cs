@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Game.Component
+{
+    public abstract class JXComponent : MonoBehaviour
+    {
+        public abstract void Initialize();
+
+        /// <summary>
+        /// timeStamp is in milliseconds since 1970; one millisecond is 10000 ticks. The local-time
+        /// shift is applied to the epoch before the offset is added.
+        /// </summary>
+        public DateTime GetTime(long timeStamp)
+        {
+            DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+            long lTime = timeStamp * 10000;
+            System.TimeSpan toNow = new TimeSpan(lTime);
+            return dateTimeStart.Add(toNow);
+        }
+    }
+}

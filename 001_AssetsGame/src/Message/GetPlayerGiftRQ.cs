@@ -1,0 +1,17 @@
+using UnityEngine;
+using Assets.Game;
+using Assets.Game.Util;
+using MsgPack.Serialization;
+using UNet.Core;
+
+namespace Assets.Game.Message
+{
+    public class GetPlayerGiftRQ : Request
+    {
+        public override void Send(bool busy = true)
+        {
+            Code = 816;
+            base.Send(busy);
+        }
+    }
+}

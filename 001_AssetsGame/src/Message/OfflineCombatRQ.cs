@@ -1,0 +1,17 @@
+using UnityEngine;
+using Assets.Game;
+using Assets.Game.Util;
+using MsgPack.Serialization;
+using UNet.Core;
+
+namespace Assets.Game.Message
+{
+    public class OfflineCombatRQ : Request
+    {
+        public override void Send(bool busy = true)
+        {
+            Code = 721;
+            base.Send(busy);
+        }
+    }
+}

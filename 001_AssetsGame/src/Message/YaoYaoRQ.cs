@@ -1,0 +1,17 @@
+using UnityEngine;
+using Assets.Game;
+using Assets.Game.Util;
+using MsgPack.Serialization;
+using UNet.Core;
+
+namespace Assets.Game.Message
+{
+    public class YaoYaoRQ : Request
+    {
+        public override void Send(bool busy = true)
+        {
+            Code = 661;
+            base.Send(busy);
+        }
+    }
+}
