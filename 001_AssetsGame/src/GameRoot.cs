@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Game.Component;
-using Assets.Game.Component.BattleAction;
 using Assets.Game.Component.Page;
 using Assets.Game.Component.Popup;
 using Assets.Game.Message;
@@ -463,7 +462,7 @@ namespace Assets.Game
                             LevelRequire = int.Parse(element.Attribute("level").Value.Trim()),
                             MpCost = int.Parse(element.Attribute("mp").Value.Trim()),
                             Limit =
-                                (CAREER) int.Parse(element.Attribute("id").Value[0].ToString().Trim())
+                                (SkillLimit) int.Parse(element.Attribute("id").Value[0].ToString().Trim())
                         }))
             {
                 Res.SkillInfos.Add(skill.Id, skill);

@@ -5,6 +5,7 @@ using Assets.Game.Prototype;
 using Assets.Game.Util;
 using UnityEngine;
 using UNet.Core;
+using Extension = Assets.Game.Util.Extension;
 
 /// <summary>
 /// "More" menu: character details, combat settings, logging out through a partner platform,

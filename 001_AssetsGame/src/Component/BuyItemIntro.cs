@@ -240,7 +240,7 @@ namespace Assets.Game.Component
             // 物品
             _borderSprite = gameObject.AddGo("Go").AddUISprite("q0", 24, new Vector2(0, 0.05f));
             // Tapping the border opens details for whichever of equip or item was last assigned.
-            _borderSprite.AddBtnPunchScale(_borderSprite.AddTrigger(new EventDelegate(ToShowDetail)));
+            _borderSprite.AddTrigger(new EventDelegate(ToShowDetail)).AddBtnPunchScale();
             _imgSprite = _borderSprite.gameObject.AddGo("Go").AddUISprite("item1", 26, new Vector2(0, 0));
             _imgSprite.width = _borderSprite.width - 10;
             _imgSprite.height = _borderSprite.height - 10;

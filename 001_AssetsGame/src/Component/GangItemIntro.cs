@@ -1,9 +1,6 @@
-using Assets.Game.Client;
 using Assets.Game.Component.Popup;
 using Assets.Game.Message;
 using Assets.Game.Util;
-using Assets.Game.Util.CooldAPI;
-using Assets.Game.Util.Data;
 using DG.Tweening;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Assets.Game.Message;
 using Assets.Game.Util;
-using Assets.Game.Util.CooldAPI;
 using DG.Tweening;
 using System;
 using UnityEngine;

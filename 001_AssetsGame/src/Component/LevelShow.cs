@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Game.Component;
-using Assets.Game.Util.CooldAPI;
 using Assets.Game.Util;
 using Assets.Game.Message;
 

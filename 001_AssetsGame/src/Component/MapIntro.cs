@@ -1,4 +1,3 @@
-using Assets.Game.Client;
 using Assets.Game.Component.Page;
 using Assets.Game.Message;
 using Assets.Game.Util;

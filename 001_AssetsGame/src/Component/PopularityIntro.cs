@@ -1,9 +1,7 @@
 using System;
 using Assets.Game;
 using Assets.Game.Component;
-using Assets.Game.Component.Org;
 using Assets.Game.Component.Popup;
-using Assets.Game.Misc;
 using Assets.Game.Util;
 using Assets.Game.Message;
 using UnityEngine;

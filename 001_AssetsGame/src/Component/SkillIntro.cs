@@ -1,7 +1,6 @@
 using Assets.Game.Component.Page;
 using Assets.Game.Component.Popup;
 using Assets.Game.Util;
-using Common;
 using DG.Tweening;
 using UnityEngine;
 

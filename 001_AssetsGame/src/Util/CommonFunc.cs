@@ -4,15 +4,13 @@ using Assets.Game.Message;
 
 namespace Assets.Game.Util
 {
-    public class CommonFunc
+    public static class CommonFunc
     {
-        public CommonFunc() { }
-
         /// <summary>
         /// Joins rewards as "NameXCount" with commas and no trailing comma. For example, Gold 5 and
         /// Gem 2 gives "GoldX5,GemX2". An empty list gives an empty string, and a null list throws.
         /// </summary>
-        public static string convertRewardString(List<MessageReward> list)
+        public static string convertRewardString(this List<MessageReward> list)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             for (int i = 0; i < list.Count; i++)

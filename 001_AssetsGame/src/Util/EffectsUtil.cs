@@ -47,6 +47,10 @@ public static class EffectsUtil
         }
         return mono;
     }
+    public static T BtnPunchScale<T>(this T mono) where T : MonoBehaviour
+    {
+        return mono.AddBtnPunchScale();
+    }
     public static T DelBtnPunchScale<T>(this T mono) where T : MonoBehaviour
     {
         UIEventTrigger trigger = mono.GetComponent<UIEventTrigger>();

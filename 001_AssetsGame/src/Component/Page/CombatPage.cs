@@ -8,6 +8,7 @@ using Assets.Game.Prototype;
 using Assets.Game.Util;
 using DG.Tweening;
 using UNet.Core;
+using Extension = Assets.Game.Util.Extension;
 using UnityEngine;
 
 namespace Assets.Game.Component.Page
@@ -302,7 +303,7 @@ namespace Assets.Game.Component.Page
                             // The reminder choice is read only after confirming, so cancelling the
                             // popup keeps asking next time.
                             Reminder =MessagePop.Instance.reminder;
-                        }),reminder:true, reminderBool:true);
+                        }),select:true, closePop:true);
                         MessagePop.Instance.SelectBtn.gameObject.SetActive(false);
                     }
                     else

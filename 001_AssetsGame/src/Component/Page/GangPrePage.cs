@@ -1,7 +1,6 @@
 namespace Assets.Game.Component.Page
 {
     using Assets.Game.Component.Popup;
-    using Assets.Game.Config;
     using Assets.Game.Message;
     using Assets.Game.Util;
     using System;

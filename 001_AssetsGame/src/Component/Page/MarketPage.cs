@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Game.Component.Popup;
 using Assets.Game.Message;
 using Assets.Game.Prototype;
-using Assets.Game.Struct;
 using Assets.Game.Util;
 using Res = Assets.Game.Util.Res;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.Text;
 using Assets.Game.Component.Popup;
 using Assets.Game.Message;
 using Assets.Game.Prototype;
-using Assets.Game.Systems.Manager;
 using Assets.Game.Util;
 using UNet.Core;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Assets.Game.Component.Popup;
 using Assets.Game.Message;
 using Assets.Game.Prototype;
 using Assets.Game.Util;
-using MelriLio.Framework;
 using UnityEngine;
 using UNet.Core;
 

@@ -1,7 +1,6 @@
 using System;
 using Assets.Game.Component.Page;
 using Assets.Game.Message;
-using Assets.Game.Misc;
 using Assets.Game.Util;
 using UnityEngine;
 using Assets.Game.Component;

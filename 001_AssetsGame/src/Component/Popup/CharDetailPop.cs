@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Game.Util;
-using Assets.Game.Widget;
 using Assets.Game.Message;
 using Assets.Game.Prototype;
 using Assets.Game.Component.Page;

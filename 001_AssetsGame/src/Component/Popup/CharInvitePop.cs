@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Game.Widget;
 using Assets.Game.Util;
 using Assets.Game.Message;
 

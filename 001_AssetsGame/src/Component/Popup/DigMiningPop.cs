@@ -1,7 +1,6 @@
 namespace Assets.Game.Component.Popup
 {
 
-    using Assets.Game.Components;
     using Assets.Game.Message;
     using Assets.Game.Util;
     using System;

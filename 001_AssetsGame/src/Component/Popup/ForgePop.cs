@@ -111,7 +111,7 @@ namespace Assets.Game.Component.Popup
                 GameRoot.Instance.WannaForge();
             })).AddBtnPunchScale<UI2DSprite>();
             target.gameObject.AddGo("l", string.Empty).AddUISprite("label90", 8, Vector2.zero);
-            base.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 4, new Vector2(0.41f, 0.26f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>(true, 1.2f);
+            base.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 4, new Vector2(0.41f, 0.26f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>();
             // The icon cell is display-only here: clicks are off and the level plus marker is
             // hidden.
             this._cell = base.gameObject.AddGo("Go", string.Empty).AddComponent<EquipCell>();

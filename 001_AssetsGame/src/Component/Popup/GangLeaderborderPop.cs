@@ -48,7 +48,7 @@ namespace Assets.Game.Component.Popup
             target.sprite2D = Res.MBGSprites["map"];
             target.width -= 6;
             target.height -= 6;
-            sprite.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 10, new Vector2(0.419f, 0.385f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>(true, 1.2f);
+            sprite.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 10, new Vector2(0.419f, 0.385f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>();
             this._defaultListContainer = target.gameObject.AddGo("defaultList", string.Empty);
             UI2DSprite sprite3 = this._defaultListContainer.gameObject.AddGo("center", string.Empty).AddUISprite("white", 2, new Vector2(0f, 0f), new Vector4(6f, 6f, 6f, 6f), new Vector2(0.856f, 0.676f));
             sprite3.color = new Color(0f, 0f, 0f, 0.5f);

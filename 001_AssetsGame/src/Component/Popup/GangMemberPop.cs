@@ -73,7 +73,7 @@ namespace Assets.Game.Component.Popup
             }
             base.Initialize();
             UI2DSprite target = base.gameObject.AddGo("bg", string.Empty).AddUISprite("gnag_memberbg", 2, new Vector2(0f, 0.06f));
-            base.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 10, new Vector2(0.419f, 0.426f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>(true, 1.2f);
+            base.gameObject.AddGo("close", string.Empty).AddUISprite("icon41", 10, new Vector2(0.419f, 0.426f)).AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.Close)), new Vector2(100f, 100f)).AddBtnPunchScale<UI2DSprite>();
             this._lvLabel = base.gameObject.AddGo("lv", string.Empty).AddTTLabel(Res.Msyh, 0.019f, new Vector2(-0.442f, 0.373f), UIWidget.Pivot.Left);
             this._lvLabel.color = "00fd5f".ParseColor();
             this._lvLabel.text = "帮会等级：0";
@@ -98,10 +98,10 @@ namespace Assets.Game.Component.Popup
             this._operateSprite = base.gameObject.gameObject.AddGo("gang_quit", string.Empty).AddUISprite("icon16", 20, new Vector2(-0.204f, -0.295f), new Vector4(0x30, 40, 0x30, 40), new Vector2(0.24f, 0.05f));
             this._operateSprite.AddTrigger<UI2DSprite>(new EventDelegate(delegate {
                 MessagePop.Instance.Show("退出帮会", "确认要退出帮会？", new EventDelegate(new EventDelegate.Callback(this.GangQuit)), null, false, true);
-            })).AddBtnPunchScale<UI2DSprite>(true, 1.2f);
+            })).AddBtnPunchScale<UI2DSprite>();
             this._operateLSprite = this._operateSprite.gameObject.AddGo("gang_quitl", string.Empty).AddUISprite("gang_quit_l", 0x15, Vector2.zero);
             this._manageSprite = base.gameObject.gameObject.AddGo("gang_manage", string.Empty).AddUISprite("icon15", 20, new Vector2(0.204f, -0.295f), new Vector4(0x30, 40, 0x30, 40), new Vector2(0.24f, 0.05f));
-            this._manageSprite.AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.GangManage))).AddBtnPunchScale<UI2DSprite>(true, 1.2f);
+            this._manageSprite.AddTrigger<UI2DSprite>(new EventDelegate(new EventDelegate.Callback(this.GangManage))).AddBtnPunchScale<UI2DSprite>();
             this._manageLSprite = this._manageSprite.gameObject.AddGo("gang_managel", string.Empty).AddUISprite("gang_manage_l", 0x15, Vector2.zero);
             base.gameObject.SetActive(false);
         }

@@ -74,7 +74,7 @@ namespace Assets.Game.Component.Popup
                 new Vector2(0, 0.06f));
             var close = gameObject.AddGo("Closed").AddUISprite("icon16", 5, new Vector2(0, -0.299f), new Vector4(48, 40, 48, 40),
                new Vector2(0.24f, 0.05f));
-            close.gameObject.AddTrigger(new EventDelegate(Close), new Vector2(0, 0)).AddBtnPunchScale();
+            close.AddTrigger(new EventDelegate(Close), new Vector2(0, 0)).AddBtnPunchScale();
             //提示
             close.gameObject.AddGo("tip").AddUISprite("label58", 6, Vector2.zero);
 

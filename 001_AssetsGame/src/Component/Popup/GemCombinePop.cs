@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Game.Message;
-using Assets.Game.Model;
 using Assets.Game.Prototype;
 using Assets.Game.Util;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Game.Data;
 using Assets.Game.Message;
 using Assets.Game.Prototype;
 using Assets.Game.Util;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Game.Message;
 using Assets.Game.Util;
-using Assets.Game.Data;
 using Assets.Game;
 using Assets.Game.Prototype;
 

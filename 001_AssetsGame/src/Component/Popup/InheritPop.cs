@@ -168,7 +168,7 @@ namespace Assets.Game.Component.Popup {
             CurMercenary = GameRoot.Instance.CurClient.Mercenaries[_id];
             _curIcon.Mercenary = CurMercenary;
             _nameLabel.text = string.Format("{0}{1}", Res.MColors[MColor.LogNormal], CurMercenary.Name);
-            _careerLabel.text = string.Format("{0}{1}", Res.MColors[MColor.LogNormal], CurMercenary.Career.ToTxt());
+            _careerLabel.text = string.Format("{0}{1}", Res.MColors[MColor.LogNormal], ((CAREER)CurMercenary.Career).ToTxt());
             _qLabel.text = string.Format("{0}{1}", CurMercenary.GetQLvColor(), CurMercenary.Quality);
             expBarSprite.fillAmount = 1f * (CurMercenary.LevelExp - CurMercenary.NextExp) / CurMercenary.LevelExp;
             var tempStr = string.Empty;

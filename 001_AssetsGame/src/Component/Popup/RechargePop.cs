@@ -108,7 +108,7 @@ namespace Assets.Game.Component.Popup
             var itemdesbg = this.gameObject.AddGo("itemdesbg").AddUISprite("recharge_itemdes", 60, new Vector2(-0.407f, 0.158f), new Vector4(172f, 0f, 20f, 0f), new Vector2(0.794f,0.043f),UIWidget.Pivot.BottomLeft);
             this._itemdes = itemdesbg.gameObject.AddGo("itemdes").AddTTLabel(Res.Msyh, 0.013f, new Vector2(0.06f, 0.029f), UIWidget.Pivot.Left);
             this._itemdes.text = " 月卡：立即获得300元宝，30天内每天邮件领取100元宝！直升Vip2!";
-            this._itemdes.color = ColorExtension.ParseColor("cbbc9d");
+            this._itemdes.color = Extension.ParseColor("cbbc9d");
             this._itemdes.fontStyle = FontStyle.Bold;
             this._itemdes.depth = 62;
 

@@ -4,8 +4,6 @@ using Assets.Game.Message;
 using Assets.Game.Util;
 using UnityEngine;
 using DG.Tweening;
-using Assets.Script.Common;
-using Assets.Game.Component.Input;
 
 namespace Assets.Game.Component.Popup
 {

@@ -1,4 +1,3 @@
-using Assets.Game.Component.Widget;
 using Assets.Game.Prototype;
 using Assets.Game.Util;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Game.Component.Widget;
 using Assets.Game.Prototype;
 using Assets.Game.Util;
 using UnityEngine;

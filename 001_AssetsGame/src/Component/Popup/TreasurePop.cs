@@ -1,9 +1,5 @@
-using Assets.Game.Component.Cell;
-using Assets.Game.Constant;
-using Assets.Game.Instance;
 using Assets.Game.Prototype;
 using Assets.Game.Util;
-using Assets.Game.Util.Xml;
 using UnityEngine;
 
 namespace Assets.Game.Component.Popup
