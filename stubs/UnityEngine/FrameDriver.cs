@@ -435,9 +435,13 @@ namespace UnityEngine
             return m;
         }
 
-        // Calls a parameterless method; an exception is logged.
+        // Calls a parameterless method (none: nothing to do); an exception is logged.
         private static object Call(Object target, MethodInfo m)
         {
+            if (m == null)
+            {
+                return null;
+            }
             try
             {
                 return m.Invoke(target, null);
