@@ -1,0 +1,460 @@
+// Stand-in for the game server (not the real server's rules): each request, decoded by its code
+// into the game's own Request class, gets its reply under the code that the client's handler is
+// registered with, computed from the account's Prototype.Client by the plainest rule that keeps
+// the two consistent. A request (or sub-action) handled nowhere here gets ErrorRp (102) naming
+// it, so the gap shows on the screen.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Game.Component.Page;
+using Assets.Game.Message;
+using Assets.Game.Prototype;
+using Assets.Game.Util;
+
+namespace ServerStub
+{
+    public class Handlers
+    {
+        /// <summary>
+        /// Every request the client can send, by code, for naming a gap.
+        /// </summary>
+        private static readonly Dictionary<short, string> RequestNames = new Dictionary<short, string>
+        {
+            { 201, "LoginRQ" }, { 203, "NewPlayerRQ" }, { 301, "Combat1RQ" }, { 303, "QuickCombatRQ" },
+            { 305, "ChangeEquipRQ" }, { 308, "ReinforceRQ" }, { 310, "SellEquipRQ" }, { 312, "ReforgeRQ" },
+            { 314, "ForgeRQ" }, { 316, "RefreshForgeRQ" }, { 318, "RecastRQ" }, { 320, "ChangeSkillRQ" },
+            { 322, "BuyItemRQ" }, { 330, "CharInfoUpdateRQ" }, { 332, "InheritRQ" }, { 333, "LearnRQ" },
+            { 340, "GetOpponentRQ" }, { 360, "ChatRQ" }, { 362, "GemInsertRQ" }, { 364, "RefreshBuy1RQ" },
+            { 366, "GemProducingRQ" }, { 380, "RecruitRQ" }, { 390, "SetCompanyRQ" }, { 411, "BossCountAddRQ" },
+            { 501, "NextGiftRQ" }, { 601, "GetGiftRQ" }, { 621, "GetPayItemRQ" }, { 631, "GetMessageRQ" },
+            { 641, "GetMessageRewardRQ" }, { 651, "GetNoticeRQ" }, { 661, "YaoYaoRQ" }, { 671, "TestPayRQ" },
+            { 673, "MonthPayRQ" }, { 681, "SaveGuideRQ" }, { 691, "GetInviteGiftRQ" }, { 701, "UpdateAfterPayRQ" },
+            { 711, "GetSortRQ" }, { 721, "OfflineCombatRQ" }, { 731, "AddPackageRQ" }, { 741, "SaveSettingRQ" },
+            { 751, "ChangeSignRQ" }, { 761, "ActivityRQ" }, { 781, "GangRQ" }, { 814, "VipRQ" },
+            { 816, "GetPlayerGiftRQ" }, { 817, "VitalityGiftRQ" }, { 821, "ChangeMapRQ" }, { 826, "BigWheelRQ" },
+            { 831, "MRQ" }, { 833, "MineRQ" }, { 846, "CimeliaRQ" }
+        };
+
+        public const string Notice = "欢迎来到江湖！（本机服务器）";
+
+        private readonly World _world;
+        private readonly Dictionary<short, Action<GameSession, byte[]>> _handlers = new Dictionary<short, Action<GameSession, byte[]>>();
+
+        public Handlers(World world)
+        {
+            _world = world;
+            // Before a character exists.
+            On<LoginRQ>(201, Login, false);
+            On<NewPlayerRQ>(203, NewPlayer, false);
+            // The keep-alive's answer, also during character creation; it needs no reply.
+            On<MRQ>(831, (s, rq) => { }, false);
+            // With a character.
+            On<GetOpponentRQ>(340, GetOpponent);
+            On<NextGiftRQ>(501, NextGift);
+            On<GetMessageRQ>(631, GetMessage);
+            On<GetNoticeRQ>(651, GetNotice);
+            On<SaveGuideRQ>(681, SaveGuide);
+            On<GetSortRQ>(711, GetSort);
+            On<ActivityRQ>(761, Activity);
+            On<GangRQ>(781, Gang);
+            On<BigWheelRQ>(826, BigWheel);
+        }
+
+        private void On<T>(short code, Action<GameSession, T> handle, bool needsCharacter = true) where T : Request
+        {
+            _handlers.Add(code, (session, payload) =>
+            {
+                var rq = SerializerHelper.Deserialize<T>(payload);
+                if (rq == null)
+                {
+                    Error(session, code, "服务器无法读取 " + Name(code));
+                    return;
+                }
+                if (needsCharacter && (session.Account == null || session.Account.Client == null))
+                {
+                    Error(session, code, "请先登录");
+                    return;
+                }
+                handle(session, rq);
+            });
+        }
+
+        public void Handle(GameSession session, short code, byte[] payload)
+        {
+            Console.WriteLine("game: {0} {1} {2}", session.Account != null ? session.Account.Name : session.Remote, code, Name(code));
+            Action<GameSession, byte[]> handler;
+            if (_handlers.TryGetValue(code, out handler))
+            {
+                handler(session, payload);
+            }
+            else
+            {
+                Unhandled(session, code, string.Empty);
+            }
+        }
+
+        private static string Name(short code)
+        {
+            string name;
+            return RequestNames.TryGetValue(code, out name) ? name : "请求";
+        }
+
+        private static void Error(GameSession session, short code, string msg)
+        {
+            Console.WriteLine("game: error {0}: {1}", code, msg);
+            session.Send(102, new ErrorRp { ErrorCode = code, Msg = msg });
+        }
+
+        private static void Unhandled(GameSession session, short code, string detail)
+        {
+            Error(session, code, string.Format("服务器未处理 {0}({1}){2}", Name(code), code, detail));
+        }
+
+        #region login
+
+        /// <summary>
+        /// LoginRQ (201) → 202: "NewP" for an account with no character yet, "RepeatLogin" when
+        /// the account is online on another connection, else the character.
+        /// </summary>
+        private void Login(GameSession s, LoginRQ rq)
+        {
+            var account = _world.Find(rq.Name);
+            if (account == null || account.Token == null || rq.Token != account.Token)
+            {
+                Error(s, 201, "账号验证失败，请重新登录");
+                return;
+            }
+            if (account.Session != null && account.Session != s && !account.Session.Closed)
+            {
+                s.Send(202, new LoginRP { SessionId = "RepeatLogin" });
+                return;
+            }
+            s.Account = account;
+            account.Session = s;
+            if (account.Client == null)
+            {
+                s.Send(202, new LoginRP { SessionId = "NewP" });
+                return;
+            }
+            SendLogin(s, account);
+        }
+
+        /// <summary>
+        /// NewPlayerRQ (203) → 202: the new character, or "Repick" for a nickname in use. The
+        /// client's own checks (2-8 characters, no bad word) are made again with its words.
+        /// </summary>
+        private void NewPlayer(GameSession s, NewPlayerRQ rq)
+        {
+            var account = s.Account;
+            if (account == null)
+            {
+                Error(s, 203, "请先登录");
+                return;
+            }
+            if (account.Client == null)
+            {
+                var nickname = rq.PlayerName ?? string.Empty;
+                if (nickname.Length < 2 || nickname.Length > 8)
+                {
+                    Error(s, 203, "请输入2-8个字符的昵称");
+                    return;
+                }
+                if (DFAFilter.Validate(nickname))
+                {
+                    Error(s, 203, "昵称中含有敏感词");
+                    return;
+                }
+                if (rq.Career < (int)CAREER.MINGJ || rq.Career > (int)CAREER.WUD)
+                {
+                    Error(s, 203, "请选择门派");
+                    return;
+                }
+                if (_world.NicknameTaken(nickname))
+                {
+                    s.Send(202, new LoginRP { SessionId = "Repick" });
+                    return;
+                }
+                _world.CreateCharacter(account, rq);
+            }
+            SendLogin(s, account);
+        }
+
+        private void SendLogin(GameSession s, Account account)
+        {
+            account.Client.LoginTime = Rules.Now();
+            Rules.UpdatePlayer(account.Client.Self, account.Client);
+            s.Send(202, new LoginRP
+            {
+                SessionId = Guid.NewGuid().ToString("N"),
+                Client = account.Client,
+                R10Left = account.R10Left,
+                R100Left = account.R100Left,
+                R10000Left = account.R10000Left,
+                Free10 = account.Free10,
+                F10000 = account.F10000,
+                OfflineCombat = 0
+            });
+        }
+
+        #endregion
+
+        #region what login asks for
+
+        private OpponentVO Opponent(Account a)
+        {
+            var self = a.Client.Self;
+            return new OpponentVO
+            {
+                Id = a.Client.Id,
+                Name = self.Name,
+                Level = self.Level,
+                Rank = a.PvpRank,
+                Power = self.Power,
+                Rewards = new List<MessageReward>(),
+                Career = self.Career,
+                Gender = self.Gender,
+                GangName = string.Empty
+            };
+        }
+
+        /// <summary>
+        /// GetOpponentRQ (340): Type 0 → 341, me and the (up to) three ranked right above me;
+        /// Type 1 → 342, the first twenty.
+        /// </summary>
+        private void GetOpponent(GameSession s, GetOpponentRQ rq)
+        {
+            var ranked = _world.Characters().OrderBy(a => a.PvpRank).ToList();
+            switch (rq.Type)
+            {
+                case 0:
+                    var me = s.Account;
+                    s.Send(341, new GetOpponentRP
+                    {
+                        MyInfo = Opponent(me),
+                        Opponents = ranked.Where(a => a.PvpRank < me.PvpRank).Reverse().Take(3).Reverse().Select(Opponent).ToList()
+                    });
+                    break;
+                case 1:
+                    s.Send(342, new GetOpponentSortRP { Opponents = ranked.Take(20).Select(Opponent).ToList() });
+                    break;
+                default:
+                    Unhandled(s, 340, " Type " + rq.Type);
+                    break;
+            }
+        }
+
+        private static List<MessageReward> Reward(string name, int count)
+        {
+            return new List<MessageReward> { new MessageReward { Name = name, Count = count } };
+        }
+
+        /// <summary>
+        /// NextGiftRQ (501) → 502: today's sign-in and server gifts to claim, the level-10 gift
+        /// once reached, the first boss's gift and the first-recharge gift (claimable only after
+        /// paying), no monthly card.
+        /// </summary>
+        private void NextGift(GameSession s, NextGiftRQ rq)
+        {
+            var self = s.Account.Client.Self;
+            string firstMap;
+            _world.Config.MapNames.TryGetValue(1, out firstMap);
+            s.Send(502, new NextGiftRP
+            {
+                PayG = new PayGiftInfo { CanGet = 0, Enabled = 1, Rewards = Reward("元宝", 100) },
+                LoginG = new LoginGiftInfo { CanGet = 1, Enabled = 1, Day = 1, Rewards = Reward("银两", 5000) },
+                ServerG = new ServerGiftInfo { CanGet = 1, Enabled = 1, Day = 1, Rewards = Reward("银两", 10000) },
+                GradeG = new GradeGiftInfo { CanGet = self.Level >= 10 ? 1 : 0, Enabled = 1, Grade = 10, Rewards = Reward("银两", 20000) },
+                BossG = new BossGiftInfo { CanGet = 0, Enabled = 1, BossId = 1, BossName = firstMap, Rewards = Reward("强化玄晶", 5) },
+                MonthEnabled = 0
+            });
+        }
+
+        /// <summary>
+        /// GetMessageRQ (631) → 632: the account's mail.
+        /// </summary>
+        private void GetMessage(GameSession s, GetMessageRQ rq)
+        {
+            s.Send(632, new GetMessageRP { Message = s.Account.Mails });
+        }
+
+        /// <summary>
+        /// GetNoticeRQ (651) → 652.
+        /// </summary>
+        private void GetNotice(GameSession s, GetNoticeRQ rq)
+        {
+            s.Send(652, new GetNoticeRP { Content = Notice });
+        }
+
+        /// <summary>
+        /// SaveGuideRQ (681) → 682 (an empty ErrorRp, as the client reads it): Type 1 keeps the
+        /// new-player guide's step, so the next login starts past it.
+        /// </summary>
+        private void SaveGuide(GameSession s, SaveGuideRQ rq)
+        {
+            if (rq.Type == 1)
+            {
+                s.Account.Client.Self.Guide1 = rq.Step;
+            }
+            s.Send(682, new ErrorRp { ErrorCode = 0, Msg = string.Empty });
+        }
+
+        private static SortVO Sort(Account a, int place)
+        {
+            var self = a.Client.Self;
+            return new SortVO
+            {
+                SortId = place,
+                Name = self.Name,
+                Power = self.Power,
+                Career = self.Career,
+                Level = self.Level,
+                Gender = self.Gender,
+                Player = self,
+                Sign = self.Sign
+            };
+        }
+
+        private static List<SortVO> Sorts(IEnumerable<Account> accounts)
+        {
+            return accounts.OrderByDescending(a => a.Client.Self.Power).ThenBy(a => a.Client.Id)
+                .Select((a, i) => Sort(a, i + 1)).ToList();
+        }
+
+        /// <summary>
+        /// GetSortRQ (711) → 712: every character by power, and each sect's.
+        /// </summary>
+        private void GetSort(GameSession s, GetSortRQ rq)
+        {
+            var all = _world.Characters();
+            s.Send(712, new GetSortRP
+            {
+                AllSorts = Sorts(all),
+                WudangSorts = Sorts(all.Where(a => a.Client.Self.Career == (int)CAREER.WUD)),
+                TangSorts = Sorts(all.Where(a => a.Client.Self.Career == (int)CAREER.TANGM)),
+                MingSorts = Sorts(all.Where(a => a.Client.Self.Career == (int)CAREER.MINGJ))
+            });
+        }
+
+        /// <summary>
+        /// ActivityRQ (761): no activity runs on this server. The rankings (1 → 762), level race
+        /// (2 → 763) and lucky bags (4 → 764) have no time left and nothing to win; the time
+        /// windows (9 → 844, 12 → 847, 15 → 849) ended yesterday.
+        /// </summary>
+        private void Activity(GameSession s, ActivityRQ rq)
+        {
+            var now = Rules.NowMs();
+            var begin = now - 2 * 86400000L;
+            var end = now - 86400000L;
+            switch (rq.Action)
+            {
+                case 1:
+                    s.Send(762, new NextActivityQunXiongRP
+                    {
+                        Act = new ActivityQunXiongVO { RemainTime = 0, Rewards = new List<ActivityQunXiongRewardVO>(), MySort = 0 }
+                    });
+                    break;
+                case 2:
+                    s.Send(763, new NextActivityTtcjRP
+                    {
+                        Act = new ActivityTtcjVO { RemainTime = 0, Day = 0, Rewards = new List<ActivityTtcjRewardVO>(), Gots = new List<int>() }
+                    });
+                    break;
+                case 4:
+                    s.Send(764, new NextActivityLiLianRP
+                    {
+                        Act = new ActivityLiLianVO
+                        {
+                            RemainTime = 0,
+                            Buys = new List<int>(),
+                            Gots1 = new List<int>(),
+                            Gots2 = new List<int>(),
+                            Gots3 = new List<int>(),
+                            Dai1 = new List<ActivityLiLianRewardVO>(),
+                            Dai2 = new List<ActivityLiLianRewardVO>(),
+                            Dai3 = new List<ActivityLiLianRewardVO>()
+                        }
+                    });
+                    break;
+                case 9:
+                    s.Send(844, new CheckActivitySssRP { Begintime = begin, Endtime = end, Nowtime = now });
+                    break;
+                case 12:
+                    s.Send(847, new ActivityMarketGiftRP { Begintime = begin, Endtime = end, Nowtime = now });
+                    break;
+                case 15:
+                    s.Send(849, new ActivityPayGiftRP { Begintime = begin, Endtime = end, Nowtime = now });
+                    break;
+                default:
+                    Unhandled(s, 761, " Action " + rq.Action);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// GangRQ (781), for a player in no gang: the own-gang info (GangR.Get → 793, Type 0) is
+        /// an empty gang with no raid, the member list (11 → 792) is empty, and the raid state
+        /// (GangR.InspireStrike with Type GangR.BeatRank → 812) has no ranks.
+        /// </summary>
+        private void Gang(GameSession s, GangRQ rq)
+        {
+            if (rq.Action == (int)GangR.Get)
+            {
+                s.Send(793, new GangInfoRP
+                {
+                    Type = 0,
+                    Gang = new GangVO
+                    {
+                        Id = s.Account.Client.GangId,
+                        GangName = string.Empty,
+                        Notice = string.Empty,
+                        BossLevel = 20,
+                        BossBeginTimeStr = "null",
+                        BossEndTimeStr = "null",
+                        BossLastTimeStr = "null",
+                        ServiceTime = Rules.Now()
+                    }
+                });
+            }
+            else if (rq.Action == 11)
+            {
+                s.Send(792, new GangMemberListRP { Members = new List<GangMemberVO>() });
+            }
+            else if (rq.Action == (int)GangR.InspireStrike && rq.Type == (int)GangR.BeatRank)
+            {
+                s.Send(812, new GangBossRankRP { Gbrs = new List<GangBossRankVO>(), Type = rq.Type, SelfPlusCount = 0 });
+            }
+            else
+            {
+                Unhandled(s, 781, string.Format(" Action {0} Type {1}", rq.Action, rq.Type));
+            }
+        }
+
+        /// <summary>
+        /// BigWheelRQ (826): the wheel's time window (1 → 827) ended yesterday; its counts
+        /// (2 → 828) are all zero.
+        /// </summary>
+        private void BigWheel(GameSession s, BigWheelRQ rq)
+        {
+            switch (rq.Type)
+            {
+                case 1:
+                    var now = DateTime.Now;
+                    s.Send(827, new BigWheelRP1
+                    {
+                        Begintime = now.AddDays(-2).ToString("yyyy-MM-dd HH:mm:ss"),
+                        Endtime = now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"),
+                        Nowtime = now.ToString("yyyy-MM-dd HH:mm:ss")
+                    });
+                    break;
+                case 2:
+                    s.Send(828, new BigWheelRP2 { FreeCount = 0, UseCount = 0, TodayPay = 0 });
+                    break;
+                default:
+                    Unhandled(s, 826, " Type " + rq.Type);
+                    break;
+            }
+        }
+
+        #endregion
+    }
+}

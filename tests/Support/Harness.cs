@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ServerStub;
+using Xunit;
+
+namespace Tests.Support
+{
+    /// <summary>
+    /// The servers (login/version service and game server) in this process, on free ports of
+    /// 127.0.0.1. A test class shares one.
+    /// </summary>
+    public class ServerFixture : IDisposable
+    {
+        public readonly ServerHost Host;
+
+        public ServerFixture()
+        {
+            var settings = Settings.Load(new[] { "--http-port=0", "--game-port=0" });
+            Configure(settings);
+            Host = new ServerHost(settings);
+            Host.Start();
+        }
+
+        /// <summary>A test class may change the settings (start level, money…) before the start.</summary>
+        protected virtual void Configure(Settings settings)
+        {
+        }
+
+        public World World
+        {
+            get { return Host.World; }
+        }
+
+        public PlayerSession NewPlayer()
+        {
+            return new PlayerSession(Host.HttpPort);
+        }
+
+        public void Dispose()
+        {
+            Host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// The player (mono Player.exe) as a child process, driven by its typed commands, as a person
+    /// plays: http_proxy points it at the login/version service, and its PlayerPrefs live in a
+    /// folder of its own.
+    /// </summary>
+    public class PlayerSession : IDisposable
+    {
+        private static int _count;
+        private readonly Process _process;
+        private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+        public readonly List<string> Log = new List<string>();
+
+        public PlayerSession(int httpPort)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "player-" + Process.GetCurrentProcess().Id + "-" + ++_count);
+            Directory.CreateDirectory(dir);
+            var info = new ProcessStartInfo("mono", "\"" + RepoPath("stubs/Player/bin/Debug/net48/Player.exe") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = Encoding.UTF8,
+                WorkingDirectory = dir
+            };
+            info.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:" + httpPort;
+            info.EnvironmentVariables["UNITY_PLAYERPREFS"] = Path.Combine(dir, "playerprefs.txt");
+            info.EnvironmentVariables["UNITY_DEVICE_ID"] = "device-" + _count;
+            _process = Process.Start(info);
+            _process.StandardInput.AutoFlush = true;
+            _process.OutputDataReceived += (s, e) =>
+            {
+                if (e.Data == null)
+                {
+                    _lines.CompleteAdding();
+                }
+                else
+                {
+                    _lines.Add(e.Data);
+                }
+            };
+            _process.BeginOutputReadLine();
+        }
+
+        private static string RepoPath(string relative)
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+
+            return Path.Combine(dir, relative);
+        }
+
+        /// <summary>Runs one command and gives what the player printed up to its "> done".</summary>
+        public List<string> Do(string command)
+        {
+            _process.StandardInput.WriteLine(command);
+            var got = new List<string>();
+            var sw = Stopwatch.StartNew();
+            string line;
+            while (_lines.TryTake(out line, TimeSpan.FromSeconds(60) - sw.Elapsed))
+            {
+                Log.Add(line);
+                if (line == "> done")
+                {
+                    return got;
+                }
+
+                got.Add(line);
+            }
+
+            throw new TimeoutException("no answer to " + command + "\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 60))));
+        }
+
+        /// <summary>
+        /// The lines of the active objects that show the text: a name, label or sprite that holds
+        /// it, or, for `label="…"`, `sprite=…` or a path, the lines that hold exactly that.
+        /// </summary>
+        public List<string> Find(string text)
+        {
+            var term = text;
+            if (text.StartsWith("label=\""))
+            {
+                term = text.Substring(7).TrimEnd('"');
+            }
+            else if (text.StartsWith("sprite="))
+            {
+                term = text.Substring(7);
+            }
+            else if (text.StartsWith("UI Root/"))
+            {
+                term = text.Substring(text.LastIndexOf('/') + 1).Split('#')[0];
+                text = text + "\t";
+            }
+
+            return Do("find " + term).Where(l => l.StartsWith("UI Root") && (term == text || (l + "\t").Contains(text))).ToList();
+        }
+
+        /// <summary>Lets frames run until an active object shows the text, or fails.</summary>
+        public string WaitFor(string text, double seconds = 15)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.Elapsed.TotalSeconds < seconds)
+            {
+                var hit = Find(text);
+                if (hit.Count > 0)
+                {
+                    return hit[0];
+                }
+
+                Do("wait 0.2");
+            }
+
+            throw new Exception("never shown: " + text + "\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 80))));
+        }
+
+        /// <summary>The path of the first active object showing the text.</summary>
+        public string PathOf(string text)
+        {
+            return WaitFor(text).Split('\t')[0].Trim();
+        }
+
+        public void Click(string path)
+        {
+            var output = Do("click " + path);
+            Assert.DoesNotContain(output, l => l.StartsWith("? "));
+        }
+
+        /// <summary>Clicks the object that shows the text (or, when it is a label or sprite, its parent).</summary>
+        public void ClickOn(string text, bool parent = false)
+        {
+            var path = PathOf(text);
+            Click(parent ? path.Substring(0, path.LastIndexOf('/')) : path);
+        }
+
+        public void Type(string path, string text)
+        {
+            var output = Do("type " + path + " " + text);
+            Assert.DoesNotContain(output, l => l.StartsWith("? "));
+        }
+
+        public void Wait(double seconds)
+        {
+            Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Waits out the health notice and the version check, up to the login panel.</summary>
+        public void ToLogin()
+        {
+            WaitFor("sprite=icon36");
+        }
+
+        /// <summary>Registers the account through the login panel's register form.</summary>
+        public void Register(string name, string password, string confirm = null, bool open = true)
+        {
+            if (open)
+            {
+                Click("UI Root/main/login/logined/RG");
+            }
+
+
+            Type("UI Root/main/login/registed/inName", name);
+            Type("UI Root/main/login/registed/inPwd#0", password);
+            Type("UI Root/main/login/registed/inPwd#1", confirm ?? password);
+            Click("UI Root/main/login/registed/QD#0");
+        }
+
+        public void Login(string name, string password)
+        {
+            Type("UI Root/main/login/logined/inName", name);
+            Type("UI Root/main/login/logined/inPwd", password);
+            Click("UI Root/main/login/logined/sp#4");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!_process.HasExited)
+                {
+                    _process.StandardInput.WriteLine("quit");
+                    if (!_process.WaitForExit(5000))
+                    {
+                        _process.Kill();
+                    }
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+    }
+}
