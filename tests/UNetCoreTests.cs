@@ -92,7 +92,7 @@ namespace Tests
         {
             Connect();
             Assert.True(UNetClient.Connected);
-            UNetClient.Close();
+            Disconnect();
 
             var closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();
@@ -150,9 +150,25 @@ namespace Tests
             Assert.Equal(bytes, got);
         }
 
-        public void Dispose()
+        /// <summary>
+        /// Closes and waits for the receive thread's 405, so that its own closing can't reach the
+        /// socket of the next connect.
+        /// </summary>
+        private static void Disconnect()
         {
             UNetClient.Close();
+            try
+            {
+                WaitFor(405);
+            }
+            catch (TimeoutException)
+            {
+            }
+        }
+
+        public void Dispose()
+        {
+            Disconnect();
             _peer?.Close();
             _listener.Stop();
         }
