@@ -20,7 +20,7 @@ namespace ServerStub
         public int Career;
     }
 
-    public class GameConfig
+    public partial class GameConfig
     {
         public readonly List<SkillRow> Skills = new List<SkillRow>();
         public readonly Dictionary<int, string> MapNames = new Dictionary<int, string>();

@@ -13,7 +13,7 @@ using Assets.Game.Util;
 
 namespace ServerStub
 {
-    public class Handlers
+    public partial class Handlers
     {
         /// <summary>
         /// Every request the client can send, by code, for naming a gap.
@@ -49,16 +49,39 @@ namespace ServerStub
             // The keep-alive's answer, also during character creation; it needs no reply.
             On<MRQ>(831, (s, rq) => { }, false);
             // With a character.
-            On<GetOpponentRQ>(340, GetOpponent);
-            On<NextGiftRQ>(501, NextGift);
             On<GetMessageRQ>(631, GetMessage);
             On<GetNoticeRQ>(651, GetNotice);
             On<SaveGuideRQ>(681, SaveGuide);
             On<GetSortRQ>(711, GetSort);
-            On<ActivityRQ>(761, Activity);
-            On<GangRQ>(781, Gang);
-            On<BigWheelRQ>(826, BigWheel);
+            // Each area registers its requests in its own file (Handlers.Area.cs).
+            RegisterCombat();
+            RegisterEquip();
+            RegisterSkills();
+            RegisterPvpMarket();
+            RegisterGang();
+            RegisterMining();
+            RegisterActivities();
+            RegisterGifts();
+            RegisterInfo();
         }
+
+        partial void RegisterCombat();
+
+        partial void RegisterEquip();
+
+        partial void RegisterSkills();
+
+        partial void RegisterPvpMarket();
+
+        partial void RegisterGang();
+
+        partial void RegisterMining();
+
+        partial void RegisterActivities();
+
+        partial void RegisterGifts();
+
+        partial void RegisterInfo();
 
         private void On<T>(short code, Action<GameSession, T> handle, bool needsCharacter = true) where T : Request
         {
@@ -200,75 +223,6 @@ namespace ServerStub
 
         #region what login asks for
 
-        private OpponentVO Opponent(Account a)
-        {
-            var self = a.Client.Self;
-            return new OpponentVO
-            {
-                Id = a.Client.Id,
-                Name = self.Name,
-                Level = self.Level,
-                Rank = a.PvpRank,
-                Power = self.Power,
-                Rewards = new List<MessageReward>(),
-                Career = self.Career,
-                Gender = self.Gender,
-                GangName = string.Empty
-            };
-        }
-
-        /// <summary>
-        /// GetOpponentRQ (340): Type 0 → 341, me and the (up to) three ranked right above me;
-        /// Type 1 → 342, the first twenty.
-        /// </summary>
-        private void GetOpponent(GameSession s, GetOpponentRQ rq)
-        {
-            var ranked = _world.Characters().OrderBy(a => a.PvpRank).ToList();
-            switch (rq.Type)
-            {
-                case 0:
-                    var me = s.Account;
-                    s.Send(341, new GetOpponentRP
-                    {
-                        MyInfo = Opponent(me),
-                        Opponents = ranked.Where(a => a.PvpRank < me.PvpRank).Reverse().Take(3).Reverse().Select(Opponent).ToList()
-                    });
-                    break;
-                case 1:
-                    s.Send(342, new GetOpponentSortRP { Opponents = ranked.Take(20).Select(Opponent).ToList() });
-                    break;
-                default:
-                    Unhandled(s, 340, " Type " + rq.Type);
-                    break;
-            }
-        }
-
-        private static List<MessageReward> Reward(string name, int count)
-        {
-            return new List<MessageReward> { new MessageReward { Name = name, Count = count } };
-        }
-
-        /// <summary>
-        /// NextGiftRQ (501) → 502: today's sign-in and server gifts to claim, the level-10 gift
-        /// once reached, the first boss's gift and the first-recharge gift (claimable only after
-        /// paying), no monthly card.
-        /// </summary>
-        private void NextGift(GameSession s, NextGiftRQ rq)
-        {
-            var self = s.Account.Client.Self;
-            string firstMap;
-            _world.Config.MapNames.TryGetValue(1, out firstMap);
-            s.Send(502, new NextGiftRP
-            {
-                PayG = new PayGiftInfo { CanGet = 0, Enabled = 1, Rewards = Reward("元宝", 100) },
-                LoginG = new LoginGiftInfo { CanGet = 1, Enabled = 1, Day = 1, Rewards = Reward("银两", 5000) },
-                ServerG = new ServerGiftInfo { CanGet = 1, Enabled = 1, Day = 1, Rewards = Reward("银两", 10000) },
-                GradeG = new GradeGiftInfo { CanGet = self.Level >= 10 ? 1 : 0, Enabled = 1, Grade = 10, Rewards = Reward("银两", 20000) },
-                BossG = new BossGiftInfo { CanGet = 0, Enabled = 1, BossId = 1, BossName = firstMap, Rewards = Reward("强化玄晶", 5) },
-                MonthEnabled = 0
-            });
-        }
-
         /// <summary>
         /// GetMessageRQ (631) → 632: the account's mail.
         /// </summary>
@@ -333,126 +287,6 @@ namespace ServerStub
                 TangSorts = Sorts(all.Where(a => a.Client.Self.Career == (int)CAREER.TANGM)),
                 MingSorts = Sorts(all.Where(a => a.Client.Self.Career == (int)CAREER.MINGJ))
             });
-        }
-
-        /// <summary>
-        /// ActivityRQ (761): no activity runs on this server. The rankings (1 → 762), level race
-        /// (2 → 763) and lucky bags (4 → 764) have no time left and nothing to win; the time
-        /// windows (9 → 844, 12 → 847, 15 → 849) ended yesterday.
-        /// </summary>
-        private void Activity(GameSession s, ActivityRQ rq)
-        {
-            var now = Rules.NowMs();
-            var begin = now - 2 * 86400000L;
-            var end = now - 86400000L;
-            switch (rq.Action)
-            {
-                case 1:
-                    s.Send(762, new NextActivityQunXiongRP
-                    {
-                        Act = new ActivityQunXiongVO { RemainTime = 0, Rewards = new List<ActivityQunXiongRewardVO>(), MySort = 0 }
-                    });
-                    break;
-                case 2:
-                    s.Send(763, new NextActivityTtcjRP
-                    {
-                        Act = new ActivityTtcjVO { RemainTime = 0, Day = 0, Rewards = new List<ActivityTtcjRewardVO>(), Gots = new List<int>() }
-                    });
-                    break;
-                case 4:
-                    s.Send(764, new NextActivityLiLianRP
-                    {
-                        Act = new ActivityLiLianVO
-                        {
-                            RemainTime = 0,
-                            Buys = new List<int>(),
-                            Gots1 = new List<int>(),
-                            Gots2 = new List<int>(),
-                            Gots3 = new List<int>(),
-                            Dai1 = new List<ActivityLiLianRewardVO>(),
-                            Dai2 = new List<ActivityLiLianRewardVO>(),
-                            Dai3 = new List<ActivityLiLianRewardVO>()
-                        }
-                    });
-                    break;
-                case 9:
-                    s.Send(844, new CheckActivitySssRP { Begintime = begin, Endtime = end, Nowtime = now });
-                    break;
-                case 12:
-                    s.Send(847, new ActivityMarketGiftRP { Begintime = begin, Endtime = end, Nowtime = now });
-                    break;
-                case 15:
-                    s.Send(849, new ActivityPayGiftRP { Begintime = begin, Endtime = end, Nowtime = now });
-                    break;
-                default:
-                    Unhandled(s, 761, " Action " + rq.Action);
-                    break;
-            }
-        }
-
-        /// <summary>
-        /// GangRQ (781), for a player in no gang: the own-gang info (GangR.Get → 793, Type 0) is
-        /// an empty gang with no raid, the member list (11 → 792) is empty, and the raid state
-        /// (GangR.InspireStrike with Type GangR.BeatRank → 812) has no ranks.
-        /// </summary>
-        private void Gang(GameSession s, GangRQ rq)
-        {
-            if (rq.Action == (int)GangR.Get)
-            {
-                s.Send(793, new GangInfoRP
-                {
-                    Type = 0,
-                    Gang = new GangVO
-                    {
-                        Id = s.Account.Client.GangId,
-                        GangName = string.Empty,
-                        Notice = string.Empty,
-                        BossLevel = 20,
-                        BossBeginTimeStr = "null",
-                        BossEndTimeStr = "null",
-                        BossLastTimeStr = "null",
-                        ServiceTime = Rules.Now()
-                    }
-                });
-            }
-            else if (rq.Action == 11)
-            {
-                s.Send(792, new GangMemberListRP { Members = new List<GangMemberVO>() });
-            }
-            else if (rq.Action == (int)GangR.InspireStrike && rq.Type == (int)GangR.BeatRank)
-            {
-                s.Send(812, new GangBossRankRP { Gbrs = new List<GangBossRankVO>(), Type = rq.Type, SelfPlusCount = 0 });
-            }
-            else
-            {
-                Unhandled(s, 781, string.Format(" Action {0} Type {1}", rq.Action, rq.Type));
-            }
-        }
-
-        /// <summary>
-        /// BigWheelRQ (826): the wheel's time window (1 → 827) ended yesterday; its counts
-        /// (2 → 828) are all zero.
-        /// </summary>
-        private void BigWheel(GameSession s, BigWheelRQ rq)
-        {
-            switch (rq.Type)
-            {
-                case 1:
-                    var now = DateTime.Now;
-                    s.Send(827, new BigWheelRP1
-                    {
-                        Begintime = now.AddDays(-2).ToString("yyyy-MM-dd HH:mm:ss"),
-                        Endtime = now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"),
-                        Nowtime = now.ToString("yyyy-MM-dd HH:mm:ss")
-                    });
-                    break;
-                case 2:
-                    s.Send(828, new BigWheelRP2 { FreeCount = 0, UseCount = 0, TodayPay = 0 });
-                    break;
-                default:
-                    Unhandled(s, 826, " Type " + rq.Type);
-                    break;
-            }
         }
 
         #endregion

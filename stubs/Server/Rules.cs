@@ -10,7 +10,7 @@ using Assets.Game.Util;
 
 namespace ServerStub
 {
-    public static class Rules
+    public static partial class Rules
     {
         /// <summary>
         /// A new bag: 50 slots (PackPage counts bought bags as PackCap / 10 - 5).

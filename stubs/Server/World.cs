@@ -9,7 +9,7 @@ using Assets.Game.Prototype;
 
 namespace ServerStub
 {
-    public class Account
+    public partial class Account
     {
         public string Name;
 
@@ -48,7 +48,7 @@ namespace ServerStub
         public readonly List<MessageVO> Mails = new List<MessageVO>();
     }
 
-    public class World
+    public partial class World
     {
         /// <summary>
         /// Every read or change of the world (HTTP and game requests alike) holds this lock.
