@@ -5,6 +5,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Assets.Game.Message;
+using Assets.Game.Util;
 using ServerStub;
 using Xunit;
 
@@ -34,6 +36,32 @@ namespace Tests.Support
         public World World
         {
             get { return Host.World; }
+        }
+
+        /// <summary>
+        /// An account with a character made by the test's own call (as character creation makes
+        /// it), already past the new-player guide; change its state before the login.
+        /// </summary>
+        public Account MakeCharacter(string name, int career = 1, string password = "secret1")
+        {
+            lock (World.Lock)
+            {
+                World.Register(name, CommonFunc.MD5(password).ToLower());
+                var account = World.Find(name);
+                World.CreateCharacter(account, new NewPlayerRQ { Name = name, PlayerName = name, Career = career, Gender = 1 });
+                account.Client.Self.Guide1 = 4;
+                return account;
+            }
+        }
+
+        /// <summary>A player logged in to the character, on the home screen.</summary>
+        public PlayerSession LoggedIn(string name, string password = "secret1")
+        {
+            var p = NewPlayer();
+            p.ToLogin();
+            p.Login(name, password);
+            p.WaitFor("UI Root/main/homepage");
+            return p;
         }
 
         public PlayerSession NewPlayer()
