@@ -3,11 +3,13 @@
 // comment) and then from the command line (--key=value), the command line winning.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 
 namespace ServerStub
 {
-    public class Settings
+    public partial class Settings
     {
         public const string FileName = "server.settings";
 
@@ -112,7 +114,15 @@ namespace ServerStub
                     DataDir = value;
                     break;
                 default:
-                    throw new ArgumentException("unknown setting: " + key);
+                    // An area's own setting: a public field of a partial of this class, named as
+                    // the key without its dashes (dig-tick → DigTick).
+                    var field = GetType().GetField(key.Replace("-", string.Empty), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                    if (field == null)
+                    {
+                        throw new ArgumentException("unknown setting: " + key);
+                    }
+                    field.SetValue(this, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+                    break;
             }
         }
 
