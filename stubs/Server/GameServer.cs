@@ -28,6 +28,11 @@ namespace ServerStub
 
         public bool Closed { get; private set; }
 
+        /// <summary>
+        /// The ErrorRp texts sent on this connection, for a look from a test.
+        /// </summary>
+        public readonly List<string> Errors = new List<string>();
+
         public readonly string Remote;
 
         public GameSession(TcpClient client)

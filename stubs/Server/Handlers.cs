@@ -125,6 +125,7 @@ namespace ServerStub
         private static void Error(GameSession session, short code, string msg)
         {
             Console.WriteLine("game: error {0}: {1}", code, msg);
+            session.Errors.Add(msg);
             session.Send(102, new ErrorRp { ErrorCode = code, Msg = msg });
         }
 

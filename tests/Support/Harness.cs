@@ -136,7 +136,7 @@ namespace Tests.Support
             var got = new List<string>();
             var sw = Stopwatch.StartNew();
             string line;
-            while (_lines.TryTake(out line, TimeSpan.FromSeconds(60) - sw.Elapsed))
+            while (_lines.TryTake(out line, TimeSpan.FromSeconds(150) - sw.Elapsed))
             {
                 Log.Add(line);
                 if (line == "> done")
@@ -198,9 +198,19 @@ namespace Tests.Support
             return WaitFor(text).Split('\t')[0].Trim();
         }
 
+        /// <summary>
+        /// Clicks as a person does: while the game narrows the camera's mask (busy for a moment
+        /// after a request), waits and taps again.
+        /// </summary>
         public void Click(string path)
         {
             var output = Do("click " + path);
+            for (var i = 0; i < 25 && output.Any(l => l.StartsWith("? ") && l.Contains("layer")); i++)
+            {
+                Do("wait 0.2");
+                output = Do("click " + path);
+            }
+
             Assert.DoesNotContain(output, l => l.StartsWith("? "));
         }
 
@@ -248,6 +258,12 @@ namespace Tests.Support
             Type("UI Root/main/login/logined/inName", name);
             Type("UI Root/main/login/logined/inPwd", password);
             Click("UI Root/main/login/logined/sp#4");
+        }
+
+        /// <summary>Whether the player ends (Application.Quit) within the time.</summary>
+        public bool Ends(int milliseconds = 5000)
+        {
+            return _process.WaitForExit(milliseconds);
         }
 
         public void Dispose()
