@@ -216,9 +216,15 @@ namespace ServerStub
                 R10000Left = account.R10000Left,
                 Free10 = account.Free10,
                 F10000 = account.F10000,
-                OfflineCombat = 0
+                OfflineCombat = OfflineCombatDue(account)
             });
+            AfterLogin(s, account);
         }
+
+        /// <summary>
+        /// What an area sends right after the login reply (mail, the marquee).
+        /// </summary>
+        partial void AfterLogin(GameSession s, Account account);
 
         #endregion
 
@@ -264,7 +270,8 @@ namespace ServerStub
                 Career = self.Career,
                 Level = self.Level,
                 Gender = self.Gender,
-                Player = self,
+                // Only a player online can be looked at; a row without one says "该玩家不在线".
+                Player = a.Session != null && !a.Session.Closed ? self : null,
                 Sign = self.Sign
             };
         }

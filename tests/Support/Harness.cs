@@ -156,22 +156,18 @@ namespace Tests.Support
         /// </summary>
         public List<string> Find(string text)
         {
-            var term = text;
-            if (text.StartsWith("label=\""))
+            if (text.StartsWith("UI Root/"))
             {
-                term = text.Substring(7).TrimEnd('"');
-            }
-            else if (text.StartsWith("sprite="))
-            {
-                term = text.Substring(7);
-            }
-            else if (text.StartsWith("UI Root/"))
-            {
-                term = text.Substring(text.LastIndexOf('/') + 1).Split('#')[0];
-                text = text + "\t";
+                // A path, maybe followed by a tab and what the line must also show.
+                var tab = text.IndexOf('\t');
+                var path = tab < 0 ? text : text.Substring(0, tab);
+                var shows = tab < 0 ? string.Empty : text.Substring(tab + 1);
+                var name = path.Substring(path.LastIndexOf('/') + 1).Split('#')[0];
+                return Do("find " + name).Where(l => (l + "\t").StartsWith(path + "\t") && l.Contains(shows)).ToList();
             }
 
-            return Do("find " + term).Where(l => l.StartsWith("UI Root") && (term == text || (l + "\t").Contains(text))).ToList();
+            var term = text.StartsWith("label=\"") ? text.Substring(7).TrimEnd('"') : text.StartsWith("sprite=") ? text.Substring(7) : text;
+            return Do("find " + term).Where(l => l.StartsWith("UI Root") && l.Contains(text)).ToList();
         }
 
         /// <summary>Lets frames run until an active object shows the text, or fails.</summary>
@@ -190,6 +186,17 @@ namespace Tests.Support
             }
 
             throw new Exception("never shown: " + text + "\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 80))));
+        }
+
+        /// <summary>Lets frames run until no active object shows the text, or fails.</summary>
+        public void WaitGone(string text, double seconds = 15)
+        {
+            var sw = Stopwatch.StartNew();
+            while (Find(text).Count > 0)
+            {
+                Assert.True(sw.Elapsed.TotalSeconds < seconds, "still shown: " + text);
+                Do("wait 0.2");
+            }
         }
 
         /// <summary>The path of the first active object showing the text.</summary>
