@@ -23,8 +23,25 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
+    /// The layer that the event mask is checked against: a widget's is that of the panel that draws
+    /// it (the nearest UIPanel above it), as NGUI moves a widget reparented under another panel
+    /// onto that panel's layer.
+    /// </summary>
+    public static int EventLayer(GameObject go)
+    {
+        for (Transform t = go.transform; go.GetComponent<UIWidget>() != null && t != null; t = t.parent)
+        {
+            if (t.GetComponent<UIPanel>() != null)
+            {
+                return t.gameObject.layer;
+            }
+        }
+        return go.layer;
+    }
+
+    /// <summary>
     /// Taps go: it must be active in the hierarchy, carry an enabled BoxCollider2D and be on a layer
-    /// in the first live camera's eventReceiverMask. Then every onClick delegate of its
+    /// (EventLayer) in the first live camera's eventReceiverMask. Then every onClick delegate of its
     /// UIEventTrigger runs, then its UIEventListener's onClick. Otherwise returns false and why.
     /// </summary>
     public static bool Click(GameObject go, out string why)
@@ -64,9 +81,10 @@ public class UICamera : MonoBehaviour
             why = "there is no UICamera";
             return false;
         }
-        if ((camera.eventReceiverMask.value & (1 << go.layer)) == 0)
+        int layer = EventLayer(go);
+        if ((camera.eventReceiverMask.value & (1 << layer)) == 0)
         {
-            why = go.name + "'s layer " + go.layer + " is not in the camera's event mask " + camera.eventReceiverMask.value;
+            why = go.name + "'s layer " + layer + " is not in the camera's event mask " + camera.eventReceiverMask.value;
             return false;
         }
         why = null;

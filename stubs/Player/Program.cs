@@ -314,7 +314,7 @@ namespace Player
             {
                 if (camera != null)
                 {
-                    return (camera.eventReceiverMask.value & (1 << go.layer)) != 0;
+                    return (camera.eventReceiverMask.value & (1 << UICamera.EventLayer(go))) != 0;
                 }
             }
             return false;

@@ -201,6 +201,7 @@ namespace ServerStub
             {
                 equip.VA.Add(new EA { Id = (int)extra[i % extra.Length], Type = 1, Value = 2 * (level + 1) });
             }
+            AddSocketsAndTiers(equip, vaCount);
             equip.Score = equip.MA.Value + equip.VA.Sum(v => v.Value);
             return equip;
         }
@@ -255,6 +256,7 @@ namespace ServerStub
                     attrs[(AID)va.Id].AbsE += va.Value;
                 }
             }
+            AddGemsAndTiers(self, attrs);
             self.Attrs = attrs;
             self.Power = attrs[AID.STR].GetValue() + attrs[AID.AGI].GetValue() + attrs[AID.INT].GetValue()
                 + attrs[AID.STA].GetValue() + 2 * attrs[AID.ATK].GetValue() + 2 * attrs[AID.DEF].GetValue()

@@ -123,6 +123,7 @@ namespace ServerStub
             _lastClientId++;
             account.Client = Rules.NewClient(_lastClientId, account.Name, rq, Settings, Config);
             account.PvpRank = Characters().Count;
+            Rules.NewShops(account.Client);
             return account.Client;
         }
     }

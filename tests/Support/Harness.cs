@@ -54,10 +54,14 @@ namespace Tests.Support
             }
         }
 
-        /// <summary>A player logged in to the character, on the home screen.</summary>
-        public PlayerSession LoggedIn(string name, string password = "secret1")
+        /// <summary>
+        /// A player logged in to the character, on the home screen. Unless asked for, the feature
+        /// guides count as seen (in the player's PlayerPrefs, where the game keeps them), so that
+        /// they don't take the screen over at levels 5, 10 and 15.
+        /// </summary>
+        public PlayerSession LoggedIn(string name, string password = "secret1", bool guides = false)
         {
-            var p = NewPlayer();
+            var p = guides ? NewPlayer() : new PlayerSession(Host.HttpPort, name + "Guide", "#Skill##Pvp##Mercenary##QuickCombat##Market#");
             p.ToLogin();
             p.Login(name, password);
             p.WaitFor("UI Root/main/homepage");
@@ -87,10 +91,16 @@ namespace Tests.Support
         private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
         public readonly List<string> Log = new List<string>();
 
-        public PlayerSession(int httpPort)
+        /// <param name="prefKey">a PlayerPrefs string that the player finds already saved, with prefValue</param>
+        public PlayerSession(int httpPort, string prefKey = null, string prefValue = null)
         {
             var dir = Path.Combine(Path.GetTempPath(), "player-" + Process.GetCurrentProcess().Id + "-" + ++_count);
             Directory.CreateDirectory(dir);
+            if (prefKey != null)
+            {
+                File.WriteAllText(Path.Combine(dir, "playerprefs.txt"), Uri.EscapeDataString(prefKey) + "\tstring\t" + Uri.EscapeDataString(prefValue) + "\n");
+            }
+
             var info = new ProcessStartInfo("mono", "\"" + RepoPath("stubs/Player/bin/Debug/net48/Player.exe") + "\"")
             {
                 UseShellExecute = false,

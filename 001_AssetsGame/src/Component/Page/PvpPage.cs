@@ -359,10 +359,11 @@ namespace Assets.Game.Component.Page
             _selfIntro.SetPlayerSync(pp);
             for (var i = 0; i < 3; i++)
             {
-                // Unused slots are hidden here but never re-enabled in this method, so SetPlayer
-                // has to reactivate a slot that was hidden earlier.
+                // Unused slots are hidden; a used slot is shown again, since an earlier, shorter
+                // list may have hidden it.
                 if (i < _opponents.Count)
                 {
+                    _opps[i].gameObject.SetActive(true);
                     _opps[i].SetPlayer(_opponents[i], pp);
                 }
                 else

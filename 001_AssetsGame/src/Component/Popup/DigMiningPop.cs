@@ -304,6 +304,7 @@ namespace Assets.Game.Component.Popup
             this.DigTime = 180;
             this._battlebtn.sprite2D = Res.SpriteGet("JZ_label1");
             this._DigMiningNow.gameObject.SetActive(true);
+            this.CurHasp = true;
             Assets.Game.Component.Page.MiningPage.Instance.CurDigMine = this._id;
             Assets.Game.Component.Page.MiningPage.Instance.DigMineNow(this._id);
         }

@@ -1,0 +1,412 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ServerStub;
+using Tests.Support;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    public class GangFixture : ServerFixture
+    {
+        protected override void Configure(Settings settings)
+        {
+            settings.StartLevel = 10;
+            settings.StartMoney = 1000;
+            settings.GangBoss = 12;
+            settings.GangAttack = 4;
+        }
+
+        /// <summary>A gang led by a new character, made by the test's own call.</summary>
+        public Gang MakeGang(string leader, string name, int power = 0)
+        {
+            var account = MakeCharacter(leader);
+            lock (World.Lock)
+            {
+                var gang = World.CreateGang(account, name, "欢迎加入" + name);
+                gang.Power = power;
+                return gang;
+            }
+        }
+
+        public Account Join(string name, Gang gang, int right = 3)
+        {
+            var account = MakeCharacter(name);
+            lock (World.Lock)
+            {
+                World.JoinGang(account, gang, right);
+            }
+            return account;
+        }
+    }
+
+    /// <summary>
+    /// jobs.md §H 59-76: the gang, from the home screen's gang button, as a person plays it; the
+    /// jobs of a leader and a member run with two players at once.
+    /// </summary>
+    public class GangTests : IClassFixture<GangFixture>
+    {
+        private const string Pre = "UI Root/gangpre/";
+        private const string Pop = "UI Root/GangPop/";
+        private const string Confirm = "UI Root/ConfirmPop/introbox/bgborder/";
+        private readonly GangFixture _server;
+
+        public GangTests(GangFixture server)
+        {
+            _server = server;
+        }
+
+        /// <summary>
+        /// A player logged in to the character, past the feature guides: the game starts one (the
+        /// skill guide, the PVP guide…) for a character of level 5 and up 10 s after the login,
+        /// which takes the player to the home screen, unless its PlayerPrefs mark it done. The
+        /// player's PlayerPrefs folder is the harness's next one.
+        /// </summary>
+        private PlayerSession LoggedIn(string name)
+        {
+            var count = (int)typeof(PlayerSession).GetField("_count", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var dir = Path.Combine(Path.GetTempPath(), "player-" + Process.GetCurrentProcess().Id + "-" + (count + 1));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "playerprefs.txt"), Uri.EscapeDataString(name + "Guide") + "\tstring\t"
+                + Uri.EscapeDataString("#QuickCombat##Market##Skill##Pvp##Mercenary#") + "\n");
+            return _server.LoggedIn(name);
+        }
+
+        /// <summary>Lets frames run until the object at the path shows the text.</summary>
+        private static void Shows(PlayerSession p, string path, string text)
+        {
+            for (var i = 0; i < 50 && !p.Find(path).Any(l => l.Contains(text)); i++)
+            {
+                p.Wait(0.2);
+            }
+            Assert.Contains(text, string.Join("\n", p.Find(path)));
+        }
+
+        /// <summary>
+        /// The home screen's gang button, once the login's own requests are answered (the game
+        /// takes no click while it waits).
+        /// </summary>
+        private static void OpenGang(PlayerSession p, bool inGang = true)
+        {
+            p.Wait(1.5);
+            p.ClickOn("sprite=icon96");
+            p.WaitFor(inGang ? "UI Root/gang/membersbtn" : Pre + "createbtn", 3);
+        }
+
+        [Fact]
+        public void BelowLevelTenTheGangIsClosed()
+        {
+            var account = _server.MakeCharacter("gang_low");
+            account.Client.Self.Level = 9;
+            using (var p = LoggedIn("gang_low"))
+            {
+                p.Wait(1.5);
+                p.ClickOn("sprite=icon96");
+                p.WaitFor("label=\"帮会10级开放\"");
+                Assert.Empty(p.Find(Pre + "createbtn"));
+            }
+        }
+
+        /// <summary>The path of the row (…/itemN) of a list that shows the gang's name.</summary>
+        private static string Row(PlayerSession p, string list, string name)
+        {
+            for (var i = 0; i < 50; i++)
+            {
+                var hit = p.Find("label=\"" + name + "\"").FirstOrDefault(l => l.Contains(list));
+                if (hit != null)
+                {
+                    var path = hit.Split('\t')[0].Trim();
+                    return path.Substring(0, path.IndexOf("/border/"));
+                }
+                p.Wait(0.2);
+            }
+            throw new System.Exception("no row " + name + " in " + list);
+        }
+
+        [Fact]
+        public void RecommendedListSearchLeaderboardThenJoin()
+        {
+            var open = _server.MakeGang("gang_l1", "青龙帮");
+            var strict = _server.MakeGang("gang_l2", "白虎帮", 999999);
+            _server.MakeCharacter("gang_j1");
+            using (var p = LoggedIn("gang_j1"))
+            {
+                // 59: the recommended list; a gang whose condition the player meets has a join button.
+                OpenGang(p, false);
+                var openRow = Row(p, Pre + "defaultList/", "青龙帮");
+                var strictRow = Row(p, Pre + "defaultList/", "白虎帮");
+                Assert.NotEmpty(p.Find(openRow + "/border/contentbg/gang_join"));
+                Assert.Contains("战斗力>999999", p.Find(strictRow + "/border/contentbg/label5")[0]);
+
+                // 61: search by number.
+                p.Click(Pre + "searchbtn");
+                p.Type(Pop + "SearchGang/bgborder/searchValueBg/searchValue", "abc");
+                p.Click(Pop + "SearchGang/bgborder/ok");
+                p.WaitFor("label=\"只支持数字搜索\"");
+                p.Type(Pop + "SearchGang/bgborder/searchValueBg/searchValue", strict.Id.ToString());
+                p.Click(Pop + "SearchGang/bgborder/ok");
+                Assert.Equal(Pre + "seachList/listpanel/item1", Row(p, Pre + "seachList/", "白虎帮"));
+                p.Click(Pre + "searchbtn");
+                p.Type(Pop + "SearchGang/bgborder/searchValueBg/searchValue", "9999");
+                p.Click(Pop + "SearchGang/bgborder/ok");
+                p.Wait(1);
+                Assert.Empty(p.Find(Pre + "seachList/listpanel/item1"));
+
+                // 60: back to the recommended list (already fetched, so no new request).
+                p.Click(Pre + "refreshbtn");
+                Assert.Equal(openRow, Row(p, Pre + "defaultList/", "青龙帮"));
+
+                // 64: the leaderboard.
+                p.Click(Pre + "leaderborderbtn");
+                p.WaitFor("label=\"帮派排行榜\"");
+                Row(p, "UI Root/GangLeaderborderPop/", "白虎帮");
+                p.Click("UI Root/GangLeaderborderPop/bgborder/close");
+
+                // 63: the server checks the power condition, then joining opens the gang page.
+                p.Click(strictRow + "/border");
+                p.WaitFor("label=\"是否要加入 白虎帮 \"");
+                p.Click(Confirm + "ok");
+                p.WaitFor("label=\"战斗力不足，无法加入该帮会\"");
+                p.Click(openRow + "/border/contentbg/gang_join");
+                p.WaitFor("label=\"是否要加入 青龙帮 \"");
+                p.Click(Confirm + "ok");
+                Shows(p, "UI Root/gang/ganginfo/name", "青龙帮");
+                Assert.Equal(open.Id, _server.World.Find("gang_j1").Client.GangId);
+            }
+        }
+
+        /// <summary>Confirms the message box (MessagePop) that shows the text.</summary>
+        private static void ConfirmMessage(PlayerSession p, string text)
+        {
+            p.WaitFor(text);
+            var ok = p.Find("sprite=label25").First(l => l.Contains("UI Root/message/"));
+            p.Click(ok.Split('\t')[0].Trim().Replace("/l", string.Empty));
+        }
+
+        [Fact]
+        public void CreateThenMembersThenQuit()
+        {
+            var account = _server.MakeCharacter("gang_c1");
+            using (var p = LoggedIn("gang_c1"))
+            {
+                // 62: the name and notice are checked before the request; creating costs 300 元宝.
+                OpenGang(p, false);
+                p.Click(Pre + "createbtn");
+                p.Click(Pop + "CreateGang/bgborder/ok");
+                p.WaitFor("label=\"帮会名字不能为空\"");
+                p.Type(Pop + "CreateGang/bgborder/createNameBg/createName", "傻逼帮");
+                p.Click(Pop + "CreateGang/bgborder/ok");
+                p.WaitFor("label=\"帮会名字中含有敏感词\"");
+                p.Type(Pop + "CreateGang/bgborder/createNameBg/createName", "朱雀帮");
+                p.Type(Pop + "CreateGang/bgborder/createNoticeBg/createNotice", "傻逼");
+                p.Click(Pop + "CreateGang/bgborder/ok");
+                p.WaitFor("label=\"帮会公告中含有敏感词\"");
+                p.Type(Pop + "CreateGang/bgborder/createNoticeBg/createNotice", "同心协力");
+                p.Click(Pop + "CreateGang/bgborder/ok");
+                Shows(p, "UI Root/gang/ganginfo/name", "朱雀帮");
+                Shows(p, "UI Root/gang/ganginfo/noticebg/notice", "公告:同心协力");
+                Assert.Equal(700, account.Client.Money);
+
+                // 67: the members, the leader first.
+                p.Click("UI Root/gang/membersbtn");
+                Shows(p, "UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label2", "gang_c1");
+                Shows(p, "UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label4", "帮主");
+                Shows(p, "UI Root/gangmemberpop/membercount", "帮会人数：1/25");
+
+                // 68: quitting goes back to the gang list.
+                p.Click("UI Root/gangmemberpop/gang_quit");
+                ConfirmMessage(p, "确认要退出帮会？");
+                p.WaitFor(Pre + "createbtn");
+                Assert.Equal(0, account.Client.GangId);
+                Assert.DoesNotContain(_server.World.Gangs, g => g.Name == "朱雀帮");
+            }
+        }
+
+        [Fact]
+        public void SignInTwiceThenExchangeInTheStore()
+        {
+            var gang = _server.MakeGang("gang_s0", "玄武帮");
+            var account = _server.Join("gang_s1", gang);
+            account.Client.GangValue = 100;
+            account.Client.TotalGangValue = 100;
+            using (var p = LoggedIn("gang_s1"))
+            {
+                // 65: the sign-in gives contribution once a day.
+                OpenGang(p);
+                Shows(p, "UI Root/gang/ganginfo/name", "玄武帮");
+                p.Click("UI Root/gang/signinbtn");
+                p.WaitFor("label=\"成功签到\"");
+                p.WaitFor("label=\"获得公会贡献20\"");
+                Shows(p, "UI Root/gang/store/contributionvalue", "120/120");
+                p.Click("UI Root/gang/signinbtn");
+                p.WaitFor("label=\"你今天已经签到过了\"");
+
+                // 66: goods for contribution.
+                p.Click("UI Root/gang/storebtn");
+                p.WaitFor("label=\"强化玄晶\"");
+                p.Click("UI Root/gang/store/item0/b#4");
+                p.WaitFor("label=\"兑换成功\"");
+                Shows(p, "UI Root/gang/store/contributionvalue", "70/120");
+                Assert.Equal(5, account.Client.Items[17].Count);
+                p.Click("UI Root/gang/store/item3/b#4");
+                p.WaitFor("label=\"贡献不足\"");
+                Assert.Equal(70, account.Client.GangValue);
+            }
+        }
+
+        [Fact]
+        public void TheLeaderSetsTheConditionAndTheNotice()
+        {
+            var gang = _server.MakeGang("gang_m0", "飞鹰帮");
+            using (var p = LoggedIn("gang_m0"))
+            {
+                OpenGang(p);
+                Shows(p, "UI Root/gang/ganginfo/name", "飞鹰帮");
+                p.Click("UI Root/gang/membersbtn");
+                p.Click("UI Root/gangmemberpop/gang_manage");
+                Shows(p, Pop + "ManageGang/bgborder/conditionBg/condition", "战斗力大于0才可加入");
+
+                // 69: the join power condition is a number.
+                p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "很强");
+                p.Click(Pop + "ManageGang/bgborder/setconditionbtn");
+                p.WaitFor("label=\"战斗力力需为大于0的数字\"");
+                p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "500");
+                p.Click(Pop + "ManageGang/bgborder/setconditionbtn");
+                p.WaitFor("label=\"设置成功\"");
+                Shows(p, Pop + "ManageGang/bgborder/conditionBg/condition", "战斗力大于500才可加入");
+                Assert.Equal(500, gang.Power);
+
+                // 70: the notice.
+                p.Type(Pop + "ManageGang/bgborder/manageNoticeBg/manageNotice", "傻逼");
+                p.Click(Pop + "ManageGang/bgborder/setNoticebtn");
+                p.WaitFor("label=\"帮会公告中含有敏感词\"");
+                p.Type(Pop + "ManageGang/bgborder/manageNoticeBg/manageNotice", "今晚一起打首领");
+                p.Click(Pop + "ManageGang/bgborder/setNoticebtn");
+                Shows(p, "UI Root/gang/ganginfo/noticebg/notice", "公告:今晚一起打首领");
+                Assert.Equal("今晚一起打首领", gang.Notice);
+            }
+        }
+
+        /// <summary>The member box of the second row of the member list (the other member).</summary>
+        private static void OpenOtherMember(PlayerSession p, string name)
+        {
+            // The member list stays up under the member's box: close it to see the new places.
+            if (p.Find("UI Root/gangmemberpop/close").Count > 0)
+            {
+                p.Click("UI Root/gangmemberpop/close");
+            }
+            p.Click("UI Root/gang/membersbtn");
+            Shows(p, "UI Root/gangmemberpop/memberpanel/item2/border/contentbg/label2", name);
+            p.Click("UI Root/gangmemberpop/memberpanel/item2/border");
+            Shows(p, Pop + "memberpopbox/bgborder/memberBg/memname", name);
+        }
+
+        [Fact]
+        public void DeputyRemovedThenLeadershipHandedOverThenKicked()
+        {
+            var gang = _server.MakeGang("gang_r0", "长风帮");
+            var leader = _server.World.Find("gang_r0");
+            var member = _server.Join("gang_r1", gang);
+            using (var l = LoggedIn("gang_r0"))
+            using (var m = LoggedIn("gang_r1"))
+            {
+                OpenGang(l);
+                OpenGang(m);
+
+                // 72: appoint a deputy, remove it; the member is told each time.
+                OpenOtherMember(l, "gang_r1");
+                Assert.NotEmpty(l.Find(Pop + "memberpopbox/bgborder/kickout"));
+                l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
+                l.WaitFor("label=\"设置副帮主成功\"");
+                m.WaitFor("label=\"您已被提升为副帮主\"");
+                Assert.Equal(2, member.GangRight);
+                OpenOtherMember(l, "gang_r1");
+                l.Click(Pop + "memberpopbox/bgborder/removeDeputy");
+                l.WaitFor("label=\"解除副帮主成功\"");
+                m.WaitFor("label=\"您已被解除副帮主\"");
+                Assert.Equal(3, member.GangRight);
+
+                // 73: hand the leadership over to a deputy.
+                OpenOtherMember(l, "gang_r1");
+                l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
+                l.WaitFor("label=\"设置副帮主成功\"");
+                OpenOtherMember(l, "gang_r1");
+                l.Click(Pop + "memberpopbox/bgborder/appointLeader");
+                l.WaitFor("label=\"移交帮主成功\"");
+                m.WaitFor("label=\"您已被提升为帮主\"");
+                Assert.Equal(1, member.GangRight);
+                Assert.Equal(3, leader.GangRight);
+
+                // 71: the new leader kicks the old one out, who goes back to the gang list.
+                OpenOtherMember(m, "gang_r0");
+                m.Click(Pop + "memberpopbox/bgborder/kickout");
+                m.WaitFor("label=\"踢人成功\"");
+                l.WaitFor("label=\"您已被踢出帮会\"");
+                l.WaitFor(Pre + "createbtn");
+                Assert.Equal(0, leader.Client.GangId);
+            }
+        }
+
+        [Fact]
+        public void BossOpenedStruckRankedUntilItsTimeEnds()
+        {
+            const string Boss = "UI Root/gang/signin/bossbg/";
+            var gang = _server.MakeGang("gang_b0", "铁血帮");
+            var leader = _server.World.Find("gang_b0");
+            var member = _server.Join("gang_b1", gang);
+            lock (_server.World.Lock)
+            {
+                World.BossCounts(gang);
+                gang.BossDayMax = 1;
+            }
+            using (var l = LoggedIn("gang_b0"))
+            using (var m = LoggedIn("gang_b1"))
+            {
+                OpenGang(l);
+                OpenGang(m);
+
+                // 74: the leader opens the raid (free this week) and hits the boss; the member
+                // online is told and joins it.
+                l.Click(Boss + "_bossSet/battle#0");
+                ConfirmMessage(l, "本次为免费次数");
+                var hit = leader.Client.Self.Power;
+                Shows(l, Boss + "_bossStart/dmg", "-" + hit);
+                Shows(l, Boss + "_bossStart/HP/HPlabel", "/5000000");
+                Shows(m, Boss + "_bossStart/dmg", "-" + member.Client.Self.Power);
+                Assert.True(gang.BossOn);
+                Assert.Equal(0, gang.BossWeekFree);
+
+                // 75: a strike costs 20 元宝 and hits for 24.
+                l.Click(Boss + "_bossStart/battle#1");
+                ConfirmMessage(l, "是否花费20元宝进行一次强击");
+                Shows(l, Boss + "_bossStart/t1#1", "强击：1/5");
+                Shows(l, Boss + "_bossStart/dmg", "-" + (24 * hit));
+                Assert.Equal(980, leader.Client.Money);
+
+                // 76: the damage ranking (as the last full list showed it: the member's has both).
+                l.Click(Boss + "_bossStart/battle#0");
+                Shows(l, "UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2", "gang_b0");
+                Shows(l, "UI Root/gangRankPop/lv", "我的排名:1");
+                l.Click("UI Root/gangRankPop/Closed");
+                m.Click(Boss + "_bossStart/battle#0");
+                Shows(m, "UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2", "gang_b0");
+                Shows(m, "UI Root/gangRankPop/memberpanel/item2/border/contentbg/label2", "gang_b1");
+                Shows(m, "UI Root/gangRankPop/lv", "我的排名:2");
+                m.Click("UI Root/gangRankPop/Closed");
+
+                // The fighters hit again on their own; at the raid's end (gang-boss seconds) the
+                // page goes back, and the day's openings are used up.
+                l.WaitFor(Boss + "_bossSet/battle#0", 20);
+                Assert.False(gang.BossOn);
+                Assert.True(gang.Ranks[member.Client.Id].Hurt > member.Client.Self.Power);
+                l.Click(Boss + "_bossSet/battle#0");
+                l.WaitFor("label=\"今日挑战次数已用尽\"");
+                m.WaitFor(Boss + "_bossSet/battle#0", 5);
+                m.Click(Boss + "_bossSet/battle#0");
+                m.WaitFor("label=\"只有帮主和副帮主可以开启匈奴入侵\"");
+            }
+        }
+    }
+}
