@@ -61,8 +61,8 @@ namespace ServerStub
         /// <summary>
         /// The last raid's times (its end past once it is over), null before the first.
         /// </summary>
-        public string BossBegin;
-        public string BossEnd;
+        public DateTime? BossBegin;
+        public DateTime? BossEnd;
         public bool BossOn;
 
         /// <summary>
@@ -167,11 +167,19 @@ namespace ServerStub
                 BossWeekFree = gang.BossWeekFree,
                 BossDayMax = gang.BossDayMax,
                 BossLevel = gang.BossLevel,
-                BossBeginTimeStr = gang.BossBegin ?? "null",
-                BossEndTimeStr = gang.BossEnd ?? "null",
+                BossBeginTimeStr = Time(gang.BossBegin),
+                BossEndTimeStr = Time(gang.BossEnd),
                 BossLastTimeStr = "null",
                 ServiceTime = Rules.Now()
             };
+        }
+
+        /// <summary>
+        /// A time as the client reads it (Rules.Now's form), "null" for none.
+        /// </summary>
+        public static string Time(DateTime? time)
+        {
+            return time.HasValue ? time.Value.ToString("yyyy-MM-dd HH:mm:ss") : "null";
         }
 
         /// <summary>
@@ -180,8 +188,8 @@ namespace ServerStub
         public void OpenRaid(Gang gang)
         {
             var now = DateTime.Now;
-            gang.BossBegin = now.ToString("yyyy-MM-dd HH:mm:ss");
-            gang.BossEnd = now.AddSeconds(Settings.GangBoss).ToString("yyyy-MM-dd HH:mm:ss");
+            gang.BossBegin = now;
+            gang.BossEnd = now.AddSeconds(Settings.GangBoss);
             gang.BossOn = true;
             gang.Ranks.Clear();
             gang.LastHits.Clear();
@@ -227,7 +235,7 @@ namespace ServerStub
                 var now = DateTime.Now;
                 foreach (var gang in Gangs.Where(g => g.BossOn).ToList())
                 {
-                    if (now >= Convert.ToDateTime(gang.BossEnd))
+                    if (now >= gang.BossEnd)
                     {
                         gang.BossOn = false;
                         foreach (var member in Members(gang).Where(a => a.Session != null))
@@ -271,8 +279,8 @@ namespace ServerStub
                 return rp;
             }
             rp.Gbrs = gang.Ranks.Values.OrderBy(r => r.Rank).ToList();
-            rp.BossBeginTime = gang.BossBegin;
-            rp.BossEndTime = gang.BossEnd;
+            rp.BossBeginTime = Time(gang.BossBegin);
+            rp.BossEndTime = Time(gang.BossEnd);
             GangBossRankVO own;
             DateTime last;
             if (gang.Ranks.TryGetValue(account.Client.Id, out own))
@@ -281,7 +289,7 @@ namespace ServerStub
             }
             if (gang.LastHits.TryGetValue(account.Client.Id, out last))
             {
-                rp.BossLastTime = last.ToString("yyyy-MM-dd HH:mm:ss");
+                rp.BossLastTime = Time(last);
             }
             return rp;
         }

@@ -211,9 +211,12 @@ namespace ServerStub
             {
                 Rules.AddItems(client, Rules.StoneId, result.Stone);
             }
-            if (boss || (account.Wins + 1) % Math.Max(1, _world.Settings.DropEvery) == 0)
+            // A character's first win always drops, a weapon, which the new-player guide then has
+            // the player wear.
+            var first = account.Wins == 0;
+            if (boss || first || (account.Wins + 1) % Math.Max(1, _world.Settings.DropEvery) == 0)
             {
-                var equip = DropEquip(self, level, boss);
+                var equip = DropEquip(self, level, boss, first);
                 int sold;
                 rp.DropEquip = KeepOrSell(client, equip, out sold);
                 rp.Sold = sold;
@@ -232,12 +235,14 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// A dropped equip of a random slot type: white to purple, a boss's green to orange.
+        /// A dropped equip of a random slot type (the first win's, a weapon): white to purple, a
+        /// boss's green to orange.
         /// </summary>
-        private static Equip DropEquip(Player self, int level, bool boss)
+        private static Equip DropEquip(Player self, int level, bool boss, bool weapon)
         {
             var types = (EQUIP_TYPE[])Enum.GetValues(typeof(EQUIP_TYPE));
-            return Rules.NewEquip(types[Rules.Dice.Next(types.Length)], self.Career, level, boss ? 2 + Rules.Dice.Next(3) : Rules.Dice.Next(4));
+            var type = weapon ? EQUIP_TYPE.MAIN_HAND : types[Rules.Dice.Next(types.Length)];
+            return Rules.NewEquip(type, self.Career, level, boss ? 2 + Rules.Dice.Next(3) : Rules.Dice.Next(4));
         }
 
         /// <summary>
@@ -337,7 +342,7 @@ namespace ServerStub
                 AddExp(self, exp);
                 if (rp.Win % Math.Max(1, _world.Settings.DropEvery) == 0)
                 {
-                    var equip = DropEquip(self, level, false);
+                    var equip = DropEquip(self, level, false, false);
                     int sold;
                     var slot = KeepOrSell(client, equip, out sold);
                     rp.Droped[equip.VA.Count]++;

@@ -42,18 +42,6 @@ namespace Tests.Jobs
             return p;
         }
 
-        /// <summary>
-        /// Lets frames run until the object at the path shows the detail (a label, a sprite).
-        /// </summary>
-        private static void WaitShows(PlayerSession p, string path, string detail)
-        {
-            for (var i = 0; i < 75 && !p.Find(path).Any(l => l.Contains(detail)); i++)
-            {
-                p.Wait(0.2);
-            }
-            Assert.Contains(detail, p.WaitFor(path));
-        }
-
         private int Money(string name)
         {
             lock (_server.World.Lock)
@@ -96,7 +84,7 @@ namespace Tests.Jobs
             {
                 p.WaitFor("label=\"[510800]20级冲级大礼包\"");
                 p.Click(Page + "chongji/bg#1/Go#1/get");
-                WaitShows(p, Page + "chongji/bg#1/Go#1/get/tip1", "sprite=Hd_label7");
+                p.WaitFor(Page + "chongji/bg#1/Go#1/get/tip1\tsprite=Hd_label7");
                 p.WaitFor("label=\"获得了初级英雄帖*2\"");
                 Assert.Equal(1100, Money("rush01"));
 
@@ -143,14 +131,14 @@ namespace Tests.Jobs
 
                 p.Click(rows + "item2/get");
                 p.WaitFor("label=\"领取成功!\"");
-                WaitShows(p, rows + "item2/get", "sprite=icon17");
+                p.WaitFor(rows + "item2/get\tsprite=icon17");
                 Assert.Equal(1050, Money("bag02"));
 
                 p.Click(rows + "item3/get");
                 p.WaitFor("label=\"等级不足，无法领取\"");
                 Assert.Equal(1050, Money("bag02"));
                 p.Click("UI Root/bottomBar/b1");
-                WaitShows(p, "UI Root/main/homepage/Go#0", "label=\"1050\"");
+                p.WaitFor("UI Root/main/homepage/Go#0\tlabel=\"1050\"");
             }
         }
 
@@ -166,7 +154,7 @@ namespace Tests.Jobs
                 p.Wait(1);
                 // Taps while the wheel turns send nothing.
                 p.Click(wheel + "start");
-                WaitShows(p, "UI Root/Award/Go#1", "sprite=item18");
+                p.WaitFor("UI Root/Award/Go#1\tsprite=item18");
                 p.WaitFor("label=\"[510800]菩提果*1\"");
                 var account = _server.World.Find("wheel01");
                 Assert.Equal(1, account.WheelSpins);
@@ -179,7 +167,7 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"[510800]您已经抽取1次，是否消耗100元宝转一次江湖罗盘\"");
                 p.Click("UI Root/message/b#3");
                 p.Click("UI Root/bottomBar/b1");
-                WaitShows(p, "UI Root/main/homepage/Go#0", "label=\"900\"");
+                p.WaitFor("UI Root/main/homepage/Go#0\tlabel=\"900\"");
                 Assert.Equal(900, Money("wheel01"));
                 Assert.Equal(2, account.WheelSpins);
             }
@@ -220,7 +208,7 @@ namespace Tests.Jobs
 
                 p.Click(rows + "Go#0/bg/b#1");
                 p.WaitFor("label=\"获得了高级英雄帖*2\"");
-                WaitShows(p, rows + "Go#0/bg/b#1", "sprite=icon17");
+                p.WaitFor(rows + "Go#0/bg/b#1\tsprite=icon17");
                 var account = _server.World.Find("wheel03");
                 Assert.Equal(20, account.Client.Items[17].Count);
 
@@ -244,7 +232,7 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"红包剩余次数: [ffea00]0\"");
                 var got = Money("red01") - 1000;
                 Assert.InRange(got, 1, 88);
-                WaitShows(p, market + "getbag/count#0", "label=\"[ffea00]" + got + "\"");
+                p.WaitFor(market + "getbag/count#0\tlabel=\"[ffea00]" + got + "\"");
                 p.WaitFor("label=\"获得了元宝*" + got + "\"");
                 p.Click(market + "getbag");
                 p.Wait(1);
@@ -274,7 +262,7 @@ namespace Tests.Jobs
                 Assert.Contains("label=\"2\"", p.WaitFor("UI Root/AcitvitySongPop/day"));
                 p.Click("UI Root/AcitvitySongPop/get");
                 p.WaitFor("label=\"获得了5级宝石*1\"");
-                WaitShows(p, "UI Root/AcitvitySongPop/get", "sprite=Act_icon3");
+                p.WaitFor("UI Root/AcitvitySongPop/get\tsprite=Act_icon3");
                 Assert.Equal(10, _server.World.Find("song01").Client.Items[17].Count);
 
                 p.Click("UI Root/AcitvitySongPop/get");
@@ -301,7 +289,7 @@ namespace Tests.Jobs
             {
                 p.WaitFor("UI Root/main/homepage/FristBuy");
                 p.Click("UI Root/main/homepage/FristBuy");
-                WaitShows(p, "UI Root/ActivityFristBuyPop/weapon/name", "label=\"[510800]" + Rules.FirstRechargeGift(client).Rewards[4].Name + "\"");
+                p.WaitFor("UI Root/ActivityFristBuyPop/weapon/name\tlabel=\"[510800]" + Rules.FirstRechargeGift(client).Rewards[4].Name + "\"");
                 p.Click("UI Root/ActivityFristBuyPop/get");
                 p.WaitFor("label=\"首次充值后才能领取\"");
                 Assert.False(client.Items.ContainsKey(20));

@@ -35,31 +35,6 @@ namespace Tests.Jobs
             _server = server;
         }
 
-        private static void Confirm(PlayerSession p)
-        {
-            p.ClickOn("sprite=label25", true);
-        }
-
-        /// <summary>
-        /// Lets frames run until the check holds (at most 15 s).
-        /// </summary>
-        private static void Eventually(PlayerSession p, Func<bool> check)
-        {
-            for (var i = 0; i < 75 && !check(); i++)
-            {
-                p.Wait(0.2);
-            }
-            Assert.True(check());
-        }
-
-        /// <summary>
-        /// Lets frames run until the label at the path shows the text.
-        /// </summary>
-        private static void Shows(PlayerSession p, string path, string text)
-        {
-            Eventually(p, () => p.Find("label=\"" + text + "\"").Any(l => l.Trim().StartsWith(path + "\t")));
-        }
-
         [Fact]
         public void AutoCombatWinsSilverExperienceAndEquipsAndTheStatisticsShowThem()
         {
@@ -72,15 +47,16 @@ namespace Tests.Jobs
                 p.WaitFor("获得装备", 40);
                 lock (_server.World.Lock)
                 {
-                    Assert.True(account.Wins >= 2);
+                    Assert.True(account.Wins >= 1);
                     Assert.True(account.Client.Gold > gold);
                     Assert.True(account.Client.Self.Exp > 0 || account.Client.Self.Level > 1);
-                    Assert.Contains(account.Client.AllESlots.Values, s => s.HId == string.Empty && s.Equip.Eid > 0);
+                    // The first win's drop is a weapon.
+                    Assert.Contains(account.Client.AllESlots.Values, s => s.HId == string.Empty && s.Equip.Eid > 0 && s.Equip.Type == EQUIP_TYPE.MAIN_HAND);
                 }
                 p.ClickOn("sprite=icon52");
                 p.WaitFor("平均银两：");
                 p.WaitFor("胜率：100%");
-                Eventually(p, () => p.Find("升级还需经验：" + account.Client.Self.NextExp).Count > 0);
+                p.Until(() => p.Find("升级还需经验：" + account.Client.Self.NextExp).Count > 0);
                 Assert.Empty(account.Session.Errors);
             }
         }
@@ -98,7 +74,7 @@ namespace Tests.Jobs
                 p.WaitFor("世界地图");
                 p.Click(Map + "sv/m#2/bg");
                 p.WaitFor("确定切换地图吗?");
-                Confirm(p);
+                p.ClickOn("sprite=label25", true);
                 p.Click("UI Root/bottomBar/b3");
                 p.WaitFor("label=\"华山脚下\"");
                 Assert.Equal(3, account.Client.Map);
@@ -106,7 +82,7 @@ namespace Tests.Jobs
                 p.Click(MapBtn);
                 p.Click(Map + "sv/m#0/bg");
                 p.WaitFor("切换到当前地图，挂机收益将会降低，是否切换?");
-                Confirm(p);
+                p.ClickOn("sprite=label25", true);
                 p.Click("UI Root/bottomBar/b3");
                 p.WaitFor("label=\"新手村\"");
                 Assert.Equal(1, account.Client.Map);
@@ -132,7 +108,7 @@ namespace Tests.Jobs
                 Assert.Equal(Rules.DayBossCount - 1, account.Client.Self.BossCount);
                 Assert.True(Rules.ItemCount(account.Client, Rules.StoneId) > 0);
                 p.Click(MapBtn);
-                Shows(p, Map + "challenge", "2");
+                p.WaitFor(Map + "challenge\tlabel=\"2\"");
                 p.WaitFor(Map + "sv/m#1/name");
             }
         }
@@ -151,7 +127,7 @@ namespace Tests.Jobs
                 p.WaitFor("当前拥有2");
                 p.ClickOn("sprite=label134", true);
                 p.WaitFor("挑战首领次数加1");
-                Shows(p, Map + "challenge", "1");
+                p.WaitFor(Map + "challenge\tlabel=\"1\"");
                 Assert.Equal(1, account.Client.Self.BossCount);
                 Assert.Equal(1, Rules.ItemCount(account.Client, Handlers.BossTicketId));
             }
@@ -179,15 +155,15 @@ namespace Tests.Jobs
                 p.Click("UI Root/bottomBar/b1");
                 // Between two fights (the server pays a fight at once, the screen after its
                 // playback) the home screen's silver is the server's, the sweep's included.
-                Eventually(p, () => p.Find("label=\"" + account.Client.Gold + "\"").Count > 0);
+                p.Until(() => p.Find("label=\"" + account.Client.Gold + "\"").Count > 0);
                 p.Click("UI Root/bottomBar/b3");
                 p.Click(MapBtn);
 
                 p.Click(Map + "b#6");
                 p.WaitFor("增加挑战次数,将消耗50元宝,确定继续?");
-                Confirm(p);
+                p.ClickOn("sprite=label25", true);
                 p.WaitFor("挑战首领次数加1");
-                Shows(p, Map + "challenge", "3");
+                p.WaitFor(Map + "challenge\tlabel=\"3\"");
                 Assert.Equal(50, account.Client.Money);
                 Assert.Equal(1, account.Client.Self.BossCountBuy);
 
@@ -209,7 +185,7 @@ namespace Tests.Jobs
                 p.Click("UI Root/bottomBar/b3");
                 p.Click(QuickCombatBtn);
                 p.WaitFor("快速战斗");
-                Confirm(p);
+                p.ClickOn("sprite=label25", true);
                 p.WaitFor("快速战斗报告");
                 p.WaitFor("2小时");
                 Assert.Equal(10, account.Client.Money);
@@ -227,7 +203,7 @@ namespace Tests.Jobs
             {
                 p.Click("UI Root/bottomBar/b3");
                 p.Click(QuickCombatBtn);
-                Confirm(p);
+                p.ClickOn("sprite=label25", true);
                 p.WaitFor("元宝不足");
                 Assert.Equal(0, account.Client.Self.QuickBattleCount);
             }

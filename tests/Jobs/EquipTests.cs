@@ -15,6 +15,9 @@ namespace Tests.Jobs
             // Reinforcing succeeds below the row's rate: +1 (100%) succeeds, +2 (95%) fails.
             settings.ReinforceRoll = 97;
             settings.StartGold = 100000;
+            // One fight at login and no drops, so the bag and the silver stay as the tests set.
+            settings.CombatWait = 3600000;
+            settings.DropEvery = 1000;
         }
     }
 
@@ -91,10 +94,25 @@ namespace Tests.Jobs
             p.Click(path.Substring(0, path.LastIndexOf('/')));
         }
 
-        /// <summary>Taps a button by the sprite of its label.</summary>
-        private static void Tap(PlayerSession p, string labelSprite)
+        /// <summary>
+        /// The player on the home screen, past the one fight it starts at login (whose silver
+        /// would otherwise land in the middle of a test); the character counts as past its first
+        /// win, which always drops a weapon.
+        /// </summary>
+        private PlayerSession Home(Account a)
         {
-            p.ClickOn("sprite=" + labelSprite, true);
+            a.Wins = 1;
+            var p = _server.LoggedIn(a.Name);
+            try
+            {
+                _server.Until(() => a.Fights > 0);
+            }
+            catch
+            {
+                p.Dispose();
+                throw;
+            }
+            return p;
         }
 
         [Fact]
@@ -109,7 +127,7 @@ namespace Tests.Jobs
                 weapon.Slots[2].GLv = 6;
                 a.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip = weapon;
             }
-            using (var p = _server.LoggedIn("eqchar"))
+            using (var p = Home(a))
             {
                 p.Click(CharTab);
                 p.WaitFor("label=\"Lv.1\"");
@@ -121,7 +139,7 @@ namespace Tests.Jobs
                 p.ClickOn("sprite=icon24");
                 p.WaitFor("label=\"更多属性\"");
                 p.WaitFor("Lv.1 eqchar");
-                Tap(p, "label37");
+                p.ClickOn("sprite=label37", true);
 
                 p.Click("UI Root/char/slots");
                 p.WaitFor("label=\"[510800]7级\"");
@@ -140,17 +158,17 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.RING, 12, 0, 5103).Score = 0;
             ToBag(a, EQUIP_TYPE.RING, 11, 0, 5104).Score = 0;
             KeepFree(a, 1);
-            using (var p = _server.LoggedIn("eqwear"))
+            using (var p = Home(a))
             {
                 p.Click(CharTab);
-                Tap(p, "label94");
+                p.ClickOn("sprite=label94", true);
                 p.WaitFor("sprite=equip5101");
                 Assert.Equal(5101, Worn(a, EQUIP_TYPE.HELMET).Eid);
                 Assert.NotEqual(5102, Worn(a, EQUIP_TYPE.MAIN_HAND).Eid);
                 Assert.NotEqual(5103, Worn(a, EQUIP_TYPE.RING).Eid);
 
                 TapCell(p, "equip1109");
-                Tap(p, "label61");
+                p.ClickOn("sprite=label61", true);
                 var row = p.PathOf("sprite=equip5103");
                 p.Click(row.Substring(0, row.IndexOf("/cell/")) + "/BtnWear");
                 p.WaitFor("label=\"无法装备超过当前等级10级的装备\"");
@@ -160,7 +178,7 @@ namespace Tests.Jobs
                 Assert.Equal(5104, Worn(a, EQUIP_TYPE.RING).Eid);
 
                 TapCell(p, "equip5101");
-                Tap(p, "label66");
+                p.ClickOn("sprite=label66", true);
                 p.WaitFor("sprite=icon34");
                 lock (_server.World.Lock)
                 {
@@ -170,7 +188,7 @@ namespace Tests.Jobs
                 }
 
                 TapCell(p, "equip5104");
-                Tap(p, "label66");
+                p.ClickOn("sprite=label66", true);
                 p.WaitFor("label=\"背包已满,无法脱下\"");
                 Assert.Equal(5104, Worn(a, EQUIP_TYPE.RING).Eid);
             }
@@ -183,43 +201,44 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.MAIN_HAND, 1, 2, 5201);
             ToBag(a, EQUIP_TYPE.HELMET, 1, 0, 5202).RLevel = 20;
             Items(a, 17, 10);
-            using (var p = _server.LoggedIn("eqrein"))
+            using (var p = Home(a))
             {
                 p.Click(PackTab);
                 TapCell(p, "equip5201");
-                Tap(p, "label53");
+                p.ClickOn("sprite=label53", true);
                 p.WaitFor("强化成功率:[005102]100%");
                 p.WaitFor("玄晶消耗:3(当前拥有:10)");
-                p.WaitFor("银两消耗:1250(当前拥有:100000)");
-                Tap(p, "label60");
+                p.WaitFor("银两消耗:1250(当前拥有:");
+                var gold = a.Client.Gold;
+                p.ClickOn("sprite=label60", true);
                 p.WaitFor("强化成功率:[005102]95%");
                 p.WaitFor("玄晶消耗:5(当前拥有:7)");
                 lock (_server.World.Lock)
                 {
                     Assert.Equal(1, a.Client.AllESlots.Values.Single(e => e.Equip.Eid == 5201).Equip.RLevel);
-                    Assert.Equal(100000 - 1250, a.Client.Gold);
+                    Assert.Equal(gold - 1250, a.Client.Gold);
                     Assert.Equal(7, a.Client.Items[17].Count);
                 }
 
-                Tap(p, "label60");
+                p.ClickOn("sprite=label60", true);
                 p.WaitFor("label=\"强化失败\"");
                 Assert.Equal(1, a.Client.AllESlots.Values.Single(e => e.Equip.Eid == 5201).Equip.RLevel);
-                Tap(p, "label58");
+                p.ClickOn("sprite=label58", true);
                 p.WaitFor("武器 +1");
 
-                Tap(p, "label40");
-                p.WaitFor("消耗银两：[-][1a5b15]600[-][510800](当前拥有：[-][1a5b15]98750");
-                Tap(p, "label28");
-                p.WaitFor("(当前拥有：[-][1a5b15]98150");
-                Assert.Equal(98150, a.Client.Gold);
+                p.ClickOn("sprite=label40", true);
+                p.WaitFor("消耗银两：[-][1a5b15]600[-]");
+                gold = a.Client.Gold;
+                p.ClickOn("sprite=label28", true);
+                _server.Until(() => a.Client.Gold == gold - 600);
                 p.ClickOn("UI Root/recast/b#2");
                 p.WaitFor("武器 +1");
 
-                Tap(p, "label37");
+                p.ClickOn("sprite=label37", true);
                 TapCell(p, "equip5202");
-                Tap(p, "label53");
+                p.ClickOn("sprite=label53", true);
                 p.WaitFor("已强化至最高等级");
-                Tap(p, "label60");
+                p.ClickOn("sprite=label60", true);
                 p.WaitFor("label=\"已强化到最高等级\"");
             }
         }
@@ -233,11 +252,11 @@ namespace Tests.Jobs
             Items(a, 3, 4);
             Items(a, 16, 1);
             const string Confirm = "UI Root/GemCombinePop/Go#2";
-            using (var p = _server.LoggedIn("eqgem"))
+            using (var p = Home(a))
             {
                 p.Click(PackTab);
                 TapCell(p, "equip5301");
-                Tap(p, "label15");
+                p.ClickOn("sprite=label15", true);
                 p.Click(p.Find("sprite=icon34").First(l => l.Contains("UI Root/insert/")).Split('\t')[0].Trim());
                 p.WaitFor("label=\"选择宝石\"");
                 TapItem(p, "UI Root/choseGem/", "3级宝石");
@@ -246,29 +265,30 @@ namespace Tests.Jobs
                 Assert.Equal(3, cloth().Slots[0].GLv);
                 Assert.Equal(3, a.Client.Items[3].Count);
 
-                Tap(p, "label47");
+                p.ClickOn("sprite=label47", true);
                 p.WaitFor("未镶嵌");
                 Assert.Equal(0, cloth().Slots.Sum(g => g.GLv));
                 Assert.Equal(4, a.Client.Items[3].Count);
                 p.Click("UI Root/insert/close");
 
-                Tap(p, "label37");
+                p.ClickOn("sprite=label37", true);
                 p.Click(ItemsTab);
-                Tap(p, "label11");
+                p.ClickOn("sprite=label11", true);
                 p.WaitFor("label=\"宝石合成\"");
                 p.Click("UI Root/GemCombinePop/b#4/+");
                 p.WaitFor("UI Root/GemCombinePop/b#4/Go#4\tlabel=\"1\"");
+                var gold = a.Client.Gold;
                 p.Click(Confirm);
                 p.WaitFor("获得了2级宝石*1");
                 Assert.Equal(1, a.Client.Items[1].Count);
                 Assert.Equal(1, a.Client.Items[2].Count);
-                Assert.Equal(100000 - 6000, a.Client.Gold);
+                Assert.Equal(gold - 6000, a.Client.Gold);
 
                 TapItem(p, "UI Root/GemCombinePop/", "16级宝石");
                 p.Click(Confirm);
                 p.WaitFor("label=\"已达到最高等级宝石不能继续合成\"");
 
-                Tap(p, "label69");
+                p.ClickOn("sprite=label69", true);
                 TapItem(p, "UI Root/GemCombinePop/", "3级宝石");
                 p.Click("UI Root/GemCombinePop/b#4/+");
                 p.WaitFor("UI Root/GemCombinePop/b#4/Go#4\tlabel=\"1\"");
@@ -298,20 +318,21 @@ namespace Tests.Jobs
                 a.Client.Forge = Rules.NewEquip(EQUIP_TYPE.RING, 1, 1, 3);
                 a.Client.Forge.Eid = 5404;
             }
-            using (var p = _server.LoggedIn("eqmelt"))
+            using (var p = Home(a))
             {
                 p.ClickOn("sprite=icon97");
                 p.WaitFor("UI Root/reforge/Go/Go/Go\tlabel=\"600\"");
-                Tap(p, "label51");
+                p.ClickOn("sprite=label51", true);
                 p.WaitFor("500(当前拥有：600)");
-                Tap(p, "label90");
+                p.ClickOn("sprite=label90", true);
                 p.WaitFor("label=\"背包已满\"");
                 p.Click("UI Root/forge/close");
 
-                Tap(p, "label42");
-                Tap(p, "label26");
+                p.ClickOn("sprite=label42", true);
+                var gold = a.Client.Gold;
+                p.ClickOn("sprite=label26", true);
                 p.WaitFor("熔炉中有橙装，是否继续熔炼");
-                Tap(p, "label25");
+                p.ClickOn("sprite=label25", true);
                 // 10 + 90 + 250 熔炼值, the +2's 玄晶 (2 + 4) and half its 银两 (1500).
                 p.WaitFor("获得350点熔炼值");
                 p.WaitFor("获得6个强化玄晶");
@@ -325,11 +346,11 @@ namespace Tests.Jobs
                 {
                     Assert.Equal(3, a.Client.FreeESlots.Count);
                     Assert.Equal(7, a.Client.Items[17].Count);
-                    Assert.Equal(101500, a.Client.Gold);
+                    Assert.Equal(gold + 1500, a.Client.Gold);
                 }
 
-                Tap(p, "label51");
-                Tap(p, "label90");
+                p.ClickOn("sprite=label51", true);
+                p.ClickOn("sprite=label90", true);
                 p.WaitFor("*1[-]");
                 lock (_server.World.Lock)
                 {
@@ -338,13 +359,13 @@ namespace Tests.Jobs
                     Assert.NotEqual(5404, a.Client.Forge.Eid);
                 }
 
-                Tap(p, "label91");
+                p.ClickOn("sprite=label91", true);
                 p.WaitFor("UI Root/forge/Go#0\tlabel=\"1\"");
-                Tap(p, "label91");
+                p.ClickOn("sprite=label91", true);
                 p.WaitFor("UI Root/forge/Go#0\tlabel=\"0\"");
-                Tap(p, "label91");
+                p.ClickOn("sprite=label91", true);
                 p.WaitFor("今天免费刷新已用完，是否花费20元宝刷新一次?剩余刷新次数20次");
-                Tap(p, "label25");
+                p.ClickOn("sprite=label25", true);
                 p.WaitFor("label=\"元宝不足\"");
                 Assert.Equal(2, a.Client.Self.ReforgeRefresh);
             }
@@ -362,11 +383,12 @@ namespace Tests.Jobs
                 a.Client.Self.VipLevel = 1;
                 a.Client.Money = 100;
             }
-            using (var p = _server.LoggedIn("eqsell"))
+            using (var p = Home(a))
             {
                 p.Click(PackTab);
-                Tap(p, "label46");
+                p.ClickOn("sprite=label46", true);
                 var white = p.PathOf("白色装备 *2");
+                var gold = a.Client.Gold;
                 p.Click(white.Substring(0, white.LastIndexOf('/')) + "/b");
                 // 110 each, and half the +1's 1000; its 2 玄晶 back.
                 p.WaitFor("共卖出2件");
@@ -375,22 +397,22 @@ namespace Tests.Jobs
                 p.WaitFor("白色装备 *0");
                 lock (_server.World.Lock)
                 {
-                    Assert.Equal(100720, a.Client.Gold);
+                    Assert.Equal(gold + 720, a.Client.Gold);
                     Assert.Equal(2, a.Client.Items[17].Count);
                     Assert.DoesNotContain(a.Client.AllESlots.Values, e => e.Equip.Eid == 5501 || e.Equip.Eid == 5502);
                 }
                 p.Click(white.Substring(0, white.LastIndexOf('/')) + "/b");
                 p.WaitFor("label=\"没有装备\"");
-                Tap(p, "label37");
+                p.ClickOn("sprite=label37", true);
 
-                Tap(p, "label41");
+                p.ClickOn("sprite=label41", true);
                 p.Click("UI Root/equipfiltrate/container/item3_1");
                 p.WaitFor("UI Root/pack/b#6/Go\tlabel=\"头盔\"");
                 p.WaitFor("sprite=equip5503");
 
                 p.Click("UI Root/pack/cap/Go#1");
                 p.WaitFor("需要花费100元宝，您还可以购买5次");
-                Tap(p, "label25");
+                p.ClickOn("sprite=label25", true);
                 p.WaitFor("label=\"购买背包成功，背包空间增加10个\"");
                 p.WaitFor("UI Root/pack/cap/Go#0\tlabel=\"1/60\"");
                 lock (_server.World.Lock)
@@ -409,20 +431,20 @@ namespace Tests.Jobs
             Items(a, 22, 2);
             Items(a, 17, 5);
             ToBag(a, EQUIP_TYPE.BRACER, 3, 1, 5601);
-            using (var p = _server.LoggedIn("eqchest"))
+            using (var p = Home(a))
             {
                 p.Click(PackTab);
                 p.Click(ItemsTab);
                 TapItem(p, "UI Root/pack/", "九州宝箱");
                 p.WaitFor("九州宝地挖到的宝箱");
-                Tap(p, "label134");
+                p.ClickOn("sprite=label134", true);
                 p.WaitFor("获得了2级宝石*1");
                 p.WaitFor("获得了声望*100");
                 p.WaitFor("X1");
                 Assert.Equal(1, a.Client.Items[22].Count);
                 Assert.Equal(1, a.Client.Items[2].Count);
 
-                Tap(p, "label134");
+                p.ClickOn("sprite=label134", true);
                 p.WaitFor("获得了初级英雄帖*1");
                 Assert.Empty(p.Find("label=\"道具信息\""));
                 Assert.Empty(p.Find("label=\"九州宝箱\""));
@@ -431,7 +453,7 @@ namespace Tests.Jobs
 
                 TapItem(p, "UI Root/pack/", "强化玄晶");
                 p.WaitFor("强化装备所需的材料");
-                Tap(p, "label37");
+                p.ClickOn("sprite=label37", true);
                 p.Click("UI Root/pack/b#1");
                 TapCell(p, "equip5601");
                 p.WaitFor("3级 护腕");

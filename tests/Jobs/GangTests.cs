@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using ServerStub;
 using Tests.Support;
 using Xunit;
@@ -31,12 +28,13 @@ namespace Tests.Jobs
             }
         }
 
-        public Account Join(string name, Gang gang, int right = 3)
+        /// <summary>A new character in the gang as a plain member.</summary>
+        public Account Join(string name, Gang gang)
         {
             var account = MakeCharacter(name);
             lock (World.Lock)
             {
-                World.JoinGang(account, gang, right);
+                World.JoinGang(account, gang, 3);
             }
             return account;
         }
@@ -59,32 +57,6 @@ namespace Tests.Jobs
         }
 
         /// <summary>
-        /// A player logged in to the character, past the feature guides: the game starts one (the
-        /// skill guide, the PVP guide…) for a character of level 5 and up 10 s after the login,
-        /// which takes the player to the home screen, unless its PlayerPrefs mark it done. The
-        /// player's PlayerPrefs folder is the harness's next one.
-        /// </summary>
-        private PlayerSession LoggedIn(string name)
-        {
-            var count = (int)typeof(PlayerSession).GetField("_count", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var dir = Path.Combine(Path.GetTempPath(), "player-" + Process.GetCurrentProcess().Id + "-" + (count + 1));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "playerprefs.txt"), Uri.EscapeDataString(name + "Guide") + "\tstring\t"
-                + Uri.EscapeDataString("#QuickCombat##Market##Skill##Pvp##Mercenary#") + "\n");
-            return _server.LoggedIn(name);
-        }
-
-        /// <summary>Lets frames run until the object at the path shows the text.</summary>
-        private static void Shows(PlayerSession p, string path, string text)
-        {
-            for (var i = 0; i < 50 && !p.Find(path).Any(l => l.Contains(text)); i++)
-            {
-                p.Wait(0.2);
-            }
-            Assert.Contains(text, string.Join("\n", p.Find(path)));
-        }
-
-        /// <summary>
         /// The home screen's gang button, once the login's own requests are answered (the game
         /// takes no click while it waits).
         /// </summary>
@@ -100,7 +72,7 @@ namespace Tests.Jobs
         {
             var account = _server.MakeCharacter("gang_low");
             account.Client.Self.Level = 9;
-            using (var p = LoggedIn("gang_low"))
+            using (var p = _server.LoggedIn("gang_low"))
             {
                 p.Wait(1.5);
                 p.ClickOn("sprite=icon96");
@@ -131,7 +103,7 @@ namespace Tests.Jobs
             var open = _server.MakeGang("gang_l1", "青龙帮");
             var strict = _server.MakeGang("gang_l2", "白虎帮", 999999);
             _server.MakeCharacter("gang_j1");
-            using (var p = LoggedIn("gang_j1"))
+            using (var p = _server.LoggedIn("gang_j1"))
             {
                 // 59: the recommended list; a gang whose condition the player meets has a join button.
                 OpenGang(p, false);
@@ -172,24 +144,16 @@ namespace Tests.Jobs
                 p.Click(openRow + "/border/contentbg/gang_join");
                 p.WaitFor("label=\"是否要加入 青龙帮 \"");
                 p.Click(Confirm + "ok");
-                Shows(p, "UI Root/gang/ganginfo/name", "青龙帮");
+                p.WaitFor("UI Root/gang/ganginfo/name\t青龙帮");
                 Assert.Equal(open.Id, _server.World.Find("gang_j1").Client.GangId);
             }
-        }
-
-        /// <summary>Confirms the message box (MessagePop) that shows the text.</summary>
-        private static void ConfirmMessage(PlayerSession p, string text)
-        {
-            p.WaitFor(text);
-            var ok = p.Find("sprite=label25").First(l => l.Contains("UI Root/message/"));
-            p.Click(ok.Split('\t')[0].Trim().Replace("/l", string.Empty));
         }
 
         [Fact]
         public void CreateThenMembersThenQuit()
         {
             var account = _server.MakeCharacter("gang_c1");
-            using (var p = LoggedIn("gang_c1"))
+            using (var p = _server.LoggedIn("gang_c1"))
             {
                 // 62: the name and notice are checked before the request; creating costs 300 元宝.
                 OpenGang(p, false);
@@ -205,19 +169,19 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"帮会公告中含有敏感词\"");
                 p.Type(Pop + "CreateGang/bgborder/createNoticeBg/createNotice", "同心协力");
                 p.Click(Pop + "CreateGang/bgborder/ok");
-                Shows(p, "UI Root/gang/ganginfo/name", "朱雀帮");
-                Shows(p, "UI Root/gang/ganginfo/noticebg/notice", "公告:同心协力");
+                p.WaitFor("UI Root/gang/ganginfo/name\t朱雀帮");
+                p.WaitFor("UI Root/gang/ganginfo/noticebg/notice\t公告:同心协力");
                 Assert.Equal(700, account.Client.Money);
 
                 // 67: the members, the leader first.
                 p.Click("UI Root/gang/membersbtn");
-                Shows(p, "UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label2", "gang_c1");
-                Shows(p, "UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label4", "帮主");
-                Shows(p, "UI Root/gangmemberpop/membercount", "帮会人数：1/25");
+                p.WaitFor("UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label2\tgang_c1");
+                p.WaitFor("UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label4\t帮主");
+                p.WaitFor("UI Root/gangmemberpop/membercount\t帮会人数：1/25");
 
                 // 68: quitting goes back to the gang list.
                 p.Click("UI Root/gangmemberpop/gang_quit");
-                ConfirmMessage(p, "确认要退出帮会？");
+                p.Confirm("确认要退出帮会？");
                 p.WaitFor(Pre + "createbtn");
                 Assert.Equal(0, account.Client.GangId);
                 Assert.DoesNotContain(_server.World.Gangs, g => g.Name == "朱雀帮");
@@ -231,15 +195,15 @@ namespace Tests.Jobs
             var account = _server.Join("gang_s1", gang);
             account.Client.GangValue = 100;
             account.Client.TotalGangValue = 100;
-            using (var p = LoggedIn("gang_s1"))
+            using (var p = _server.LoggedIn("gang_s1"))
             {
                 // 65: the sign-in gives contribution once a day.
                 OpenGang(p);
-                Shows(p, "UI Root/gang/ganginfo/name", "玄武帮");
+                p.WaitFor("UI Root/gang/ganginfo/name\t玄武帮");
                 p.Click("UI Root/gang/signinbtn");
                 p.WaitFor("label=\"成功签到\"");
                 p.WaitFor("label=\"获得公会贡献20\"");
-                Shows(p, "UI Root/gang/store/contributionvalue", "120/120");
+                p.WaitFor("UI Root/gang/store/contributionvalue\t120/120");
                 p.Click("UI Root/gang/signinbtn");
                 p.WaitFor("label=\"你今天已经签到过了\"");
 
@@ -248,7 +212,7 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"强化玄晶\"");
                 p.Click("UI Root/gang/store/item0/b#4");
                 p.WaitFor("label=\"兑换成功\"");
-                Shows(p, "UI Root/gang/store/contributionvalue", "70/120");
+                p.WaitFor("UI Root/gang/store/contributionvalue\t70/120");
                 Assert.Equal(5, account.Client.Items[17].Count);
                 p.Click("UI Root/gang/store/item3/b#4");
                 p.WaitFor("label=\"贡献不足\"");
@@ -257,16 +221,27 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void TheLeaderSetsTheConditionAndTheNotice()
+        public void SignedElsewhereThenTheLeaderSetsTheConditionAndTheNotice()
         {
             var gang = _server.MakeGang("gang_m0", "飞鹰帮");
-            using (var p = LoggedIn("gang_m0"))
+            using (var p = _server.LoggedIn("gang_m0"))
             {
                 OpenGang(p);
-                Shows(p, "UI Root/gang/ganginfo/name", "飞鹰帮");
+                p.WaitFor("UI Root/gang/ganginfo/name\t飞鹰帮");
+
+                // 65: signed in elsewhere today: the server's answer marks it, then the page knows.
+                lock (_server.World.Lock)
+                {
+                    _server.World.Find("gang_m0").GangSignDay = DateTime.Today.ToString("yyyy-MM-dd");
+                }
+                p.Click("UI Root/gang/signinbtn");
+                p.WaitFor("label=\"今天已签到，无法重复签到\"");
+                p.Click("UI Root/gang/signinbtn");
+                p.WaitFor("label=\"你今天已经签到过了\"");
+
                 p.Click("UI Root/gang/membersbtn");
                 p.Click("UI Root/gangmemberpop/gang_manage");
-                Shows(p, Pop + "ManageGang/bgborder/conditionBg/condition", "战斗力大于0才可加入");
+                p.WaitFor(Pop + "ManageGang/bgborder/conditionBg/condition\t战斗力大于0才可加入");
 
                 // 69: the join power condition is a number.
                 p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "很强");
@@ -275,7 +250,7 @@ namespace Tests.Jobs
                 p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "500");
                 p.Click(Pop + "ManageGang/bgborder/setconditionbtn");
                 p.WaitFor("label=\"设置成功\"");
-                Shows(p, Pop + "ManageGang/bgborder/conditionBg/condition", "战斗力大于500才可加入");
+                p.WaitFor(Pop + "ManageGang/bgborder/conditionBg/condition\t战斗力大于500才可加入");
                 Assert.Equal(500, gang.Power);
 
                 // 70: the notice.
@@ -284,9 +259,27 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"帮会公告中含有敏感词\"");
                 p.Type(Pop + "ManageGang/bgborder/manageNoticeBg/manageNotice", "今晚一起打首领");
                 p.Click(Pop + "ManageGang/bgborder/setNoticebtn");
-                Shows(p, "UI Root/gang/ganginfo/noticebg/notice", "公告:今晚一起打首领");
+                p.WaitFor("UI Root/gang/ganginfo/noticebg/notice\t公告:今晚一起打首领");
                 Assert.Equal("今晚一起打首领", gang.Notice);
             }
+        }
+
+        /// <summary>
+        /// Polls both players until each has shown its text (a float text lasts ~3 s, and the
+        /// background fights' own floats replace it).
+        /// </summary>
+        private static void BothShow(PlayerSession a, string aText, PlayerSession b, string bText)
+        {
+            var seenA = false;
+            var seenB = false;
+            for (var i = 0; i < 60 && !(seenA && seenB); i++)
+            {
+                seenA = seenA || a.Find("label=\"" + aText + "\"").Count > 0;
+                seenB = seenB || b.Find("label=\"" + bText + "\"").Count > 0;
+                a.Wait(0.1);
+            }
+            Assert.True(seenA, aText);
+            Assert.True(seenB, bText);
         }
 
         /// <summary>The member box of the second row of the member list (the other member).</summary>
@@ -298,9 +291,9 @@ namespace Tests.Jobs
                 p.Click("UI Root/gangmemberpop/close");
             }
             p.Click("UI Root/gang/membersbtn");
-            Shows(p, "UI Root/gangmemberpop/memberpanel/item2/border/contentbg/label2", name);
+            p.WaitFor("UI Root/gangmemberpop/memberpanel/item2/border/contentbg/label2" + "\t" + name);
             p.Click("UI Root/gangmemberpop/memberpanel/item2/border");
-            Shows(p, Pop + "memberpopbox/bgborder/memberBg/memname", name);
+            p.WaitFor(Pop + "memberpopbox/bgborder/memberBg/memname" + "\t" + name);
         }
 
         [Fact]
@@ -309,41 +302,50 @@ namespace Tests.Jobs
             var gang = _server.MakeGang("gang_r0", "长风帮");
             var leader = _server.World.Find("gang_r0");
             var member = _server.Join("gang_r1", gang);
-            using (var l = LoggedIn("gang_r0"))
-            using (var m = LoggedIn("gang_r1"))
+            using (var l = _server.LoggedIn("gang_r0"))
+            using (var m = _server.LoggedIn("gang_r1"))
             {
                 OpenGang(l);
                 OpenGang(m);
+                // The member keeps the member list open: a change of place reloads it.
+                m.Click("UI Root/gang/membersbtn");
+                Action<string> place = text =>
+                {
+                    for (var i = 0; i < 50 && !m.Find(Row(m, "UI Root/gangmemberpop/", "gang_r1") + "/border/contentbg/label4")[0].Contains(text); i++)
+                    {
+                        m.Wait(0.2);
+                    }
+                    Assert.Contains(text, m.Find(Row(m, "UI Root/gangmemberpop/", "gang_r1") + "/border/contentbg/label4")[0]);
+                };
 
                 // 72: appoint a deputy, remove it; the member is told each time.
                 OpenOtherMember(l, "gang_r1");
                 Assert.NotEmpty(l.Find(Pop + "memberpopbox/bgborder/kickout"));
                 l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
-                l.WaitFor("label=\"设置副帮主成功\"");
-                m.WaitFor("label=\"您已被提升为副帮主\"");
+                BothShow(l, "设置副帮主成功", m, "您已被提升为副帮主");
+                place("label=\"副帮主\"");
                 Assert.Equal(2, member.GangRight);
                 OpenOtherMember(l, "gang_r1");
                 l.Click(Pop + "memberpopbox/bgborder/removeDeputy");
-                l.WaitFor("label=\"解除副帮主成功\"");
-                m.WaitFor("label=\"您已被解除副帮主\"");
+                BothShow(l, "解除副帮主成功", m, "您已被解除副帮主");
+                place("label=\"帮众\"");
                 Assert.Equal(3, member.GangRight);
 
                 // 73: hand the leadership over to a deputy.
                 OpenOtherMember(l, "gang_r1");
                 l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
-                l.WaitFor("label=\"设置副帮主成功\"");
+                BothShow(l, "设置副帮主成功", m, "您已被提升为副帮主");
                 OpenOtherMember(l, "gang_r1");
                 l.Click(Pop + "memberpopbox/bgborder/appointLeader");
-                l.WaitFor("label=\"移交帮主成功\"");
-                m.WaitFor("label=\"您已被提升为帮主\"");
+                BothShow(l, "移交帮主成功", m, "您已被提升为帮主");
+                place("label=\"帮主\"");
                 Assert.Equal(1, member.GangRight);
                 Assert.Equal(3, leader.GangRight);
 
                 // 71: the new leader kicks the old one out, who goes back to the gang list.
                 OpenOtherMember(m, "gang_r0");
                 m.Click(Pop + "memberpopbox/bgborder/kickout");
-                m.WaitFor("label=\"踢人成功\"");
-                l.WaitFor("label=\"您已被踢出帮会\"");
+                BothShow(m, "踢人成功", l, "您已被踢出帮会");
                 l.WaitFor(Pre + "createbtn");
                 Assert.Equal(0, leader.Client.GangId);
             }
@@ -361,8 +363,8 @@ namespace Tests.Jobs
                 World.BossCounts(gang);
                 gang.BossDayMax = 1;
             }
-            using (var l = LoggedIn("gang_b0"))
-            using (var m = LoggedIn("gang_b1"))
+            using (var l = _server.LoggedIn("gang_b0"))
+            using (var m = _server.LoggedIn("gang_b1"))
             {
                 OpenGang(l);
                 OpenGang(m);
@@ -370,30 +372,30 @@ namespace Tests.Jobs
                 // 74: the leader opens the raid (free this week) and hits the boss; the member
                 // online is told and joins it.
                 l.Click(Boss + "_bossSet/battle#0");
-                ConfirmMessage(l, "本次为免费次数");
+                l.Confirm("本次为免费次数");
                 var hit = leader.Client.Self.Power;
-                Shows(l, Boss + "_bossStart/dmg", "-" + hit);
-                Shows(l, Boss + "_bossStart/HP/HPlabel", "/5000000");
-                Shows(m, Boss + "_bossStart/dmg", "-" + member.Client.Self.Power);
+                l.WaitFor(Boss + "_bossStart/dmg\t-" + hit);
+                l.WaitFor(Boss + "_bossStart/HP/HPlabel\t/5000000");
+                m.WaitFor(Boss + "_bossStart/dmg\t-" + member.Client.Self.Power);
                 Assert.True(gang.BossOn);
                 Assert.Equal(0, gang.BossWeekFree);
 
                 // 75: a strike costs 20 元宝 and hits for 24.
                 l.Click(Boss + "_bossStart/battle#1");
-                ConfirmMessage(l, "是否花费20元宝进行一次强击");
-                Shows(l, Boss + "_bossStart/t1#1", "强击：1/5");
-                Shows(l, Boss + "_bossStart/dmg", "-" + (24 * hit));
+                l.Confirm("是否花费20元宝进行一次强击");
+                l.WaitFor(Boss + "_bossStart/t1#1\t强击：1/5");
+                l.WaitFor(Boss + "_bossStart/dmg\t-" + (24 * hit));
                 Assert.Equal(980, leader.Client.Money);
 
                 // 76: the damage ranking (as the last full list showed it: the member's has both).
                 l.Click(Boss + "_bossStart/battle#0");
-                Shows(l, "UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2", "gang_b0");
-                Shows(l, "UI Root/gangRankPop/lv", "我的排名:1");
+                l.WaitFor("UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2\tgang_b0");
+                l.WaitFor("UI Root/gangRankPop/lv\t我的排名:1");
                 l.Click("UI Root/gangRankPop/Closed");
                 m.Click(Boss + "_bossStart/battle#0");
-                Shows(m, "UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2", "gang_b0");
-                Shows(m, "UI Root/gangRankPop/memberpanel/item2/border/contentbg/label2", "gang_b1");
-                Shows(m, "UI Root/gangRankPop/lv", "我的排名:2");
+                m.WaitFor("UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2\tgang_b0");
+                m.WaitFor("UI Root/gangRankPop/memberpanel/item2/border/contentbg/label2\tgang_b1");
+                m.WaitFor("UI Root/gangRankPop/lv\t我的排名:2");
                 m.Click("UI Root/gangRankPop/Closed");
 
                 // The fighters hit again on their own; at the raid's end (gang-boss seconds) the

@@ -30,12 +30,6 @@ namespace Tests.Jobs
             _server = server;
         }
 
-        private static void Confirm(PlayerSession p, string content)
-        {
-            p.WaitFor(content);
-            p.ClickOn("sprite=label25", true);
-        }
-
         [Fact]
         public void BelowLevel30TheMiningMapStaysShut()
         {
@@ -55,7 +49,6 @@ namespace Tests.Jobs
             account.Picks = 2;
             account.Client.Money = 200;
             using (var p = _server.LoggedIn("miner01"))
-            try
             {
                 // The map, its rules panel.
                 p.ClickOn("sprite=JZ_icon0");
@@ -82,7 +75,7 @@ namespace Tests.Jobs
                 p.WaitFor("label=\"1/200\"");
                 p.WaitFor("当前累计银两: +[eca102]2400[-]");
                 p.Click(Dig + "kuang/battle");
-                Confirm(p, "当前还有矿镐剩余，是否立即结束挖宝？");
+                p.Confirm("当前还有矿镐剩余，是否立即结束挖宝？");
                 Assert.Contains("离开青铜宝藏，挖宝结束", p.WaitFor(Result));
                 Assert.Contains("获得银两：[ffea00]2400[-]", p.WaitFor(Result));
                 Assert.Equal(0, account.DigMine);
@@ -102,19 +95,14 @@ namespace Tests.Jobs
 
                 // 50 picks for 80 元宝; the next 50 cost 150, more than is left.
                 p.Click(Page + "digs/ADD");
-                Confirm(p, "是否花费80元宝购买50个矿镐");
+                p.Confirm("是否花费80元宝购买50个矿镐");
                 p.WaitFor("label=\"50/200\"");
                 Assert.Equal(50, account.Picks);
                 Assert.Equal(200 - 80, account.Client.Money);
                 p.Click(Page + "digs/ADD");
-                Confirm(p, "是否花费150元宝购买50个矿镐");
+                p.Confirm("是否花费150元宝购买50个矿镐");
                 p.WaitFor("label=\"元宝不足\"");
                 Assert.Equal(50, account.Picks);
-            }
-            catch
-            {
-                System.IO.File.WriteAllLines("/tmp/mining/fail.txt", p.Do("ui")); System.IO.File.WriteAllLines("/tmp/mining/faillog.txt", p.Log);
-                throw;
             }
         }
 
@@ -159,7 +147,7 @@ namespace Tests.Jobs
                 r.Click(Dig + "kuang/battle");
                 r.WaitFor("秒后可再次挑战");
                 r.ClickOn("sprite=JZ_icon3");
-                Confirm(r, "是否花费10元宝重置挑战CD");
+                r.Confirm("是否花费10元宝重置挑战CD");
                 r.Wait(1);
                 Assert.Equal(0, robber.LastPkTime);
                 Assert.Equal(1000 - 10, robber.Client.Money);
@@ -174,7 +162,7 @@ namespace Tests.Jobs
                 r.ClickOn("sprite=JZ_icon3");
                 Assert.Empty(r.Find("重置挑战CD"));
                 r.ClickOn("sprite=JZ_Kong");
-                Confirm(r, "当前你正在山海宝藏挖宝，是否更换到该宝藏挖宝");
+                r.Confirm("当前你正在山海宝藏挖宝，是否更换到该宝藏挖宝");
                 r.WaitFor("label=\"miner03\"");
                 Assert.Equal(7, robber.DigMine);
             }

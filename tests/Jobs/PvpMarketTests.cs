@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.Game.Prototype;
 using ServerStub;
 using Tests.Support;
@@ -44,58 +42,6 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>
-        /// A player logged in to the character with the feature guides (skill, PVP…) already seen
-        /// on this device, as PlayerPrefs keeps them: else one starts on its own 10 s after the
-        /// login and takes over the screen.
-        /// </summary>
-        private PlayerSession LoggedIn(string name)
-        {
-            var count = (int)typeof(PlayerSession).GetField("_count", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var dir = Path.Combine(Path.GetTempPath(), "player-" + Process.GetCurrentProcess().Id + "-" + (count + 1));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "playerprefs.txt"), Uri.EscapeDataString(name + "Guide") + "\tstring\t"
-                + Uri.EscapeDataString("#QuickCombat##Market##Skill##Pvp##Mercenary#") + "\n");
-            return _server.LoggedIn(name);
-        }
-
-        /// <summary>
-        /// Clicks once the screen takes input: while a request waits for its reply (the
-        /// background fights too) the game lets no click through.
-        /// </summary>
-        private static void Tap(PlayerSession p, string path)
-        {
-            var sw = Stopwatch.StartNew();
-            while (true)
-            {
-                var output = p.Do("click " + path);
-                if (!output.Any(l => l.Contains("event mask")) || sw.Elapsed.TotalSeconds > 15)
-                {
-                    Assert.DoesNotContain(output, l => l.StartsWith("? "));
-                    return;
-                }
-                p.Wait(0.2);
-            }
-        }
-
-        /// <summary>Taps the parent of the object showing the text (a button's label or sprite).</summary>
-        private static void TapOn(PlayerSession p, string text)
-        {
-            var path = p.PathOf(text);
-            Tap(p, path.Substring(0, path.LastIndexOf('/')));
-        }
-
-        /// <summary>Lets frames run until the object at the path shows the label text.</summary>
-        private static void Shows(PlayerSession p, string path, string label)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!p.Find(path).Any(l => l.Contains("label=\"" + label + "\"")))
-            {
-                Assert.True(sw.Elapsed.TotalSeconds < 15, path + " never showed " + label + ": " + string.Join("\n", p.Find(path)));
-                p.Wait(0.2);
-            }
-        }
-
         private static int Number(PlayerSession p, string path)
         {
             var line = p.WaitFor(path);
@@ -118,57 +64,49 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>Waits for the MessagePop showing the text and presses its confirm button.</summary>
-        private static void Confirm(PlayerSession p, string text)
-        {
-            p.WaitFor(text);
-            var ok = p.Find("sprite=label25").Select(l => l.Split('\t')[0].Trim()).First(l => l.StartsWith("UI Root/message/"));
-            Tap(p, ok.Substring(0, ok.LastIndexOf('/')));
-        }
-
         /// <summary>Waits for the ConfirmPop showing the text and presses OK.</summary>
         private static void ConfirmBox(PlayerSession p, string text)
         {
             p.WaitFor(text);
-            Tap(p, p.PathOf("UI Root/ConfirmPop/introbox/bgborder/ok"));
+            p.Click(p.PathOf("UI Root/ConfirmPop/introbox/bgborder/ok"));
         }
 
         [Fact]
         public void BuyOneBlackMarketItemThenTheWholeBatchThenRefresh()
         {
             _server.MakeCharacter("market01");
-            using (var p = LoggedIn("market01"))
+            using (var p = _server.LoggedIn("market01"))
             {
-                Tap(p, "UI Root/bottomBar/b6");
-                TapOn(p, "sprite=market_heishi");
+                p.Click("UI Root/bottomBar/b6");
+                p.ClickOn("sprite=market_heishi", true);
                 // The 强化玄晶 card: 10 for 20 元宝.
                 var card = p.PathOf("label=\"强化玄晶\"");
                 card = card.Substring(0, card.LastIndexOf('/'));
-                Tap(p, card + "/b#3");
-                Confirm(p, "是否花费20元宝购买该商品");
+                p.Click(card + "/b#3");
+                p.Confirm("是否花费20元宝购买该商品");
                 p.WaitFor("获得了强化玄晶*10");
                 Assert.Empty(p.Find(card + "/b#3"));
-                Shows(p, Market + "Go#0", "980");
+                p.WaitFor(Market + "Go#0\tlabel=\"980\"");
                 Assert.Equal(10, ClientOf("market01").Items[17].Count);
 
                 // The rest: two equips for 银两 (one at 80%) and three items for 元宝.
                 var gold = Number(p, Market + "Go#1");
-                TapOn(p, "sprite=label102");
-                Confirm(p, "是否花费165元宝36000银两购买该批商品");
-                Shows(p, Market + "Go#0", "835");
+                p.ClickOn("sprite=label102", true);
+                p.Confirm("是否花费165元宝36000银两购买该批商品");
+                p.WaitFor(Market + "Go#0\tlabel=\"835\"");
                 GoldChanges(p, gold, -36000);
                 Assert.Empty(p.Find("sprite=icon200"));
                 var client = ClientOf("market01");
                 Assert.Empty(client.MarketItems);
                 Assert.Equal(48, client.FreeESlots.Count);
 
-                TapOn(p, "sprite=label91");
-                Confirm(p, "是否花费50元宝刷新集市商品，今日剩余刷新次数20");
-                Shows(p, Market + "Go#0", "785");
+                p.ClickOn("sprite=label91", true);
+                p.Confirm("是否花费50元宝刷新集市商品，今日剩余刷新次数20");
+                p.WaitFor(Market + "Go#0\tlabel=\"785\"");
                 Assert.Equal(6, p.Find("sprite=icon200").Count);
-                TapOn(p, "sprite=label91");
-                Confirm(p, "是否花费100元宝刷新集市商品，今日剩余刷新次数19");
-                Shows(p, Market + "Go#0", "685");
+                p.ClickOn("sprite=label91", true);
+                p.Confirm("是否花费100元宝刷新集市商品，今日剩余刷新次数19");
+                p.WaitFor(Market + "Go#0\tlabel=\"685\"");
                 Assert.Equal(2, ClientOf("market01").Self.Buy1Refresh);
             }
         }
@@ -180,77 +118,58 @@ namespace Tests.Jobs
             client.Self.Hornor = 100;
             client.Self.Popularity = 300;
             client.Self.ReforgeValue = 500;
-            using (var p = LoggedIn("market02"))
+            using (var p = _server.LoggedIn("market02"))
             {
-                Tap(p, "UI Root/bottomBar/b6");
-                TapOn(p, "sprite=market_rongyu");
-                Shows(p, Market + "2/l#1", "100");
+                p.Click("UI Root/bottomBar/b6");
+                p.ClickOn("sprite=market_rongyu", true);
+                p.WaitFor(Market + "2/l#1\tlabel=\"100\"");
                 // The 1级宝石 card: 15 honor, exchanged at once.
                 var card = p.Find("label=\"1级宝石\"").Select(l => l.Split('\t')[0].Trim()).First(l => l.StartsWith(Market + "2/"));
                 card = card.Substring(0, card.LastIndexOf('/'));
-                Tap(p, card + "/b#4");
+                p.Click(card + "/b#4");
                 p.WaitFor("获得了1级宝石*1");
-                Shows(p, Market + "2/l#1", "85");
+                p.WaitFor(Market + "2/l#1\tlabel=\"85\"");
                 Assert.Empty(p.Find(card + "/b#4"));
                 Assert.Equal(5, p.Find("sprite=PHB_dh").Count(l => l.StartsWith(Market + "2/")));
 
-                Tap(p, Market + "2/HonourRefreshBuy");
+                p.Click(Market + "2/HonourRefreshBuy");
                 ConfirmBox(p, "刷新荣誉商店需要10荣誉,确定继续?");
-                Shows(p, Market + "2/l#1", "75");
+                p.WaitFor(Market + "2/l#1\tlabel=\"75\"");
                 Assert.Equal(6, p.Find("sprite=PHB_dh").Count(l => l.StartsWith(Market + "2/")));
-                Tap(p, Market + "2/HonourRefreshBuy");
+                p.Click(Market + "2/HonourRefreshBuy");
                 p.WaitFor("刷新荣誉商店需要20荣誉,确定继续?");
-                Tap(p, "UI Root/ConfirmPop/introbox/bgborder/cancel");
+                p.Click("UI Root/ConfirmPop/introbox/bgborder/cancel");
                 Assert.Equal(1, ClientOf("market02").Items[1].Count);
 
                 // The popularity shop loads on its first opening.
-                TapOn(p, "sprite=market_shengwang");
-                Tap(p, p.PathOf(Market + "3/listpanel/item1/border/getbg"));
+                p.ClickOn("sprite=market_shengwang", true);
+                p.Click(p.PathOf(Market + "3/listpanel/item1/border/getbg"));
                 ConfirmBox(p, "是否消耗100点熔炼值和50点声望兑换该物品");
                 p.WaitFor("获得了强化玄晶*10");
-                Shows(p, Market + "3/PopularityValue", "250");
-                Shows(p, Market + "3/ReforceValue", "400");
+                p.WaitFor(Market + "3/PopularityValue\tlabel=\"250\"");
+                p.WaitFor(Market + "3/ReforceValue\tlabel=\"400\"");
 
                 // Money tree: one free shake (cost 0), then five for 20 元宝 each.
-                TapOn(p, "sprite=market_yaoqianshu");
-                Shows(p, Market + "4/bgboder/ttYQS", "6");
-                Shows(p, Market + "4/bgboder/Go#2", "0");
+                p.ClickOn("sprite=market_yaoqianshu", true);
+                p.WaitFor(Market + "4/bgboder/ttYQS\tlabel=\"6\"");
+                p.WaitFor(Market + "4/bgboder/Go#2\tlabel=\"0\"");
                 var gold = Number(p, Market + "Go#1");
-                Tap(p, Market + "4/bgboder/b");
+                p.Click(Market + "4/bgboder/b");
                 p.WaitFor("获得银两 100000");
                 GoldChanges(p, gold, 100000);
-                Shows(p, Market + "4/bgboder/ttYQS", "5");
-                Shows(p, Market + "4/bgboder/Go#2", "20");
+                p.WaitFor(Market + "4/bgboder/ttYQS\tlabel=\"5\"");
+                p.WaitFor(Market + "4/bgboder/Go#2\tlabel=\"20\"");
                 // A paid shake asks first; ticking "本次登陆不再提示" stops the asking.
-                Tap(p, Market + "4/bgboder/b");
+                p.Click(Market + "4/bgboder/b");
                 p.WaitFor("是否消耗20元宝摇一摇，您还可以摇5次");
-                Tap(p, "UI Root/message/TT/selectStateBg");
-                Confirm(p, "是否消耗20元宝摇一摇");
-                Shows(p, Market + "Go#0", "980");
-                Tap(p, Market + "4/bgboder/b");
-                Shows(p, Market + "Go#0", "960");
-                Shows(p, Market + "4/bgboder/ttYQS", "3");
+                p.Click("UI Root/message/TT/selectStateBg");
+                p.Confirm("是否消耗20元宝摇一摇");
+                p.WaitFor(Market + "Go#0\tlabel=\"980\"");
+                p.Click(Market + "4/bgboder/b");
+                p.WaitFor(Market + "Go#0\tlabel=\"960\"");
+                p.WaitFor(Market + "4/bgboder/ttYQS\tlabel=\"3\"");
                 GoldChanges(p, gold, 300000);
                 Assert.Equal(2, ClientOf("market02").Self.YaoYaoCount);
-            }
-        }
-
-        private T Server<T>(Func<T> read)
-        {
-            lock (_server.World.Lock)
-            {
-                return read();
-            }
-        }
-
-        /// <summary>Waits (up to a minute: the fight goes after the one playing) for the server's state.</summary>
-        private void Until(Func<bool> done)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!Server(done))
-            {
-                Assert.True(sw.Elapsed.TotalSeconds < 60, "the server state never changed");
-                System.Threading.Thread.Sleep(200);
             }
         }
 
@@ -275,45 +194,45 @@ namespace Tests.Jobs
             }
             var me = _server.MakeCharacter("arena01");
             var rank = me.PvpRank;
-            using (var p = LoggedIn("arena01"))
+            using (var p = _server.LoggedIn("arena01"))
             {
-                Tap(p, p.PathOf("sprite=icon95"));
-                Shows(p, Pvp + "p1/l#1", "10");
-                Shows(p, Pvp + "self/rank", rank.ToString());
-                Shows(p, Pvp + "self/name", "arena01");
+                p.Click(p.PathOf("sprite=icon95"));
+                p.WaitFor(Pvp + "p1/l#1\tlabel=\"10\"");
+                p.WaitFor(Pvp + "self/rank\tlabel=\"" + rank + "\"");
+                p.WaitFor(Pvp + "self/name\tlabel=\"arena01\"");
                 var names = Enumerable.Range(0, 3).Select(i => p.WaitFor(Pvp + "p1/opp#" + i + "/nameSv/name")).ToList();
                 Assert.All(names, l => Assert.Contains(l.Split('"')[1], rivals));
 
                 // Another three; the button is covered while its 5 s fill runs out.
-                Tap(p, Pvp + "p1/zd/b2#2");
+                p.Click(Pvp + "p1/zd/b2#2");
                 p.WaitFor(Pvp + "p1/zd/cd\t*");
                 Assert.Equal(3, p.Find("sprite=icon112").Count);
 
-                TapOn(p, "sprite=label83");
+                p.ClickOn("sprite=label83", true);
                 p.WaitFor("竞技场前20名英雄：");
-                var count = Server(() => _server.World.Characters().Count);
+                var count = _server.Read(() => _server.World.Characters().Count);
                 Assert.Equal(Math.Min(20, count), p.Find("nameSv").Count(l => l.StartsWith(Pvp + "p2/")));
                 Assert.Empty(p.Find("sprite=label21"));
-                TapOn(p, "sprite=label84");
+                p.ClickOn("sprite=label84", true);
 
-                Tap(p, Pvp + "p1/zd/b2#1");
-                Confirm(p, "增加挑战次数将消耗50元宝，确定继续？");
-                Shows(p, Pvp + "p1/l#1", "11");
-                Assert.Equal(950, Server(() => me.Client.Money));
+                p.Click(Pvp + "p1/zd/b2#1");
+                p.Confirm("增加挑战次数将消耗50元宝，确定继续？");
+                p.WaitFor(Pvp + "p1/l#1\tlabel=\"11\"");
+                Assert.Equal(950, _server.Read(() => me.Client.Money));
 
                 // The best-ranked of the three: beaten at level 1, it gives its rank up.
                 var target = _server.World.Find(p.WaitFor(Pvp + "p1/opp#0/nameSv/name").Split('"')[1]);
-                var targetRank = Server(() => target.PvpRank);
-                Tap(p, Pvp + "p1/opp#0/cha");
+                var targetRank = _server.Read(() => target.PvpRank);
+                p.Click(Pvp + "p1/opp#0/cha");
                 p.WaitFor("下一关将进行比武");
-                Until(() => me.Client.Self.PvpCount == 9);
-                Assert.Equal(targetRank, Server(() => me.PvpRank));
-                Assert.Equal(rank, Server(() => target.PvpRank));
+                _server.Until(() => me.Client.Self.PvpCount == 9);
+                Assert.Equal(targetRank, _server.Read(() => me.PvpRank));
+                Assert.Equal(rank, _server.Read(() => target.PvpRank));
                 p.WaitFor("战斗胜利");
-                Tap(p, "UI Root/bottomBar/b1");
-                Tap(p, p.PathOf("sprite=icon95"));
-                Shows(p, Pvp + "self/rank", targetRank.ToString());
-                Shows(p, Pvp + "p1/l#1", "10");
+                p.Click("UI Root/bottomBar/b1");
+                p.Click(p.PathOf("sprite=icon95"));
+                p.WaitFor(Pvp + "self/rank\tlabel=\"" + targetRank + "\"");
+                p.WaitFor(Pvp + "p1/l#1\tlabel=\"10\"");
             }
         }
 
@@ -324,17 +243,17 @@ namespace Tests.Jobs
             self.Level = 5;
             self.YaoYaoFree = 0;
             self.YaoYaoCount = 5;
-            using (var p = LoggedIn("limit01"))
+            using (var p = _server.LoggedIn("limit01"))
             {
-                Tap(p, p.PathOf("sprite=icon95"));
+                p.Click(p.PathOf("sprite=icon95"));
                 p.WaitFor("label=\"比武10级开放\"");
                 Assert.Empty(p.Find("sprite=pvp"));
 
-                Tap(p, "UI Root/bottomBar/b6");
-                TapOn(p, "sprite=market_yaoqianshu");
-                Shows(p, Market + "4/bgboder/ttYQS", "0");
-                Tap(p, Market + "4/bgboder/b");
-                Confirm(p, "摇钱树次数已用完，是否提升VIP等级提升摇钱树次数？");
+                p.Click("UI Root/bottomBar/b6");
+                p.ClickOn("sprite=market_yaoqianshu", true);
+                p.WaitFor(Market + "4/bgboder/ttYQS\tlabel=\"0\"");
+                p.Click(Market + "4/bgboder/b");
+                p.Confirm("摇钱树次数已用完，是否提升VIP等级提升摇钱树次数？");
                 p.WaitFor("UI Root/rechargePop");
                 Assert.Equal(5, ClientOf("limit01").Self.YaoYaoCount);
             }
@@ -354,26 +273,26 @@ namespace Tests.Jobs
             {
                 Rules.ToBag(client, Rules.NewEquip(EQUIP_TYPE.RING, client.Self.Career, 1, 0));
             }
-            using (var p = LoggedIn("limit02"))
+            using (var p = _server.LoggedIn("limit02"))
             {
-                Tap(p, p.PathOf("sprite=icon95"));
-                Shows(p, Pvp + "p1/l#1", "0");
-                Tap(p, Pvp + "p1/opp#0/cha");
+                p.Click(p.PathOf("sprite=icon95"));
+                p.WaitFor(Pvp + "p1/l#1\tlabel=\"0\"");
+                p.Click(Pvp + "p1/opp#0/cha");
                 p.WaitFor("label=\"挑战次数已用尽\"");
                 Assert.Empty(p.Find("下一关将进行比武"));
 
                 // The first two 黑市 cards are equips.
-                Tap(p, "UI Root/bottomBar/b6");
-                Tap(p, Market + "1/Go#0/b#3");
+                p.Click("UI Root/bottomBar/b6");
+                p.Click(Market + "1/Go#0/b#3");
                 p.WaitFor("label=\"背包空间不足\"");
                 Assert.Empty(p.Find("UI Root/message/content"));
 
-                TapOn(p, "sprite=label91");
-                Confirm(p, "今日剩余刷新次数0");
+                p.ClickOn("sprite=label91", true);
+                p.Confirm("今日剩余刷新次数0");
                 p.WaitFor("label=\"刷新次数用尽\"");
 
-                TapOn(p, "sprite=market_yaoqianshu");
-                Tap(p, Market + "4/bgboder/b");
+                p.ClickOn("sprite=market_yaoqianshu", true);
+                p.Click(Market + "4/bgboder/b");
                 p.WaitFor("label=\"摇钱树次数已用完\"");
                 Assert.Empty(p.Find("UI Root/message/content"));
                 var after = ClientOf("limit02");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using Assets.Game.Prototype;
 using ServerStub;
@@ -37,24 +36,6 @@ namespace Tests.Jobs
             _server = server;
         }
 
-        private T Server<T>(Func<T> read)
-        {
-            lock (_server.World.Lock)
-            {
-                return read();
-            }
-        }
-
-        private void Until(Func<bool> done)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!Server(done))
-            {
-                Assert.True(sw.Elapsed.TotalSeconds < 15, "the server state never changed");
-                System.Threading.Thread.Sleep(100);
-            }
-        }
-
         /// <summary>
         /// A mercenary given by the test's own call, at the player's level.
         /// </summary>
@@ -84,13 +65,13 @@ namespace Tests.Jobs
                 p.Click("UI Root/changeSkill/sv/si#1/active/mark");
                 p.Click("UI Root/changeSkill/sv/si#2/active/mark");
                 p.Click(p.PathOf("sprite=label18").Replace("/l", string.Empty));
-                Until(() => account.Client.Self.BossSeq.SequenceEqual(new[] { 1001, 1003 }));
+                _server.Until(() => account.Client.Self.BossSeq.SequenceEqual(new[] { 1001, 1003 }));
                 p.WaitFor("UI Root/skill/p2/s2#1/active/b#0/name\t乾坤大挪移");
-                Assert.Equal(new List<int> { 1001, 1002 }, Server(() => account.Client.Self.NormalSeq));
+                Assert.Equal(new List<int> { 1001, 1002 }, _server.Read(() => account.Client.Self.NormalSeq));
 
                 // The second row's up arrow puts it first.
                 p.Click("UI Root/skill/p2/s2#1/active/img#1");
-                Until(() => account.Client.Self.BossSeq.SequenceEqual(new[] { 1003, 1001 }));
+                _server.Until(() => account.Client.Self.BossSeq.SequenceEqual(new[] { 1003, 1001 }));
                 p.WaitFor("UI Root/skill/p2/s2#0/active/b#0/name\t乾坤大挪移");
             }
         }
@@ -112,21 +93,21 @@ namespace Tests.Jobs
                 Assert.Empty(p.Find(Page + "g3/aa#1/1"));
                 p.WaitFor("label=\"[00FF00]今日可免费招募 [ffd801]4 [00FF00]次\"");
                 Assert.Matches("label=\"9:[0-9]+\"", p.WaitFor(Page + "g2/Go#1/time"));
-                Assert.Equal(1, Server(() => account.Client.Mercenaries.Count));
+                Assert.Equal(1, _server.Read(() => account.Client.Mercenaries.Count));
 
                 // The free draw waits for its cooldown: the next costs a 初级英雄帖, after a prompt.
                 p.Click(Page + "g3/Go#4");
                 p.Click(Page + "g2/Go#1/Go#0");
                 p.WaitFor("label=\"[510800]是否花费初级英雄帖进行一次招募？\"");
                 p.Click("UI Root/message/b#3");
-                Until(() => account.Client.Mercenaries.Count == 2);
+                _server.Until(() => account.Client.Mercenaries.Count == 2);
                 p.WaitFor(Page + "g3/low1\tlabel=\"0\"");
 
                 p.Click(Page + "g3/Go#4");
                 p.Click(Page + "g2/Go#1/Go#0");
                 p.Click(p.PathOf("label=\"[510800]是否花费初级英雄帖进行一次招募？\"").Replace("content", "b#3"));
                 p.WaitFor("label=\"初级英雄帖不足\"");
-                Assert.Equal(2, Server(() => account.Client.Mercenaries.Count));
+                Assert.Equal(2, _server.Read(() => account.Client.Mercenaries.Count));
             }
         }
 
@@ -146,28 +127,28 @@ namespace Tests.Jobs
                 // Each paid recruit brings a 菩提果; the tenth since the last orange one is orange.
                 p.WaitFor("label=\"恭喜你获得\"");
                 Assert.Equal(10, p.Find("label=\"菩提果\"").Count);
-                Assert.Equal(300, Server(() => account.Client.Money));
-                Assert.Equal(10, Server(() => account.Client.Items[Rules.PtgId].Count));
-                Assert.Contains(Server(() => account.Client.Mercenaries.Values.ToList()), m => m.QLv == 4);
-                Assert.Equal(9, Server(() => account.F10000));
+                Assert.Equal(300, _server.Read(() => account.Client.Money));
+                Assert.Equal(10, _server.Read(() => account.Client.Items[Rules.PtgId].Count));
+                Assert.Contains(_server.Read(() => account.Client.Mercenaries.Values.ToList()), m => m.QLv == 4);
+                Assert.Equal(9, _server.Read(() => account.F10000));
                 p.WaitFor("label=\"再招募 [ffd801]1 [ffffff]次,必定获得 [ffd801]橙色门客\"");
                 p.Click(p.PathOf("label=\"菩提果\"").Replace("/lv", string.Empty));
 
                 // One at a time: free at first, then 300 元宝 after a prompt, then too few 元宝.
                 p.Click(Page + "g3/Go#4");
                 p.Click(Page + "g2/Go#3/Go#1");
-                Until(() => account.Client.Mercenaries.Count == 11);
-                Assert.Equal(300, Server(() => account.Client.Money));
+                _server.Until(() => account.Client.Mercenaries.Count == 11);
+                Assert.Equal(300, _server.Read(() => account.Client.Money));
                 p.Click(Page + "g3/Go#4");
                 p.Click(Page + "g2/Go#3/Go#1");
                 p.Click(p.PathOf("label=\"[510800]是否花费300元宝进行一次招募？\"").Replace("content", "b#3"));
-                Until(() => account.Client.Mercenaries.Count == 12);
-                Assert.Equal(0, Server(() => account.Client.Money));
+                _server.Until(() => account.Client.Mercenaries.Count == 12);
+                Assert.Equal(0, _server.Read(() => account.Client.Money));
                 p.Click(Page + "g3/Go#4");
                 p.Click(Page + "g2/Go#3/Go#1");
                 p.Click(p.PathOf("label=\"[510800]是否花费300元宝进行一次招募？\"").Replace("content", "b#3"));
                 p.WaitFor("label=\"元宝不足\"");
-                Assert.Equal(12, Server(() => account.Client.Mercenaries.Count));
+                Assert.Equal(12, _server.Read(() => account.Client.Mercenaries.Count));
             }
         }
 
@@ -183,16 +164,16 @@ namespace Tests.Jobs
                 p.Click(Page + "g1/Go#3");
                 p.WaitFor("label=\"门客选择\"");
                 p.Click("UI Root/changeMer/sv/intro#0/");
-                Until(() => account.Client.MerA == mer.Id);
+                _server.Until(() => account.Client.MerA == mer.Id);
                 Assert.StartsWith(Detail, p.WaitFor("label=\"[d31100]功力等级: [e8b500]0/15\"").Trim());
                 p.WaitFor(Detail + "Go#3\tlabel=\"" + mer.Name + "\"");
 
                 p.Click(Page + "g1/Go#4");
                 p.WaitFor("label=\"需要50级才能装备第二个门客\"");
-                Assert.Equal(string.Empty, Server(() => account.Client.MerB));
+                Assert.Equal(string.Empty, _server.Read(() => account.Client.MerB));
 
                 p.Click(Detail + "Go#21");
-                Until(() => account.Client.MerA == string.Empty);
+                _server.Until(() => account.Client.MerA == string.Empty);
                 Assert.Empty(p.Find(Page + "g1/A/1"));
                 p.WaitFor("label=\"[d31100]攻击力 \"");
 
@@ -230,15 +211,15 @@ namespace Tests.Jobs
                 p.WaitFor("UI Root/inherit/cost\t1500");
                 p.Click("UI Root/inherit/Go#6");
                 p.WaitFor("label=\"[a0e4c2]10/[f6c100]15\"");
-                Assert.False(Server(() => account.Client.Mercenaries.ContainsKey(food.Id)));
-                Assert.Equal(10, Server(() => account.Client.Mercenaries[mer.Id].RLevel));
+                Assert.False(_server.Read(() => account.Client.Mercenaries.ContainsKey(food.Id)));
+                Assert.Equal(10, _server.Read(() => account.Client.Mercenaries[mer.Id].RLevel));
                 p.Click("UI Root/inherit/close");
 
                 p.Click(Detail + "Go#20");
                 p.Click("UI Root/learn/b#4");
                 p.WaitFor("label=\"[bd59fc]初窥门径\"");
-                Assert.Equal(1, Server(() => account.Client.Mercenaries[mer.Id].LLevel));
-                Assert.Equal(0, Server(() => account.Client.Items[Rules.PtgId].Count));
+                Assert.Equal(1, _server.Read(() => account.Client.Mercenaries[mer.Id].LLevel));
+                Assert.Equal(0, _server.Read(() => account.Client.Items[Rules.PtgId].Count));
             }
         }
 
@@ -264,13 +245,13 @@ namespace Tests.Jobs
                 p.Click(Detail + "Go#21");
                 p.Click(Page + "g1/Go#3");
                 p.Click("UI Root/changeMer/sv/intro#0/");
-                Until(() => account.Client.MerA == next.Id);
+                _server.Until(() => account.Client.MerA == next.Id);
                 p.Click(Detail + "Go#19");
                 p.Click("UI Root/inherit/cand/Go#0/2");
                 p.Click("UI Root/changeMer/sv/intro#0/");
                 p.Click("UI Root/inherit/Go#6");
                 p.WaitFor("label=\"银两不足\"");
-                Assert.Equal(3, Server(() => account.Client.Mercenaries.Count));
+                Assert.Equal(3, _server.Read(() => account.Client.Mercenaries.Count));
             }
         }
     }

@@ -68,6 +68,34 @@ namespace Tests.Support
             return p;
         }
 
+        /// <summary>Reads the server's state under its lock.</summary>
+        public T Read<T>(Func<T> read)
+        {
+            lock (World.Lock)
+            {
+                return read();
+            }
+        }
+
+        /// <summary>Waits until the server's state agrees (read under its lock), or fails.</summary>
+        public void Until(Func<bool> done, double seconds = 30)
+        {
+            var sw = Stopwatch.StartNew();
+            while (true)
+            {
+                lock (World.Lock)
+                {
+                    if (done())
+                    {
+                        return;
+                    }
+                }
+
+                Assert.True(sw.Elapsed.TotalSeconds < seconds, "the server's state never agreed");
+                System.Threading.Thread.Sleep(100);
+            }
+        }
+
         public PlayerSession NewPlayer()
         {
             return new PlayerSession(Host.HttpPort);
@@ -198,6 +226,17 @@ namespace Tests.Support
             throw new Exception("never shown: " + text + "\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 80))));
         }
 
+        /// <summary>Lets frames run until the check holds, or fails.</summary>
+        public void Until(Func<bool> check, double seconds = 15)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!check())
+            {
+                Assert.True(sw.Elapsed.TotalSeconds < seconds, "never came true\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 40))));
+                Do("wait 0.2");
+            }
+        }
+
         /// <summary>Lets frames run until no active object shows the text, or fails.</summary>
         public void WaitGone(string text, double seconds = 15)
         {
@@ -222,7 +261,7 @@ namespace Tests.Support
         public void Click(string path)
         {
             var output = Do("click " + path);
-            for (var i = 0; i < 25 && output.Any(l => l.StartsWith("? ") && l.Contains("layer")); i++)
+            for (var i = 0; i < 75 && output.Any(l => l.StartsWith("? ") && l.Contains("layer")); i++)
             {
                 Do("wait 0.2");
                 output = Do("click " + path);
@@ -236,6 +275,14 @@ namespace Tests.Support
         {
             var path = PathOf(text);
             Click(parent ? path.Substring(0, path.LastIndexOf('/')) : path);
+        }
+
+        /// <summary>Presses the confirm button of the message box (MessagePop) that shows the text.</summary>
+        public void Confirm(string text)
+        {
+            WaitFor(text);
+            var ok = Find("sprite=label25").Select(l => l.Split('\t')[0].Trim()).First(l => l.StartsWith("UI Root/message/"));
+            Click(ok.Substring(0, ok.LastIndexOf('/')));
         }
 
         public void Type(string path, string text)
