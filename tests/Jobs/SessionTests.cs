@@ -102,7 +102,7 @@ namespace Tests.Jobs
                 p.Wait(70);
                 Assert.False(account.Session.Closed);
                 p.WaitFor("UI Root/main/homepage");
-                Assert.Empty(account.Session.Errors.Where(e => !e.Contains("Combat1RQ")));
+                Assert.Empty(account.Session.Errors);
             }
         }
 
