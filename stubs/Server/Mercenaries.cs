@@ -153,19 +153,7 @@ namespace ServerStub
             attrs[AID.HIT].AbsC = 100 + level;
             attrs[AID.EVA].AbsC = 10;
             attrs[AID.CRI].AbsC = 10;
-            foreach (var slot in mer.ESlots.Values)
-            {
-                var equip = slot.Equip;
-                if (equip == null || equip.Eid <= 1000)
-                {
-                    continue;
-                }
-                attrs[(AID)equip.MA.Id].AbsE += equip.MA.Value;
-                foreach (var va in equip.VA)
-                {
-                    attrs[(AID)va.Id].AbsE += va.Value;
-                }
-            }
+            AddEquipAttrs(attrs, mer.ESlots.Values);
             mer.Attrs = attrs;
             mer.Power = attrs[AID.STR].GetValue() + attrs[AID.AGI].GetValue() + attrs[AID.INT].GetValue()
                 + attrs[AID.STA].GetValue() + 2 * attrs[AID.ATK].GetValue() + 2 * attrs[AID.DEF].GetValue()

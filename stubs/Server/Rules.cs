@@ -219,6 +219,27 @@ namespace ServerStub
         }
 
         /// <summary>
+        /// AbsE: the main and extra attributes of the worn equips (a slot's Eid 1000 or below is
+        /// empty).
+        /// </summary>
+        public static void AddEquipAttrs(Dictionary<AID, CA> attrs, IEnumerable<ESlot> slots)
+        {
+            foreach (var slot in slots)
+            {
+                var equip = slot.Equip;
+                if (equip == null || equip.Eid <= 1000)
+                {
+                    continue;
+                }
+                attrs[(AID)equip.MA.Id].AbsE += equip.MA.Value;
+                foreach (var va in equip.VA)
+                {
+                    attrs[(AID)va.Id].AbsE += va.Value;
+                }
+            }
+        }
+
+        /// <summary>
         /// Recomputes a player's attributes (AbsC from level and career, AbsE from worn equips),
         /// power and experience bar.
         /// </summary>
@@ -243,19 +264,7 @@ namespace ServerStub
             attrs[AID.HIT].AbsC = 100 + level;
             attrs[AID.EVA].AbsC = 10;
             attrs[AID.CRI].AbsC = 10;
-            foreach (var slot in self.ESlots.Values)
-            {
-                var equip = slot.Equip;
-                if (equip == null || equip.Eid <= 1000)
-                {
-                    continue;
-                }
-                attrs[(AID)equip.MA.Id].AbsE += equip.MA.Value;
-                foreach (var va in equip.VA)
-                {
-                    attrs[(AID)va.Id].AbsE += va.Value;
-                }
-            }
+            AddEquipAttrs(attrs, self.ESlots.Values);
             AddGemsAndTiers(self, attrs);
             self.Attrs = attrs;
             self.Power = attrs[AID.STR].GetValue() + attrs[AID.AGI].GetValue() + attrs[AID.INT].GetValue()

@@ -9,12 +9,6 @@ namespace Assets.Game.Component
     /// </summary>
     public class CombatStatistic : JXComponent
     {
-        private int _gold;
-        private int _exp;
-        private int _count;
-        private int _aTime;
-        private int _win;
-        private double _dProb;
         private int _nExp;
         private UILabel _goldLabel;
         private UILabel _expLabel;
@@ -26,60 +20,48 @@ namespace Assets.Game.Component
 
         public int Gold
         {
-            get { return _gold; }
             set
             {
-                _gold = value;
                 _goldLabel.text = string.Format("平均银两：{0}", value);
             }
         }
 
         public int Exp
         {
-            get { return _exp; }
             set
             {
-                _exp = value;
                 _expLabel.text = string.Format("平均经验：{0}", value);
             }
         }
 
         public int Count
         {
-            get { return _count; }
             set
             {
-                _count = value;
                 _countLabel.text = string.Format("平均次数：{0}", value);
             }
         }
 
         public int ATime
         {
-            get { return _aTime; }
             set
             {
-                _aTime = value;
                 _aTimeLabel.text = string.Format("平均用时：{0}", value);
             }
         }
 
         public int Win
         {
-            get { return _win; }
             set
             {
-                _win = value;
                 _winLabel.text = string.Format("胜率：{0}%", value);
             }
         }
 
         public double DProb
         {
-            get { return _dProb; }
             set
             {
-                _dProb = value;
                 _dProbLabel.text = string.Format("装备掉率：{0}%", value);
             }
         }
