@@ -67,6 +67,13 @@ namespace Tests.Jobs
                 p.Register("carol02", "secret1", "secret2", false);
                 p.WaitFor("label=\"不一致\"");
                 Assert.Null(_server.World.Find("carol02"));
+
+                // An empty name is told (and, with a password under 6 characters, not sent); with
+                // a long enough password it is sent all the same, and refused.
+                p.Register("", "abc", null, false);
+                p.WaitFor("label=\"账号或密码不能为空\"");
+                p.Register("", "secret1", null, false);
+                p.WaitFor("label=\"注册失败\"");
             }
         }
 
