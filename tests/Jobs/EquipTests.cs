@@ -304,6 +304,23 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void SplitWithOnlyFirstLevelGemsFindsNoneToSplit()
+        {
+            var a = _server.MakeCharacter("eqsplit");
+            Items(a, 1, 4);
+            using (var p = Home(a))
+            {
+                p.Click(PackTab);
+                p.Click(ItemsTab);
+                p.ClickOn("sprite=label11", true);
+                p.WaitFor("label=\"宝石合成\"");
+                p.ClickOn("sprite=label69", true);
+                p.WaitFor("label=\"没有可拆解的宝石\"");
+                Assert.Equal(4, _server.Read(() => a.Client.Items[1].Count));
+            }
+        }
+
+        [Fact]
         public void ForgeWithAFullBagThenMeltWithAnOrangeThenForgeThenRefreshTheOffer()
         {
             var a = _server.MakeCharacter("eqmelt");

@@ -254,5 +254,71 @@ namespace Tests.Jobs
                 Assert.Equal(3, _server.Read(() => account.Client.Mercenaries.Count));
             }
         }
+
+        [Fact]
+        public void InheritFindsNoOneLeftThenABagTooFullThenConfirmsAnOrangeAndAHigherOne()
+        {
+            var account = _server.MakeCharacter("inherit03");
+            var target = Give(account, 4, 90);
+            var armed = Give(account, 1, 30);
+            var orange = Give(account, 4, 85);
+            var higher = Give(account, 4, 95);
+            account.Client.MerA = target.Id;
+            account.Client.Gold = 200000;
+            // The cheap one holds a weapon, and the bag has no free slot.
+            armed.ESlots[EQUIP_TYPE.MAIN_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.MAIN_HAND, armed.Career, 1, 1);
+            foreach (var id in account.Client.FreeESlots.ToList())
+            {
+                account.Client.FreeESlots.Remove(id);
+                account.Client.AllESlots.Remove(id);
+                account.Client.PackCap--;
+            }
+            const string Ok = "UI Root/ConfirmPop/introbox/bgborder/ok";
+            using (var p = _server.LoggedIn("inherit03"))
+            {
+                // 一键选择 puts all three in; a fourth slot finds no one left.
+                p.Click("UI Root/bottomBar/b5");
+                p.Click(Detail + "Go#19");
+                p.ClickOn("sprite=label116", true);
+                p.Click("UI Root/inherit/cand/Go#3/2");
+                p.WaitFor("label=\"无门客可进行传功\"");
+                p.WaitFor("label=\"门客传功\"");
+                p.Click("UI Root/inherit/close");
+
+                // The list shows the lowest quality first: the armed one's weapon has no room.
+                p.Click(Detail + "Go#19");
+                p.Click("UI Root/inherit/cand/Go#0/2");
+                p.Click("UI Root/changeMer/sv/intro#0/");
+                p.Click("UI Root/inherit/Go#6");
+                p.WaitFor("label=\"背包已满\"");
+                Assert.Equal(4, _server.Read(() => account.Client.Mercenaries.Count));
+                p.Click("UI Root/inherit/close");
+
+                // An orange one asks first; confirming goes on (200 功力 experience: level 5).
+                p.Click(Detail + "Go#19");
+                p.Click("UI Root/inherit/cand/Go#0/2");
+                p.Click("UI Root/changeMer/sv/intro#1/");
+                p.Click("UI Root/inherit/Go#6");
+                p.WaitFor("label=\"是否消耗橙色品质门客进行传功\"");
+                p.Click(Ok);
+                _server.Until(() => !account.Client.Mercenaries.ContainsKey(orange.Id));
+                p.WaitFor("label=\"[a0e4c2]5/[f6c100]15\"");
+
+                // One of higher quality than the target asks too; confirming goes on (level 8).
+                p.Click("UI Root/inherit/cand/Go#0/2");
+                p.Click("UI Root/changeMer/sv/intro#1/");
+                p.Click("UI Root/inherit/Go#6");
+                p.WaitFor("label=\"有传功门客品质高于传功者是否继续传功\"");
+                p.Click(Ok);
+                _server.Until(() => !account.Client.Mercenaries.ContainsKey(higher.Id));
+                p.WaitFor("label=\"[a0e4c2]8/[f6c100]15\"");
+                lock (_server.World.Lock)
+                {
+                    Assert.Equal(2, account.Client.Mercenaries.Count);
+                    Assert.True(account.Client.Mercenaries.ContainsKey(armed.Id));
+                    Assert.Equal(8, target.RLevel);
+                }
+            }
+        }
     }
 }
