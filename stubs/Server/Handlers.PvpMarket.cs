@@ -226,6 +226,11 @@ namespace ServerStub
             goods.ForEach(m => client.MarketItems.Remove(m));
             equips.ForEach(e => client.BuyEquip1.Remove(e));
             items.ForEach(i => client.BuyItem1.Remove(i));
+            // While the activities run, each good bought brings a market red bag (购买商品拿红包).
+            if (_world.ActivityOpen)
+            {
+                s.Account.MarketRedBags += goods.Count;
+            }
             s.Send(323, Rules.Give(client, items, equips, money, gold));
             s.Send(324, new BuyItemRP { Id = rq.Id, BuyAll = rq.BuyAll });
         }

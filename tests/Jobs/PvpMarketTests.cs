@@ -99,6 +99,8 @@ namespace Tests.Jobs
                 var client = ClientOf("market01");
                 Assert.Empty(client.MarketItems);
                 Assert.Equal(48, client.FreeESlots.Count);
+                // While the activities run, each good bought brings a market red bag.
+                Assert.Equal(6, _server.Read(() => _server.World.Find("market01").MarketRedBags));
 
                 p.ClickOn("sprite=label91", true);
                 p.Confirm("是否花费50元宝刷新集市商品，今日剩余刷新次数20");
