@@ -73,7 +73,7 @@ namespace Tests.Jobs
 
                 // Fight boss: the combat tab, the map button, the maps' intro, the first boss.
                 p.WaitFor("label=\"去江湖磨砺一下吧！\"");
-                Assert.DoesNotContain("新手", account.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Name);
+                _server.Until(() => !account.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Name.Contains("新手"));
                 p.Click(Cur);
                 Step(p, "label=\"江湖有风险，实力是王道！\"");
                 p.WaitFor(Title + "\tlabel=\"切换地图介绍\"");
