@@ -175,17 +175,15 @@ namespace Tests.Jobs
                 row = p.PathOf("sprite=equip5104");
                 p.Click(row.Substring(0, row.IndexOf("/cell/")) + "/BtnWear");
                 p.WaitFor("UI Root/char/Go#8/b#1\tsprite=equip5104");
-                Assert.Equal(5104, Worn(a, EQUIP_TYPE.RING).Eid);
+                // The cells swap at once; the server takes the change (no reply) a moment later.
+                _server.Until(() => Worn(a, EQUIP_TYPE.RING).Eid == 5104);
 
                 TapCell(p, "equip5101");
                 p.ClickOn("sprite=label66", true);
                 p.WaitFor("sprite=icon34");
-                lock (_server.World.Lock)
-                {
-                    Assert.True(Worn(a, EQUIP_TYPE.HELMET).Eid < 1000);
-                    Assert.Contains(a.Client.AllESlots.Values, e => e.Equip.Eid == 5101 && e.HId == string.Empty);
-                    Assert.Empty(a.Client.FreeESlots);
-                }
+                _server.Until(() => Worn(a, EQUIP_TYPE.HELMET).Eid < 1000
+                    && a.Client.AllESlots.Values.Any(e => e.Equip.Eid == 5101 && e.HId == string.Empty)
+                    && a.Client.FreeESlots.Count == 0);
 
                 TapCell(p, "equip5104");
                 p.ClickOn("sprite=label66", true);
@@ -262,13 +260,11 @@ namespace Tests.Jobs
                 TapItem(p, "UI Root/choseGem/", "3级宝石");
                 p.WaitFor("]3级宝石");
                 Func<Equip> cloth = () => a.Client.AllESlots.Values.Single(e => e.Equip.Eid == 5301).Equip;
-                Assert.Equal(3, cloth().Slots[0].GLv);
-                Assert.Equal(3, a.Client.Items[3].Count);
+                _server.Until(() => cloth().Slots[0].GLv == 3 && a.Client.Items[3].Count == 3);
 
                 p.ClickOn("sprite=label47", true);
                 p.WaitFor("未镶嵌");
-                Assert.Equal(0, cloth().Slots.Sum(g => g.GLv));
-                Assert.Equal(4, a.Client.Items[3].Count);
+                _server.Until(() => cloth().Slots.Sum(g => g.GLv) == 0 && a.Client.Items[3].Count == 4);
                 p.Click("UI Root/insert/close");
 
                 p.ClickOn("sprite=label37", true);
