@@ -36,6 +36,7 @@ namespace Tests.Jobs
         {
             var account = _server.MakeCharacter("guide01", 3);
             account.Client.Self.Guide1 = 0;
+            var starter = account.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Guid;
             using (var p = _server.LoggedIn("guide01"))
             {
                 // The notice first; closing it starts the guide.
@@ -73,7 +74,7 @@ namespace Tests.Jobs
 
                 // Fight boss: the combat tab, the map button, the maps' intro, the first boss.
                 p.WaitFor("label=\"去江湖磨砺一下吧！\"");
-                _server.Until(() => !account.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Name.Contains("新手"));
+                _server.Until(() => account.Client.Self.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Guid != starter);
                 p.Click(Cur);
                 Step(p, "label=\"江湖有风险，实力是王道！\"");
                 p.WaitFor(Title + "\tlabel=\"切换地图介绍\"");

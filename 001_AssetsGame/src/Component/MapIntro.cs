@@ -101,7 +101,7 @@ namespace Assets.Game.Component
                     bool flag = PackPage.Instance.IsBossAddItemExist(ref QuickBossItem);
                     if (flag)
                     {
-                        Popup.ItemDetailPop.Instance.Show(QuickBossItem);
+                        Popup.ItemDetailPop.Instance.Show(QuickBossItem, true);
                     }
                     else
                     {
