@@ -134,13 +134,12 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void AVipSweepsABossBelowTheTopMapAndBuysAttemptsUpToItsLimit()
+        public void AVipSweepsABossBelowTheTopMap()
         {
             var account = _server.MakeCharacter("combat05");
             account.Client.TopMap = 2;
             account.Client.Map = 2;
             account.Client.Self.VipLevel = 1;
-            account.Client.Money = 100;
             var gold = account.Client.Gold;
             using (var p = _server.LoggedIn("combat05"))
             {
@@ -156,14 +155,23 @@ namespace Tests.Jobs
                 // Between two fights (the server pays a fight at once, the screen after its
                 // playback) the home screen's silver is the server's, the sweep's included.
                 p.Until(() => p.Find("label=\"" + account.Client.Gold + "\"").Count > 0);
+            }
+        }
+
+        [Fact]
+        public void BossAttemptsAreBoughtWithYuanbaoUpToTheVipZeroLimit()
+        {
+            var account = _server.MakeCharacter("combat11");
+            account.Client.Money = 100;
+            using (var p = _server.LoggedIn("combat11"))
+            {
                 p.Click("UI Root/bottomBar/b3");
                 p.Click(MapBtn);
-
                 p.Click(Map + "b#6");
                 p.WaitFor("增加挑战次数,将消耗50元宝,确定继续?");
                 p.ClickOn("sprite=label25", true);
                 p.WaitFor("挑战首领次数加1");
-                p.WaitFor(Map + "challenge\tlabel=\"3\"");
+                p.WaitFor(Map + "challenge\tlabel=\"" + (Rules.DayBossCount + 1) + "\"");
                 Assert.Equal(50, account.Client.Money);
                 Assert.Equal(1, account.Client.Self.BossCountBuy);
 

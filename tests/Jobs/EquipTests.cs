@@ -393,7 +393,6 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.HELMET, 1, 1, 5503);
             lock (_server.World.Lock)
             {
-                a.Client.Self.VipLevel = 1;
                 a.Client.Money = 100;
             }
             using (var p = Home(a))
@@ -424,7 +423,7 @@ namespace Tests.Jobs
                 p.WaitFor("sprite=equip5503");
 
                 p.Click("UI Root/pack/cap/Go#1");
-                p.WaitFor("需要花费100元宝，您还可以购买5次");
+                p.WaitFor("需要花费100元宝，您还可以购买2次");
                 p.ClickOn("sprite=label25", true);
                 p.WaitFor("label=\"购买背包成功，背包空间增加10个\"");
                 p.WaitFor("UI Root/pack/cap/Go#0\tlabel=\"1/60\"");
