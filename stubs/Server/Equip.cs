@@ -259,7 +259,8 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// A bag item by id: gems 1-16, the reinforce stone 17, 英雄帖 19-20, chests 22-25.
+        /// A bag item by id: gems 1-16, the reinforce stone 17, 英雄帖 19-20, the boss ticket 21,
+        /// chests 22-25.
         /// </summary>
         public static Item BagItem(int id, int count)
         {
@@ -283,6 +284,11 @@ namespace ServerStub
             {
                 item.Name = id == LowTicketId ? "初级英雄帖" : "高级英雄帖";
                 item.Desc = "招募门客所用的英雄帖";
+            }
+            else if (id == Handlers.BossTicketId)
+            {
+                item.Name = "首领挑战券";
+                item.Desc = "增加一次首领挑战次数";
             }
             else
             {
