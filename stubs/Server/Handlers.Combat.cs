@@ -148,6 +148,7 @@ namespace ServerStub
             {
                 self.VipBossCount--;
             }
+            Rules.TodaysVitality(account).BossCount++;
             rp.BossCount = self.BossCount;
             rp.VipBossCount = self.VipBossCount;
             rp.Succ = 1;
@@ -427,6 +428,7 @@ namespace ServerStub
             }
             client.Money -= cost;
             self.QuickBattleCount++;
+            Rules.TodaysVitality(s.Account).QuickCombatCount++;
             var rp = FightFor(s.Account, QuickCombatMs, 1);
             rp.MoneyChanged = 1;
             s.Send(QuickCombatReply, rp);
@@ -525,6 +527,7 @@ namespace ServerStub
             {
                 return;
             }
+            Rules.TodaysVitality(s.Account).ChatCount++;
             var line = new ChatRP { Content = string.Format("{0}: {1}", s.Account.Client.Self.Name, DFAFilter.Filter(rq.Content)) };
             foreach (var account in _world.Characters())
             {

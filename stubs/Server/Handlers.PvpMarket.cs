@@ -286,6 +286,7 @@ namespace ServerStub
                 self.YaoYaoCount++;
             }
             client.Gold += self.Level * 5000;
+            Rules.TodaysVitality(s.Account).YaoyaoCount++;
             s.Send(662, new YaoYaoRP { Money = client.Money, Gold = client.Gold });
         }
     }

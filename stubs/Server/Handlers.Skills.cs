@@ -121,6 +121,7 @@ namespace ServerStub
                     Unhandled(s, 380, " Type " + rq.Type);
                     return;
             }
+            Rules.TodaysVitality(account).RecruitCount++;
             var mers = new List<Mercenary>();
             for (var i = 0; i < count; i++)
             {

@@ -179,18 +179,31 @@ namespace Tests.Jobs
 
         /// <summary>
         /// Job 102 (and 101's end: after 10 online gifts the button is gone): VitalityGiftPop shows
-        /// today's vitality, a box reached is claimed, one not reached is refused.
+        /// today's vitality, earned by the day's login, a quick combat and a money-tree shake; a
+        /// box reached is claimed, one not reached is refused.
         /// </summary>
         [Fact]
         public void VitalityBoxIsClaimedOnceReachedAndRefusedBefore()
         {
             var a = _server.MakeCharacter("vital01", 1);
             a.Client.Self.GiftCount = 10;
-            a.Vitality = new VitalityGift { LoginCount = 1, PvpCount = 5 };
-            a.VitalityDate = DateTime.Today;
-            var gold = a.Client.Gold;
             using (var p = _server.LoggedIn("vital01"))
             {
+                // The notice read once, a report is no longer taken for the login's.
+                p.ClickOn("sprite=icon102");
+                p.Click(p.PathOf("UI Root/Notice/Closed"));
+                p.Click("UI Root/bottomBar/b3");
+                p.Click("UI Root/battle/z4/b2#1");
+                p.WaitFor("快速战斗");
+                p.ClickOn("sprite=label25", true);
+                p.WaitFor("快速战斗报告");
+                p.Click("UI Root/quick/b#2");
+                p.Click("UI Root/bottomBar/b6");
+                p.ClickOn("sprite=market_yaoqianshu", true);
+                p.Click("UI Root/market/4/bgboder/b");
+                _server.Until(() => a.Client.Self.YaoYaoFree == 0);
+                var gold = _server.Read(() => a.Client.Gold);
+                p.Click("UI Root/bottomBar/b1");
                 Assert.Empty(p.Find("UI Root/main/homepage/loginGift"));
                 p.Click("UI Root/main/homepage/vitality");
                 p.WaitFor(Label("今日活跃度：30"));
