@@ -55,12 +55,20 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// PlayerInfoUpdate (331) with the player's attributes recomputed: after a change of the
-        /// player's worn equips, which the client does not ask for itself.
+        /// PlayerInfoUpdate (331) with the player's attributes recomputed, or MerInfoUpdate (334)
+        /// with a mercenary's: after a change of the holder's worn equips, which the client does
+        /// not ask for itself.
         /// </summary>
         private static void SendSelf(GameSession s, ESlot changed)
         {
             var client = s.Account.Client;
+            Mercenary mer;
+            if (client.Mercenaries.TryGetValue(changed.HId, out mer))
+            {
+                Rules.UpdateMercenary(mer);
+                s.Send(334, new MerInfoUpdateRP { NewMer = mer, Gold = client.Gold });
+                return;
+            }
             if (changed.HId != client.Self.Id)
             {
                 return;
@@ -84,7 +92,7 @@ namespace ServerStub
         /// ChangeEquipRQ (305), no reply of its own: Id1 the worn slot, Id2 the bag slot, swapped
         /// as GameRoot.ChangeEquip swaps them (a placeholder leaving a worn slot empties the bag
         /// slot; an empty bag slot coming in becomes the worn slot's placeholder, Eid = type).
-        /// Then 331 for the player's new attributes.
+        /// Then 331 (334 for a mercenary's slot) for the holder's new attributes.
         /// </summary>
         private void ChangeEquip(GameSession s, ChangeEquipRQ rq)
         {
@@ -175,6 +183,7 @@ namespace ServerStub
             client.Gold -= money;
             Rules.AddItems(client, Rules.StoneId, -stone);
             equip.RLevel = level;
+            Rules.TodaysVitality(s.Account).ReinforceCount++;
             SendItemTotals(s, new[] { Rules.StoneId });
             if (client.Items[Rules.StoneId].Count == 0)
             {
@@ -213,13 +222,14 @@ namespace ServerStub
                 va.Value = Rules.Dice.Next(equip.Level + 1, Rules.VAMax(equip.Level) + 1);
             }
             equip.Score = equip.MA.Value + equip.VA.Sum(v => v.Value);
+            Rules.TodaysVitality(s.Account).RecastCount++;
             s.Send(319, new RecastRP { NewESlot = slot, Gold = client.Gold, Money = client.Money });
         }
 
         /// <summary>
         /// GemInsertRQ (362) → 363: GId 0 takes the gem of socket SId back to the bag, else the
         /// gem of level GId goes into the empty socket (the client has already counted either).
-        /// Then 331 when the equip is the player's.
+        /// Then 331 (334) when the equip is worn.
         /// </summary>
         private void GemInsert(GameSession s, GemInsertRQ rq)
         {
@@ -260,6 +270,7 @@ namespace ServerStub
                 Rules.AddItems(client, rq.GId, -1);
                 socket.GLv = rq.GId;
                 socket.Value = Rules.GemValue(socket.Id, rq.GId);
+                Rules.TodaysVitality(s.Account).InsertCount++;
             }
             s.Send(363, new GemInsertRP { NewESlot = slot });
             SendSelf(s, slot);
@@ -395,6 +406,7 @@ namespace ServerStub
                 Rules.AddItems(client, Rules.StoneId, reStone);
                 items.Add(Rules.StoneId);
             }
+            Rules.TodaysVitality(s.Account).ReforgeCount++;
             var baoshi = items.Distinct().Where(id => id != Rules.StoneId || hadStone).Select(id => client.Items[id]).ToList();
             s.Send(313, new ReforgeRP
             {
@@ -428,6 +440,7 @@ namespace ServerStub
             client.Self.ReforgeValue -= cost;
             var slot = Rules.ToBag(client, client.Forge);
             client.Forge = Rules.NewForge(client.Self);
+            Rules.TodaysVitality(s.Account).ForgeCount++;
             s.Send(315, new ForgeRP { ReforgeCost = cost, Forged = slot, NewForge = client.Forge });
         }
 

@@ -187,6 +187,31 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void EquipAMercenaryThenItsPageShowsItsNewPower()
+        {
+            var account = _server.MakeCharacter("merequip01");
+            var mer = Give(account, 2, 50);
+            account.Client.MerA = mer.Id;
+            var weapon = Rules.NewEquip(EQUIP_TYPE.MAIN_HAND, mer.Career, 15, 2);
+            weapon.Eid = 5901;
+            Rules.ToBag(account.Client, weapon);
+            var before = mer.Power;
+            using (var p = _server.LoggedIn("merequip01"))
+            {
+                // The empty main-hand cell opens the bag's weapons for the mercenary's career.
+                p.Click("UI Root/bottomBar/b5");
+                p.WaitFor(Detail + "Go#6\tlabel=\"" + before + "\"");
+                p.Click(Detail + "Go#12/b#0");
+                var row = p.PathOf("sprite=equip5901");
+                p.Click(row.Substring(0, row.IndexOf("/cell/")) + "/BtnWear");
+                _server.Until(() => mer.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.Eid == 5901);
+                var after = _server.Read(() => mer.Power);
+                Assert.True(after > before);
+                p.WaitFor(Detail + "Go#6\tlabel=\"" + after + "\"");
+            }
+        }
+
+        [Fact]
         public void LearnNeedsPowerLevelThenInheritRaisesItThenLearn()
         {
             var account = _server.MakeCharacter("inherit01");
