@@ -19,6 +19,15 @@ namespace ServerStub
             On<YaoYaoRQ>(661, YaoYao);
         }
 
+        /// <summary>
+        /// The honour a rank is worth (its row's reward, "荣誉X…"): 100 for the first, one less
+        /// for each rank below, at least 10.
+        /// </summary>
+        private static int RankHonor(int rank)
+        {
+            return Math.Max(10, 101 - rank);
+        }
+
         private OpponentVO Opponent(Account a)
         {
             var self = a.Client.Self;
@@ -29,7 +38,7 @@ namespace ServerStub
                 Level = self.Level,
                 Rank = a.PvpRank,
                 Power = self.Power,
-                Rewards = new List<MessageReward>(),
+                Rewards = new List<MessageReward> { Rules.MoneyReward("荣誉", RankHonor(a.PvpRank)) },
                 Career = self.Career,
                 Gender = self.Gender,
                 GangName = string.Empty
@@ -137,7 +146,8 @@ namespace ServerStub
         /// Combat1RQ (301) with PlayerId → S2C_PVP1 (307), called by the combat area's 301: a fight
         /// (Combat.Pvp) with another character for one challenge (PvpCount first, then
         /// VipPvpCount); a win over a better-ranked character swaps the two ranks. Result.Gold 1
-        /// marks the win, as the client reads it, and pays nothing (the client adds nothing).
+        /// marks the win, as the client reads it (the client adds nothing); the win pays the
+        /// honour of the beaten character's rank, as its row showed it, by a GetItemRP (323).
         /// </summary>
         partial void Combat1Pvp(GameSession s, Combat1RQ rq, ref bool handled)
         {
@@ -165,9 +175,12 @@ namespace ServerStub
             }
             bool won;
             var result = Combat.Pvp(_world, me.Client, opponent.Client, out won);
+            Rules.TodaysVitality(s.Account).PvpCount++;
+            var honor = won ? RankHonor(opponent.PvpRank) : 0;
             if (won)
             {
                 result.Gold = 1;
+                self.Hornor += honor;
                 if (opponent.PvpRank < me.PvpRank)
                 {
                     var rank = me.PvpRank;
@@ -183,6 +196,10 @@ namespace ServerStub
                 PvpCount = self.PvpCount,
                 VipPvpCount = self.VipPvpCount
             });
+            if (won)
+            {
+                s.Send(323, new GetItemRP { Type = 1, Items = new List<Item>(), Equips = new List<ESlot>(), Honor = honor, show = true });
+            }
         }
 
         private static int Discounted(int price, int discount)
@@ -231,6 +248,7 @@ namespace ServerStub
             {
                 s.Account.MarketRedBags += goods.Count;
             }
+            Rules.TodaysVitality(s.Account).MarketCount++;
             s.Send(323, Rules.Give(client, items, equips, money, gold));
             s.Send(324, new BuyItemRP { Id = rq.Id, BuyAll = rq.BuyAll });
         }

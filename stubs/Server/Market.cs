@@ -44,7 +44,8 @@ namespace ServerStub
 
         /// <summary>
         /// A new 黑市 batch: two equips of the character's level for 银两 (PriceType 0) and four
-        /// items for 元宝 (PriceType 1), some of them discounted.
+        /// items for 元宝 (PriceType 1), some of them discounted: 强化玄晶, 菩提果, 1级宝石 and the
+        /// boss ticket (首领挑战券, at a bought boss attempt's first price).
         /// </summary>
         public static void NewBuy1(Client client)
         {
@@ -60,7 +61,7 @@ namespace ServerStub
                 client.BuyEquip1.Add(equip);
                 client.MarketItems.Add(new MarketItem { Id = equip.Guid, Type = 1, PriceType = 0, Price = 1000 * Math.Max(1, self.Level), Count = 1, Level = equip.Level, Quality = equip.VA.Count, Discount = equip.Discount });
             }
-            var items = new[] { GoodsItem(StoneId, 10, 20), GoodsItem(PtgId, 1, 50), GoodsItem(1, 1, 30), GoodsItem(2, 1, 80) };
+            var items = new[] { GoodsItem(StoneId, 10, 20), GoodsItem(PtgId, 1, 50), GoodsItem(1, 1, 30), GoodsItem(Handlers.BossTicketId, 1, 50) };
             items[1].Discount = 70;
             foreach (var item in items)
             {

@@ -118,18 +118,25 @@ namespace Tests.Jobs
         {
             var account = _server.MakeCharacter("combat04");
             account.Client.Self.BossCount = 0;
-            account.Client.Items[Handlers.BossTicketId] = new Item { Id = Handlers.BossTicketId, Name = "首领挑战券", Desc = "增加一次首领挑战次数", Count = 2, Guid = "t", Discount = 100 };
+            account.Client.Money = 50;
             using (var p = _server.LoggedIn("combat04"))
             {
+                // The ticket is one of the market's 黑市 goods.
+                p.Click("UI Root/bottomBar/b6");
+                var card = p.PathOf("label=\"首领挑战券\"");
+                p.Click(card.Substring(0, card.LastIndexOf('/')) + "/b#3");
+                p.Confirm("是否花费50元宝购买该商品");
+                p.WaitFor("获得了首领挑战券*1");
                 p.Click("UI Root/bottomBar/b3");
                 p.Click(MapBtn);
                 p.Click(Map + "sv/m#0/b#1");
-                p.WaitFor("当前拥有2");
+                p.WaitFor("当前拥有1");
                 p.ClickOn("sprite=label134", true);
                 p.WaitFor("挑战首领次数加1");
                 p.WaitFor(Map + "challenge\tlabel=\"1\"");
                 Assert.Equal(1, account.Client.Self.BossCount);
-                Assert.Equal(1, Rules.ItemCount(account.Client, Handlers.BossTicketId));
+                Assert.Equal(0, Rules.ItemCount(account.Client, Handlers.BossTicketId));
+                Assert.Equal(0, account.Client.Money);
             }
         }
 

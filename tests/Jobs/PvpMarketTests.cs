@@ -92,8 +92,8 @@ namespace Tests.Jobs
                 // The rest: two equips for 银两 (one at 80%) and three items for 元宝.
                 var gold = Number(p, Market + "Go#1");
                 p.ClickOn("sprite=label102", true);
-                p.Confirm("是否花费165元宝36000银两购买该批商品");
-                p.WaitFor(Market + "Go#0\tlabel=\"835\"");
+                p.Confirm("是否花费135元宝36000银两购买该批商品");
+                p.WaitFor(Market + "Go#0\tlabel=\"865\"");
                 GoldChanges(p, gold, -36000);
                 Assert.Empty(p.Find("sprite=icon200"));
                 var client = ClientOf("market01");
@@ -104,11 +104,11 @@ namespace Tests.Jobs
 
                 p.ClickOn("sprite=label91", true);
                 p.Confirm("是否花费50元宝刷新集市商品，今日剩余刷新次数20");
-                p.WaitFor(Market + "Go#0\tlabel=\"785\"");
+                p.WaitFor(Market + "Go#0\tlabel=\"815\"");
                 Assert.Equal(6, p.Find("sprite=icon200").Count);
                 p.ClickOn("sprite=label91", true);
                 p.Confirm("是否花费100元宝刷新集市商品，今日剩余刷新次数19");
-                p.WaitFor(Market + "Go#0\tlabel=\"685\"");
+                p.WaitFor(Market + "Go#0\tlabel=\"715\"");
                 Assert.Equal(2, ClientOf("market01").Self.Buy1Refresh);
             }
         }
@@ -116,27 +116,41 @@ namespace Tests.Jobs
         [Fact]
         public void ExchangeHonorAndPopularityItemsAndShakeTheMoneyTree()
         {
+            // Eight level-1 characters ranked right above: the nearest of the three opponents
+            // shown is one of them.
+            for (var i = 0; i < 8; i++)
+            {
+                Rival("honor0" + i);
+            }
             var client = _server.MakeCharacter("market02").Client;
-            client.Self.Hornor = 100;
             client.Self.Popularity = 300;
             client.Self.ReforgeValue = 500;
             using (var p = _server.LoggedIn("market02"))
             {
+                // A win pays the honour of the beaten rank, which is now the player's own row's.
+                p.Click(p.PathOf("sprite=icon95"));
+                p.Click(Pvp + "p1/opp#2/cha");
+                var line = p.WaitFor("获得了荣誉值*", 40);
+                var honor = int.Parse(line.Substring(line.IndexOf('*') + 1).Split('"')[0]);
+                Assert.Equal(honor, _server.Read(() => client.Self.Hornor));
+                p.Click("UI Root/bottomBar/b1");
+                p.Click(p.PathOf("sprite=icon95"));
+                p.WaitFor(Pvp + "self/bonus\tlabel=\"荣誉X" + honor + "\"");
+
                 p.Click("UI Root/bottomBar/b6");
                 p.ClickOn("sprite=market_rongyu", true);
-                p.WaitFor(Market + "2/l#1\tlabel=\"100\"");
                 // The 1级宝石 card: 15 honor, exchanged at once.
                 var card = p.Find("label=\"1级宝石\"").Select(l => l.Split('\t')[0].Trim()).First(l => l.StartsWith(Market + "2/"));
                 card = card.Substring(0, card.LastIndexOf('/'));
                 p.Click(card + "/b#4");
                 p.WaitFor("获得了1级宝石*1");
-                p.WaitFor(Market + "2/l#1\tlabel=\"85\"");
+                p.WaitFor(Market + "2/l#1\tlabel=\"" + (honor - 15) + "\"");
                 Assert.Empty(p.Find(card + "/b#4"));
                 Assert.Equal(5, p.Find("sprite=PHB_dh").Count(l => l.StartsWith(Market + "2/")));
 
                 p.Click(Market + "2/HonourRefreshBuy");
                 ConfirmBox(p, "刷新荣誉商店需要10荣誉,确定继续?");
-                p.WaitFor(Market + "2/l#1\tlabel=\"75\"");
+                p.WaitFor(Market + "2/l#1\tlabel=\"" + (honor - 25) + "\"");
                 Assert.Equal(6, p.Find("sprite=PHB_dh").Count(l => l.StartsWith(Market + "2/")));
                 p.Click(Market + "2/HonourRefreshBuy");
                 p.WaitFor("刷新荣誉商店需要20荣誉,确定继续?");
