@@ -181,8 +181,9 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// One dig: a pickaxe spent, the mine's silver (kept at once), every 40th dig a chest
-        /// into the bag; push 843, and when no pickaxe is left the end (push 832 Type 1).
+        /// One dig: a pickaxe spent, the mine's silver (kept at once), every 40th dig (chest-digs)
+        /// a chest into the bag, both told with 323 (no float text: the dig's own pop shows them);
+        /// push 843, and when no pickaxe is left the end (push 832 Type 1).
         /// </summary>
         private void Dig(Account a, Timer timer)
         {
@@ -197,14 +198,16 @@ namespace ServerStub
                 a.DigTime = Rules.NowMs();
                 var gold = Rules.DigGold(a.DigMine, a.Client.Self.Level);
                 a.DigGold += gold;
-                a.Client.Gold += gold;
+                var got = Rules.Grant(a.Client, new[] { Rules.MoneyReward("银两", gold) }, false);
                 var chests = 0;
-                if (a.DigCount % 40 == 0)
+                if (a.DigCount % _world.Settings.ChestDigs == 0)
                 {
                     chests = 1;
                     a.DigChest++;
                     Rules.AddItems(a.Client, Rules.ChestId(a.DigMine), 1);
+                    got.Items.Add(Rules.BagItem(Rules.ChestId(a.DigMine), 1));
                 }
+                Push(a, 323, got);
                 Push(a, 843, new Mine7RP { MineCount = a.Picks, AddChestCount = chests });
                 if (a.Picks <= 0)
                 {
@@ -275,7 +278,8 @@ namespace ServerStub
         /// <summary>
         /// Type 2 with Pid, after the ordered challenge: the fight (307 for the combat page), then
         /// 835. A win takes the opponent's place (the robbed one gets push 832 Type 2 naming the
-        /// winner) and starts the winner's dig there.
+        /// winner, and a mail without rewards saying so, read at the mail box's next 631) and
+        /// starts the winner's dig there.
         /// </summary>
         private void RobPlace(GameSession s, MineRQ rq)
         {
@@ -296,6 +300,13 @@ namespace ServerStub
                 {
                     Push(opponent, 832, EndDig(opponent, 2, a.Client.Self.Name));
                     Push(opponent, 825, new GetRemindRP { Type = 2, Ok = true });
+                    opponent.Mails.Add(new MessageVO
+                    {
+                        Id = opponent.Mails.Select(m => m.Id).DefaultIfEmpty().Max() + 1,
+                        Content = string.Format("你在九州宝地的挖宝位置被{0}夺走，挖宝结束。", a.Client.Self.Name),
+                        Rewards = new List<MessageReward>(),
+                        Time = Rules.Now()
+                    });
                 }
                 if (a.DigMine != rq.MineId && Miners(rq.MineId).Count < Rules.MinePlaces(rq.MineId))
                 {
@@ -326,7 +337,8 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// Type 6 → 840: 50 pickaxes for 80/150/200/250/300 元宝 by today's purchases.
+        /// Type 6 → 323 (the 元宝 spent) and 840: 50 pickaxes for 80/150/200/250/300 元宝 by
+        /// today's purchases.
         /// </summary>
         private void BuyPicks(GameSession s)
         {
@@ -337,15 +349,15 @@ namespace ServerStub
                 Error(s, 833, "元宝不足");
                 return;
             }
-            a.Client.Money -= price;
+            s.Send(323, Rules.Give(a.Client, new Item[0], new Equip[0], price, 0));
             a.Picks += 50;
             a.PickBuys++;
             s.Send(840, new Mine4RP { MineCount = 50, TodayCount = a.PickBuys });
         }
 
         /// <summary>
-        /// Type 9 → 841: the challenge cooldown cleared for 10 元宝 (5 with less than 5 minutes
-        /// left), as RobMiningPop asks.
+        /// Type 9 → 323 (the 元宝 spent) and 841: the challenge cooldown cleared for 10 元宝 (5
+        /// with less than 5 minutes left), as RobMiningPop asks.
         /// </summary>
         private void ResetPkCool(GameSession s)
         {
@@ -362,7 +374,7 @@ namespace ServerStub
                 Error(s, 833, "元宝不足");
                 return;
             }
-            a.Client.Money -= price;
+            s.Send(323, Rules.Give(a.Client, new Item[0], new Equip[0], price, 0));
             a.LastPkTime = 0;
             s.Send(841, new Mine5RP { ClearOk = true });
         }

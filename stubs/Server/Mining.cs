@@ -12,6 +12,11 @@ namespace ServerStub
         /// dig-tick: seconds between two digs of a mine (180 in the game; a test may shorten it).
         /// </summary>
         public int DigTick = 180;
+
+        /// <summary>
+        /// chest-digs: digs per chest (40 in the game, DigMiningPop's 2.5%; a test may make it 1).
+        /// </summary>
+        public int ChestDigs = 40;
     }
 
     public partial class Account
@@ -100,8 +105,9 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// A chest (2.5% of the digs: every 40th) is the bag item 22-25 by the mine's reward tier
-        /// (DigMiningPop lists the same rewards for 1-5, better ones for 8, 7 and 6).
+        /// A chest (2.5% of the digs: every 40th, by the chest-digs setting) is the bag item 22-25
+        /// by the mine's reward tier (DigMiningPop lists the same rewards for 1-5, better ones for
+        /// 8, 7 and 6).
         /// </summary>
         public static int ChestId(int mineId)
         {

@@ -38,7 +38,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void MailIsClaimedAndDeletedTheNoticeAndTheMarqueeShow()
+        public void MailIsClaimedTheNoticeAndTheMarqueeShow()
         {
             var account = _server.MakeCharacter("mail01");
             using (var p = _server.LoggedIn("mail01"))
@@ -49,16 +49,12 @@ namespace Tests.Jobs
                 p.Click("UI Root/Notice/Closed");
 
                 var gold = account.Client.Gold;
-                account.Mails.Add(new Assets.Game.Message.MessageVO { Id = 9, Content = "只是问候", Rewards = new System.Collections.Generic.List<Assets.Game.Message.MessageReward>() });
                 p.Click(Home + "t#3");
                 p.WaitFor("银两X1000,元宝X10");
-                p.WaitFor("只是问候");
                 p.Click(p.PathOf("sprite=icon40"));
                 p.WaitFor("获得了银两*1000");
                 p.WaitGone("银两X1000");
                 Assert.True(account.Client.Gold >= gold + 1000);
-                p.Click(p.PathOf("sprite=label5").Replace("/littlePop", string.Empty));
-                p.WaitGone("只是问候");
                 Assert.Empty(account.Mails);
             }
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ServerStub;
 using Tests.Support;
 using Xunit;
@@ -11,18 +12,20 @@ namespace Tests.Jobs
             settings.StartLevel = 30;
             settings.StartMoney = 1000;
             settings.DigTick = 3;
+            settings.ChestDigs = 1;
         }
     }
 
     /// <summary>
     /// jobs.md §I 77-86: 九州宝地, from the home screen's JZ button, as a person plays it; the dig
-    /// tick is shortened to 3 s (the client's own 180 s countdown stays).
+    /// tick is shortened to 3 s (the client's own 180 s countdown stays) and each dig finds a chest.
     /// </summary>
     public class MiningTests : IClassFixture<MiningFixture>
     {
         private const string Page = "UI Root/JZBZ/";
         private const string Dig = "UI Root/digmining/BG/";
         private const string Result = "UI Root/MineResultPop/sv/content";
+        private const string Home = "UI Root/main/homepage/";
         private readonly MiningFixture _server;
 
         public MiningTests(MiningFixture server)
@@ -43,7 +46,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void DigANormalMineStopItDigUntilThePicksRunOutThenBuyPicks()
+        public void DigANormalMineStopItDigUntilThePicksRunOutBuyPicksThenTheHomeAndTheBagShowTheGains()
         {
             var account = _server.MakeCharacter("miner01");
             account.Picks = 2;
@@ -103,11 +106,24 @@ namespace Tests.Jobs
                 p.Confirm("是否花费150元宝购买50个矿镐");
                 p.WaitFor("label=\"元宝不足\"");
                 Assert.Equal(50, account.Picks);
+
+                // Home: the 元宝 left and the 银两 as the server has them (the idle fights add
+                // theirs too); the bag: a 九州宝箱 from each dig, opened there.
+                p.Click("UI Root/bottomBar/b1");
+                p.WaitFor(Home + "Go#0\tlabel=\"120\"");
+                p.Until(() => p.Find(Home + "Go#1\tlabel=\"" + _server.Read(() => account.Client.Gold) + "\"").Count > 0);
+                p.Click("UI Root/bottomBar/b4");
+                p.Click("UI Root/pack/b#2");
+                var chest = p.PathOf("label=\"九州宝箱\"");
+                p.Click(chest.Substring(0, chest.LastIndexOf('/')));
+                p.ClickOn("sprite=label134", true);
+                p.WaitFor("获得了2级宝石*1");
+                Assert.Equal(1, _server.Read(() => account.Client.Items[22].Count));
             }
         }
 
         [Fact]
-        public void OccupyAContestedPlaceThenAStrongerPlayerRobsItResetsTheCooldownAndSwitchesMine()
+        public void OccupyAContestedPlaceThenAStrongerPlayerRobsItTheRobbedOneDeletesTheMailTheRobberResetsTheCooldownAndSwitchesMine()
         {
             var victim = _server.MakeCharacter("miner02");
             var robber = _server.MakeCharacter("miner03");
@@ -141,6 +157,16 @@ namespace Tests.Jobs
                 Assert.Equal(0, victim.DigMine);
                 Assert.Contains("在位置争夺战中被miner03击败，挖宝结束", v.WaitFor(Result));
 
+                // The robbed one's mail says so; without rewards, it can be deleted.
+                v.Click("UI Root/MineResultPop/BG/Closed");
+                v.Click("UI Root/RobMining/close");
+                v.Click("UI Root/bottomBar/b1");
+                v.Click(Home + "t#3");
+                v.WaitFor("挖宝位置被miner03夺走");
+                v.Click(v.PathOf("sprite=label5").Replace("/littlePop", string.Empty));
+                v.WaitGone("挖宝位置被miner03夺走");
+                Assert.DoesNotContain(_server.Read(() => victim.Mails.ToList()), m => m.Rewards.Count == 0);
+
                 // The 10-minute challenge cooldown, reset for 10 元宝.
                 r.ClickOn("sprite=LQbaozang");
                 r.WaitFor("sprite=JZ_label3");
@@ -165,6 +191,9 @@ namespace Tests.Jobs
                 r.Confirm("当前你正在山海宝藏挖宝，是否更换到该宝藏挖宝");
                 r.WaitFor("label=\"miner03\"");
                 Assert.Equal(7, robber.DigMine);
+                r.Click("UI Root/RobMining/close");
+                r.Click("UI Root/bottomBar/b1");
+                r.WaitFor(Home + "Go#0\tlabel=\"990\"");
             }
         }
     }
