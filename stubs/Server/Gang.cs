@@ -1,11 +1,13 @@
 // Stand-in for the game server (not the real server's rules): the gangs, shared by the accounts
 // of this server, and the gang boss raid (匈奴入侵): it lasts gang-boss seconds, and each of its
-// fighters hits the boss again every gang-attack seconds until it ends.
+// fighters hits the boss again every gang-attack seconds until it ends, at its time or when the
+// damage reaches the boss's HP (a kill).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Assets.Game.Message;
+using Assets.Game.Prototype;
 
 namespace ServerStub
 {
@@ -97,6 +99,20 @@ namespace ServerStub
         {
             return 1000 * gang.Level;
         }
+
+        /// <summary>
+        /// The boss's HP: 1000 a level (20000 at the first level, 20), so a gang beats it within
+        /// a raid.
+        /// </summary>
+        public static long BossHp(Gang gang)
+        {
+            return 1000L * gang.BossLevel;
+        }
+
+        /// <summary>
+        /// Contribution to each fighter of a beaten boss (BOSS经验（贡献）).
+        /// </summary>
+        public const int BossValue = 100;
 
         /// <summary>
         /// A new gang led by the account (also for a test's own call).
@@ -200,7 +216,8 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// A hit of the account on the raid's boss: its power, times 24 for a strike.
+        /// A hit of the account on the raid's boss: its power, times 24 for a strike. The other
+        /// members online get the whole new ranking (812 Type 3).
         /// </summary>
         public GangBossRankVO Hit(Gang gang, Account account, int times)
         {
@@ -221,12 +238,18 @@ namespace ServerStub
             {
                 r.Rank = place++;
             }
+            foreach (var member in Members(gang).Where(a => a != account && a.Session != null))
+            {
+                member.Session.Send(812, BossRanks(gang, member, 3));
+            }
             return rank;
         }
 
         /// <summary>
         /// Every second: each fighter whose last hit is gang-attack seconds old hits again (812,
-        /// Type 0, to the fighter); a raid past its end is over (823 to the members online).
+        /// Type 0, to the fighter); a raid past its end is over (823 to the members online), and
+        /// so is one whose damage reached the boss's HP: the boss is beaten, its level rises by 5
+        /// (the client's step) and each fighter gets BossValue contribution (323).
         /// </summary>
         private void GangTick()
         {
@@ -235,12 +258,27 @@ namespace ServerStub
                 var now = DateTime.Now;
                 foreach (var gang in Gangs.Where(g => g.BossOn).ToList())
                 {
-                    if (now >= gang.BossEnd)
+                    var beaten = gang.Ranks.Values.Sum(r => r.Hurt) >= BossHp(gang);
+                    if (now >= gang.BossEnd || beaten)
                     {
                         gang.BossOn = false;
+                        if (beaten)
+                        {
+                            gang.BossEnd = now;
+                            gang.BossLevel += 5;
+                            foreach (var fighter in Members(gang).Where(a => gang.Ranks.ContainsKey(a.Client.Id)))
+                            {
+                                fighter.Client.GangValue += BossValue;
+                                fighter.Client.TotalGangValue += BossValue;
+                                if (fighter.Session != null)
+                                {
+                                    fighter.Session.Send(323, new GetItemRP { Type = 1, Items = new List<Item>(), Equips = new List<ESlot>(), GangValue = BossValue, show = true });
+                                }
+                            }
+                        }
                         foreach (var member in Members(gang).Where(a => a.Session != null))
                         {
-                            member.Session.Send(823, new GangRefreshRP { Change = true, IsAdd = false });
+                            member.Session.Send(823, new GangRefreshRP { Change = true, IsAdd = beaten });
                         }
                         continue;
                     }

@@ -24,6 +24,11 @@ namespace ServerStub
         /// </summary>
         public const int GangSignValue = 20;
 
+        /// <summary>
+        /// Silver to the one who opens a raid ("开启后你可立刻获得一定的银两").
+        /// </summary>
+        public const int GangBossGold = 20000;
+
         partial void RegisterGang()
         {
             On<GangRQ>(781, Gang);
@@ -307,6 +312,7 @@ namespace ServerStub
                 return;
             }
             account.GangSignDay = today;
+            Rules.TodaysVitality(account).GangSignCount++;
             client.GangValue += GangSignValue;
             client.TotalGangValue += GangSignValue;
             gang.Exp += GangSignValue;
@@ -365,7 +371,8 @@ namespace ServerStub
         /// <summary>
         /// GangR.Boss / GangR.BossRank (Type 1) → 812 Type 1 with the player's hit. With no raid
         /// running, the leader or a deputy opens one (free once a week, else 200 元宝, twice a
-        /// day) and the members online are told (JoinBossRP, 820) so they join it.
+        /// day), gets GangBossGold silver (323), and the members online are told (JoinBossRP, 820)
+        /// so they join it.
         /// </summary>
         private void GangBoss(GameSession s, Gang gang)
         {
@@ -399,6 +406,7 @@ namespace ServerStub
                 }
                 gang.BossDayMax--;
                 _world.OpenRaid(gang);
+                s.Send(323, Rules.Grant(client, new[] { new MessageReward { Type = 0, Name = "银两", Count = GangBossGold } }, true));
                 foreach (var member in _world.Members(gang).Where(a => a != account && a.Session != null))
                 {
                     member.Session.Send(820, new JoinBossRP { On = true });

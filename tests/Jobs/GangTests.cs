@@ -49,6 +49,7 @@ namespace Tests.Jobs
         private const string Pre = "UI Root/gangpre/";
         private const string Pop = "UI Root/GangPop/";
         private const string Confirm = "UI Root/ConfirmPop/introbox/bgborder/";
+        private const string Boss = "UI Root/gang/signin/bossbg/";
         private readonly GangFixture _server;
 
         public GangTests(GangFixture server)
@@ -189,17 +190,32 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void SignInTwiceThenExchangeInTheStore()
+        public void BossBeatenThenSignInTwiceThenExchangeInTheStore()
         {
-            var gang = _server.MakeGang("gang_s0", "玄武帮");
-            var account = _server.Join("gang_s1", gang);
-            account.Client.GangValue = 100;
-            account.Client.TotalGangValue = 100;
+            var gang = _server.MakeGang("gang_s1", "玄武帮");
+            var account = _server.World.Find("gang_s1");
             using (var p = _server.LoggedIn("gang_s1"))
             {
-                // 65: the sign-in gives contribution once a day.
                 OpenGang(p);
                 p.WaitFor("UI Root/gang/ganginfo/name\t玄武帮");
+
+                // 74: the boss (1000 HP a level) beaten within the raid by the opening hit and two
+                // strikes: its level rises by 5 and its fighter gets 100 contribution.
+                p.Click(Boss + "_bossSet/battle#0");
+                p.Confirm("本次为免费次数");
+                p.WaitFor(Boss + "_bossStart/battle#1");
+                p.Click(Boss + "_bossStart/battle#1");
+                p.Confirm("是否花费20元宝进行一次强击");
+                p.WaitFor(Boss + "_bossStart/t1#1\t强击：1/5");
+                p.Click(Boss + "_bossStart/battle#1");
+                p.Confirm("是否花费20元宝进行一次强击");
+                p.WaitFor(Boss + "_bossSet/battle#0");
+                p.WaitFor(Boss + "bosslv\t25");
+                p.WaitFor("UI Root/gang/store/contributionvalue\t100/100");
+                Assert.False(gang.BossOn);
+                Assert.Equal(25, gang.BossLevel);
+
+                // 65: the sign-in gives contribution once a day.
                 p.Click("UI Root/gang/signinbtn");
                 p.WaitFor("label=\"成功签到\"");
                 p.WaitFor("label=\"获得公会贡献20\"");
@@ -354,7 +370,6 @@ namespace Tests.Jobs
         [Fact]
         public void BossOpenedStruckRankedUntilItsTimeEnds()
         {
-            const string Boss = "UI Root/gang/signin/bossbg/";
             var gang = _server.MakeGang("gang_b0", "铁血帮");
             var leader = _server.World.Find("gang_b0");
             var member = _server.Join("gang_b1", gang);
@@ -369,10 +384,11 @@ namespace Tests.Jobs
                 OpenGang(l);
                 OpenGang(m);
 
-                // 74: the leader opens the raid (free this week) and hits the boss; the member
-                // online is told and joins it.
+                // 74: the leader opens the raid (free this week), gets silver for it and hits the
+                // boss; the member online is told and joins it.
                 l.Click(Boss + "_bossSet/battle#0");
                 l.Confirm("本次为免费次数");
+                l.WaitFor("label=\"获得了银两*20000\"");
                 var hit = leader.Client.Self.Power;
                 l.WaitFor(Boss + "_bossStart/dmg\t-" + hit);
                 l.WaitFor(Boss + "_bossStart/HP/HPlabel\t/5000000");
@@ -387,9 +403,10 @@ namespace Tests.Jobs
                 l.WaitFor(Boss + "_bossStart/dmg\t-" + (24 * hit));
                 Assert.Equal(980, leader.Client.Money);
 
-                // 76: the damage ranking (as the last full list showed it: the member's has both).
+                // 76: the damage ranking, whole on each member's hit: both fighters in each one's.
                 l.Click(Boss + "_bossStart/battle#0");
                 l.WaitFor("UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2\tgang_b0");
+                l.WaitFor("UI Root/gangRankPop/memberpanel/item2/border/contentbg/label2\tgang_b1");
                 l.WaitFor("UI Root/gangRankPop/lv\t我的排名:1");
                 l.Click("UI Root/gangRankPop/Closed");
                 m.Click(Boss + "_bossStart/battle#0");
