@@ -406,7 +406,7 @@ namespace ServerStub
                 }
                 gang.BossDayMax--;
                 _world.OpenRaid(gang);
-                s.Send(323, Rules.Grant(client, new[] { new MessageReward { Type = 0, Name = "银两", Count = GangBossGold } }, true));
+                s.Send(323, Rules.Grant(client, new[] { Rules.MoneyReward("银两", GangBossGold) }, true));
                 foreach (var member in _world.Members(gang).Where(a => a != account && a.Session != null))
                 {
                     member.Session.Send(820, new JoinBossRP { On = true });

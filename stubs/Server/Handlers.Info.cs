@@ -35,13 +35,8 @@ namespace ServerStub
             if (!account.Welcomed)
             {
                 account.Welcomed = true;
-                account.Mails.Add(new MessageVO
-                {
-                    Id = account.Mails.Select(m => m.Id).DefaultIfEmpty().Max() + 1,
-                    Content = "欢迎来到江湖，送上见面礼一份。",
-                    Rewards = new List<MessageReward> { new MessageReward { Name = "银两", Count = 1000 }, new MessageReward { Name = "元宝", Count = 10 } },
-                    Time = Rules.Now()
-                });
+                account.AddMail("欢迎来到江湖，送上见面礼一份。",
+                    new List<MessageReward> { new MessageReward { Name = "银两", Count = 1000 }, new MessageReward { Name = "元宝", Count = 10 } });
             }
             var now = DateTime.Now;
             s.Send(802, new HorseMsgRP

@@ -300,13 +300,7 @@ namespace ServerStub
                 {
                     Push(opponent, 832, EndDig(opponent, 2, a.Client.Self.Name));
                     Push(opponent, 825, new GetRemindRP { Type = 2, Ok = true });
-                    opponent.Mails.Add(new MessageVO
-                    {
-                        Id = opponent.Mails.Select(m => m.Id).DefaultIfEmpty().Max() + 1,
-                        Content = string.Format("你在九州宝地的挖宝位置被{0}夺走，挖宝结束。", a.Client.Self.Name),
-                        Rewards = new List<MessageReward>(),
-                        Time = Rules.Now()
-                    });
+                    opponent.AddMail(string.Format("你在九州宝地的挖宝位置被{0}夺走，挖宝结束。", a.Client.Self.Name), new List<MessageReward>());
                 }
                 if (a.DigMine != rq.MineId && Miners(rq.MineId).Count < Rules.MinePlaces(rq.MineId))
                 {

@@ -46,6 +46,20 @@ namespace ServerStub
         public int F10000 = 10;
 
         public readonly List<MessageVO> Mails = new List<MessageVO>();
+
+        /// <summary>
+        /// A new mail, numbered after the others and dated now.
+        /// </summary>
+        public void AddMail(string content, List<MessageReward> rewards)
+        {
+            Mails.Add(new MessageVO
+            {
+                Id = Mails.Select(m => m.Id).DefaultIfEmpty().Max() + 1,
+                Content = content,
+                Rewards = rewards,
+                Time = Rules.Now()
+            });
+        }
     }
 
     public partial class World
