@@ -228,6 +228,8 @@ namespace Assets.Game.Component
                 _LLTimeHLabel.gameObject.SetActive(false);
                 _LLTimeMLabel.gameObject.SetActive(false);
 
+                if (IsDouble == 2)
+                    MainPage.Instance._doubleAct.gameObject.SetActive(false);
                 IsDouble = 1;
                 _timeLU.sprite2D = Res.SpriteGet("Hd_label3");
                 _stateSprite.sprite2D = Res.SpriteGet("Hd_label9");
