@@ -121,7 +121,7 @@ namespace Assets.Game.Component
                 }
                 if (_marketItem.Discount < 100)
                 {
-                    _priceLabel.text = _marketItem.Price.ToString();
+                    _priceLabel.text = (_marketItem.Price * (_marketItem.Discount / 100f)).ToString("N0");
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace Assets.Game.Component
                 }
                 if (_marketItem.Discount < 100)
                 {
-                    _priceLabel.text = _marketItem.Price.ToString();
+                    _priceLabel.text = (_marketItem.Price * (_marketItem.Discount / 100f)).ToString("N0");
                 }
             }
         }
