@@ -79,6 +79,7 @@ namespace Assets.Game.Component
             set
             {
                 _gangMemberVO = value;
+                _gangVO = null;
 
                 label1.text = "LV." + _gangMemberVO.Level;
 
