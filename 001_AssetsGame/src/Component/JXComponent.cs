@@ -9,14 +9,14 @@ namespace Assets.Game.Component
 
         /// <summary>
         /// timeStamp is in milliseconds since 1970; one millisecond is 10000 ticks. The local-time
-        /// shift is applied to the epoch before the offset is added.
+        /// shift is applied to the resulting instant after the offset is added.
         /// </summary>
         public DateTime GetTime(long timeStamp)
         {
-            DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+            DateTime dateTimeStart = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             long lTime = timeStamp * 10000;
             System.TimeSpan toNow = new TimeSpan(lTime);
-            return dateTimeStart.Add(toNow);
+            return TimeZone.CurrentTimeZone.ToLocalTime(dateTimeStart.Add(toNow));
         }
     }
 }
