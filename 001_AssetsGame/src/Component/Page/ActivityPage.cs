@@ -189,7 +189,7 @@ namespace Assets.Game.Component.Page
 
 		DateTime createTime;
 
-		bool Ontime;
+		bool Ontime = true;
 		bool OnLoaded;
 
 		private UIPanel SV;
