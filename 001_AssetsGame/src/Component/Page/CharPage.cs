@@ -32,6 +32,7 @@ namespace Assets.Game.Component.Page
         public ESlot MAINHANDESlot;
         private List<EquipCell> charEquips = new List<EquipCell>();
         private List<int> charESlotsId;
+        private GameObject _portraitGo;
 
        
         /// <summary>
@@ -154,9 +155,11 @@ namespace Assets.Game.Component.Page
                 case CAREER.GAIB:
                     break;
             }
-            // Each call adds another portrait sprite under RootSprite and never removes the
-            // earlier one.
-            RootSprite.gameObject.AddGo("b").AddBGSprite(pId, 4, new Vector2(0, -0.12f)).transform.localScale = new Vector3(0.9f, 0.9f);
+            // Each call replaces the earlier portrait sprite under RootSprite with a new one.
+            if (_portraitGo != null)
+                GameObject.Destroy(_portraitGo);
+            _portraitGo = RootSprite.gameObject.AddGo("b");
+            _portraitGo.AddBGSprite(pId, 4, new Vector2(0, -0.12f)).transform.localScale = new Vector3(0.9f, 0.9f);
 
             foreach (ESlot info in self.ESlots.Values)
             {
