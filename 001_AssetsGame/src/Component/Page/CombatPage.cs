@@ -659,7 +659,7 @@ namespace Assets.Game.Component.Page
             }
             _rqIng = false;
             // The PvP flag sends Update to _pvp1Rp until that playback finishes.
-            _inPvp = true;
+            _inPvp = _pvp1Rp.Succ == 1;
             if (_pvp1Rp.Succ == 1)
             {
                 _inBattle = true;
