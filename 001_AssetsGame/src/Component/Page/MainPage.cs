@@ -1321,6 +1321,7 @@ namespace Assets.Game.Component.Page
             {
                 UNetClient.Close();
                 _logining = false;
+                BreakTime = 1000f;
             }
 
             if (this.Islink == 1 && !UNetClient.Connected)
