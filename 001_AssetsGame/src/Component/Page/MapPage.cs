@@ -93,10 +93,12 @@ namespace Assets.Game.Component.Page
             {
                 _curMap = 0;
             }
+            // The previous current map is unmarked before the new current map is marked.
+            if (_maps.ContainsKey(_curMap))
+            {
+                _maps[_curMap].SetCurrent(false);
+            }
             _curMap = curMap;
-            // Both calls use the new current map here, so the last SetCurrent(true) is the one
-            // that takes effect.
-            _maps[_curMap].SetCurrent(false);
             _maps[curMap].SetCurrent(true);
             _maps[topMap].gameObject.SetActive(true);
             CombatPage.Instance.MapName = _maps[curMap].MapInfo.Name;
