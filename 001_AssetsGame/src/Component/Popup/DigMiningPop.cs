@@ -239,12 +239,19 @@ namespace Assets.Game.Component.Popup
         }
 
         /// <summary>
-        /// Shows the start sprite and hides the countdown. The sprite is "JZ_label4" even for mines
-        /// 6 and above, which would then send a start request when clicked.
+        /// Shows the idle sprite and hides the countdown. Mines below 6 get the start sprite
+        /// "JZ_label4", higher mines the contest sprite "JZ_label3".
         /// </summary>
         public void DigMiningEnd()
         {
-            this._battlebtn.sprite2D = Res.SpriteGet("JZ_label4");
+            if (this._id < 6)
+            {
+                this._battlebtn.sprite2D = Res.SpriteGet("JZ_label4");
+            }
+            else
+            {
+                this._battlebtn.sprite2D = Res.SpriteGet("JZ_label3");
+            }
             this._DigMiningNow.gameObject.SetActive(false);
         }
 
@@ -601,9 +608,10 @@ namespace Assets.Game.Component.Popup
             {
                 StringBuilder progress = new StringBuilder();
                 TimeSpan digInterval = new TimeSpan(0, 0, 3, 0);
-                // CurLastMinigTime is not advanced here, so a second result before the next Sync
-                // shows the same total time again.
+                // CurLastMinigTime is advanced here, so a second result before the next Sync
+                // adds another interval to the total time.
                 TimeSpan minedTime = this.CurLastMinigTime + digInterval;
+                this.CurLastMinigTime = minedTime;
                 progress.Append("已挖矿[eca102]").Append(minedTime.Hours).Append("[-]小时[eca102]").Append(minedTime.Minutes).Append("[-]分[eca102]").Append(minedTime.Seconds).Append("[-]秒\n").Append("当前累计银两: +[eca102]").Append(this.MoneyBase * (this.CurMiningCount + 1)).Append("[-]\n已获得宝箱:[eca102]").Append(this.CurChestCount + _rp.AddChestCount);
                 this.CurMineTimes = minedTime;
                 this.CurMiningCount++;
