@@ -639,6 +639,7 @@ namespace Assets.Game.Component.Popup
             // {0} is the stored Power, so 1000 shows the threshold text with 1000 in it.
             _managecondition.text = string.Format("战斗力大于{0}才可加入", GangPage.Instance.GangVo.Power);
             _manageNotice.text = GangPage.Instance.GangVo.Notice;
+            _manageNoticeInput.value = GangPage.Instance.GangVo.Notice;
         }
         //设置入帮条件提交
         void ManageconditionSubmit()
