@@ -37,6 +37,8 @@ namespace Assets.Game.Component.Popup
             get { return _count; }
             set
             {
+                if (CellLeft.Item == null)
+                    return;
                 if (value < 0)
                     value = 0;
                 if (_combining)
@@ -236,7 +238,8 @@ namespace Assets.Game.Component.Popup
 
         public void Update()
         {
-            
+            if (CellLeft.Item == null)
+                return;
             if (_combining)
             {
                 // Runs every frame and overrides any Count set directly. Combining needs two gems
