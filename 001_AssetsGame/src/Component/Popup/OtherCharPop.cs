@@ -216,7 +216,12 @@ namespace Assets.Game.Component.Popup
             _col1Label.fontStyle = FontStyle.Bold;
             // The four base stats are the same in every branch; only the row highlighted in green
             // changes with career (1 highlights the first row, 2 the second, 3 the third). Any
-            // other career value leaves the previous text in place.
+            // other career value shows the stats with no row highlighted.
+            _col1Label.text = string.Format("力道:{0}\n身法:{1}\n内功:{2}\n根骨:{3}",
+                                            sPlayer.Attrs[AID.STR].GetValue(),
+                                            sPlayer.Attrs[AID.AGI].GetValue(),
+                                            sPlayer.Attrs[AID.INT].GetValue(),
+                                            sPlayer.Attrs[AID.STA].GetValue());
             if (sPlayer.Career == 1)
             {
                 _col1Label.text = string.Format("[96ff00]力道:{0}[-]\n身法:{1}\n内功:{2}\n根骨:{3}",
