@@ -238,7 +238,9 @@ namespace Assets.Game.Component.Popup
 				}
 				else
 				{
-					_ESlots[i].Cell.Sync(new Equip(), new EventDelegate());
+					_ESlots[i].Id = -1;
+					_ESlots[i].Equip = new Equip();
+					_ESlots[i].Cell.Sync(_ESlots[i].Equip, new EventDelegate(() => EquipChangeReforgePop.Instance.ShowReforge()));
 				}
 			}
 		}
