@@ -63,8 +63,8 @@ namespace Assets.Game.Component
 
         /// <summary>
         /// Once curCount reaches Count, the value is clamped so the text never shows above the
-        /// target, the progress label is hidden and the mark is shown. Below the target, neither is
-        /// toggled back.
+        /// target, the progress label is hidden and the mark is shown. Below the target, the label is
+        /// shown and the mark is hidden.
         /// </summary>
         public void Sync(int curCount)
         {
@@ -74,6 +74,11 @@ namespace Assets.Game.Component
                 _spriteTT.gameObject.SetActive(true);
                 CurCount = Count;
                 _labelTT2.gameObject.SetActive(false);
+            }
+            else
+            {
+                _spriteTT.gameObject.SetActive(false);
+                _labelTT2.gameObject.SetActive(true);
             }
             _labelTT2.text = string.Format("[510800]{0}/{1}", CurCount, Count);
         }
