@@ -1006,7 +1006,7 @@ namespace Assets.Game
                 rp.Baoshi.ForEach((e) => {
                     if (e.Id == 17)
                     {
-                        fs.Add(string.Format("获得{0}个强化玄晶", e.Count-CurClient.Items[17].Count));
+                        fs.Add(string.Format("获得{0}个强化玄晶", e.Count - (CurClient.Items.ContainsKey(17) ? CurClient.Items[17].Count : 0)));
                     }
                     else
                     {
