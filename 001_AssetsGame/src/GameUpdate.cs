@@ -168,7 +168,7 @@ public class GameUpdate : MonoBehaviour
         {
             print(www.text);
             ResultInfo result = SimpleJson.SimpleJson.DeserializeObject<ResultInfo>(www.text);
-            List<ServerInfo> servers = result.Servers;
+            List<ServerInfo> servers = result.Servers ?? new List<ServerInfo>();
             if (servers != null)
             {
                 if (Partner.IndexOf("tuiguang") == 0)
@@ -194,9 +194,7 @@ public class GameUpdate : MonoBehaviour
                 StartGame();
                 yield break;
             }
-            string v1 = v.Replace(".", string.Empty);
-            string v11 = this.version.Replace(".", string.Empty);
-            if (v != this.version && Convert.ToInt32(v1) > Convert.ToInt32(v11))
+            if (v != this.version && CompareVersion(v, this.version) > 0)
             {
                 print("有新版本");
                 _statusLabel.text = "发现新版本：v" + v;
@@ -209,6 +207,19 @@ public class GameUpdate : MonoBehaviour
                 StartGame();
             }
         }
+    }
+
+    private static int CompareVersion(string a, string b)
+    {
+        string[] pa = a.Split('.');
+        string[] pb = b.Split('.');
+        for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+        {
+            int x = i < pa.Length ? Convert.ToInt32(pa[i]) : 0;
+            int y = i < pb.Length ? Convert.ToInt32(pb[i]) : 0;
+            if (x != y) return x.CompareTo(y);
+        }
+        return 0;
     }
 
     void Update()
