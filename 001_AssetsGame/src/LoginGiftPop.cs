@@ -205,8 +205,9 @@ public class LoginGiftPop : Assets.Game.Component.Popup.Pop
             goldLabel.text = name1;
             itemLabel.text = name2Count;
             itemLabel2.text = "[510800]" + name2;
-            // Unlike the other branch, this one does not re-activate itemSprite, so a slot hidden
-            // by an earlier item-less online gift stays hidden.
+            // The item slot is re-activated, since an earlier item-less online gift may have
+            // hidden it.
+            itemSprite.gameObject.SetActive(true);
             itemSprite.sprite2D = Assets.Game.Util.Res.MuiSprites_3[Gf2];
             goldSprite.transform.SetPos(-0.14f, 0.025f);
             itemSprite.transform.SetPos(0.14f, 0.025f);
