@@ -71,6 +71,12 @@ namespace Assets.Game.Util
                     word.Add(Convert.ToString(contentcs[_i]));
                 }
                 _i++;
+                if (_i >= contentcs.Length && word.Count > 0)
+                {
+                    _i = _i - word.Count() + 1;
+                    word.Clear();
+                    node = rootNode;
+                }
             }
         }
 
