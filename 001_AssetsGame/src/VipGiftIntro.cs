@@ -74,26 +74,25 @@ public class VipGiftIntro : JXComponent
             {
                 itembg.sprite2D = Res.MuiSprites_2["icon110"];
                 VipGift d = null;
-                // Only this cell checks the key. The other three index Res.VipGifts[level]
-                // directly and throw if level is missing.
+                // Every cell checks the key before it reads Res.VipGifts[level].
                 if (Res.VipGifts.ContainsKey(level))
                 {
                     d = Res.VipGifts[level];
                     count.text = d.Gold;
                 }
             }
-            else if (pos == 1)
+            else if (pos == 1 && Res.VipGifts.ContainsKey(level))
             {
                 var icon = string.Format("item{0}", Res.VipGifts[level].Gemlevel);
                 itembg.sprite2D = Res.MuiSprites_3[icon];
                 count.text = "1";
             }
-            else if (pos == 2)
+            else if (pos == 2 && Res.VipGifts.ContainsKey(level))
             {
                 itembg.sprite2D = Res.MuiSprites_3["item17"];
                 count.text = Res.VipGifts[level].Stone.ToString();
             }
-            else if (pos == 3)
+            else if (pos == 3 && Res.VipGifts.ContainsKey(level))
             {
                 // The cell is hidden when Ptg is 0, but its sprite and text are still set.
                 if (Res.VipGifts[level].Ptg == 0)
