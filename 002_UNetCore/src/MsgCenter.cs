@@ -12,7 +12,7 @@ namespace UNet.Core
 
         /// <summary>
         /// Filled from the receive and socket callback threads and drained by the polling thread,
-        /// with no locking.
+        /// under a lock on the queue.
         /// </summary>
         private static readonly Queue<Message> MsgQueue = new Queue<Message>();
 
@@ -28,11 +28,14 @@ namespace UNet.Core
 
         public static void Notify(short code, byte[] data = null)
         {
-            MsgQueue.Enqueue(new Message
+            lock (MsgQueue)
             {
-                Code = code,
-                Data = data
-            });
+                MsgQueue.Enqueue(new Message
+                {
+                    Code = code,
+                    Data = data
+                });
+            }
         }
 
         /// <summary>
@@ -41,12 +44,16 @@ namespace UNet.Core
         /// </summary>
         public static void HandleMsgs()
         {
-            if (MsgQueue.Count == 0)
+            Message m;
+            lock (MsgQueue)
             {
-                return;
-            }
+                if (MsgQueue.Count == 0)
+                {
+                    return;
+                }
 
-            var m = MsgQueue.Dequeue();
+                m = MsgQueue.Dequeue();
+            }
             // Messages whose code has no handler are dropped silently.
             if (MsgHandlers.ContainsKey(m.Code))
             {
