@@ -94,6 +94,12 @@ namespace UNet.Core
                 {
                     if (_mSocket.Available == 0)
                     {
+                        if (_mSocket.Poll(0, SelectMode.SelectRead) && _mSocket.Available == 0)
+                        {
+                            MsgCenter.Notify(405);
+                            break;
+                        }
+
                         continue;
                     }
 
@@ -109,7 +115,10 @@ namespace UNet.Core
             }
             finally
             {
-                Close();
+                if (_revThread == Thread.CurrentThread)
+                {
+                    Close();
+                }
             }
         }
 
