@@ -372,8 +372,8 @@ namespace ServerStub
         /// <summary>
         /// ReforgeRQ (312) → 313: up to six bag equips melted into 熔炼值 (MeltValue), with their
         /// 玄晶, half their reinforce 银两 and their gems back. The reply's Baoshi holds the new
-        /// totals that Reforged shows (the stone only when the client holds the stone entry it
-        /// reads); a 323 total then sets the counts and 银两, which Reforged does not.
+        /// totals that Reforged shows; a 323 total then sets the counts and 银两, which Reforged
+        /// does not.
         /// </summary>
         private void Melt(GameSession s, ReforgeRQ rq)
         {
@@ -389,7 +389,6 @@ namespace ServerStub
             {
                 return;
             }
-            var hadStone = client.Items.ContainsKey(Rules.StoneId);
             int gold = 0, reStone = 0;
             var items = new List<int>();
             foreach (var slot in slots)
@@ -407,7 +406,7 @@ namespace ServerStub
                 items.Add(Rules.StoneId);
             }
             Rules.TodaysVitality(s.Account).ReforgeCount++;
-            var baoshi = items.Distinct().Where(id => id != Rules.StoneId || hadStone).Select(id => client.Items[id]).ToList();
+            var baoshi = items.Distinct().Select(id => client.Items[id]).ToList();
             s.Send(313, new ReforgeRP
             {
                 ReforgeValue = client.Self.ReforgeValue,
