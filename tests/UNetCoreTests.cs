@@ -134,6 +134,14 @@ namespace Tests
         }
 
         [Fact]
+        public void PeerClosingGives405()
+        {
+            Connect();
+            _peer.Close();
+            WaitFor(405);
+        }
+
+        [Fact]
         public void SendDeliversItsBytesToThePeer()
         {
             Connect();

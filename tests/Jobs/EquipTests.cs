@@ -324,7 +324,6 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.CLOTH, 1, 2, 5402);
             ToBag(a, EQUIP_TYPE.SHOE, 1, 4, 5403);
             KeepFree(a, 0);
-            Items(a, 17, 1);
             lock (_server.World.Lock)
             {
                 a.Client.Self.ReforgeValue = 600;
@@ -346,7 +345,8 @@ namespace Tests.Jobs
                 p.ClickOn("sprite=label26", true);
                 p.WaitFor("熔炉中有橙装，是否继续熔炼");
                 p.ClickOn("sprite=label25", true);
-                // 10 + 90 + 250 熔炼值, the +2's 玄晶 (2 + 4) and half its 银两 (1500).
+                // 10 + 90 + 250 熔炼值, the +2's 玄晶 (2 + 4) with none held before, and half its
+                // 银两 (1500).
                 p.WaitFor("获得350点熔炼值");
                 p.WaitFor("获得6个强化玄晶");
                 p.WaitFor("获得1500银两");
@@ -358,7 +358,7 @@ namespace Tests.Jobs
                 lock (_server.World.Lock)
                 {
                     Assert.Equal(3, a.Client.FreeESlots.Count);
-                    Assert.Equal(7, a.Client.Items[17].Count);
+                    Assert.Equal(6, a.Client.Items[17].Count);
                     Assert.Equal(gold + 1500, a.Client.Gold);
                 }
 

@@ -259,6 +259,12 @@ namespace Tests.Jobs
                 p.Click("UI Root/gangmemberpop/gang_manage");
                 p.WaitFor(Pop + "ManageGang/bgborder/conditionBg/condition\t战斗力大于0才可加入");
 
+                // Setting the notice without typing a new one keeps the notice.
+                p.Click(Pop + "ManageGang/bgborder/setNoticebtn");
+                p.WaitFor("label=\"设置成功\"");
+                Assert.Equal("欢迎加入飞鹰帮", gang.Notice);
+                p.WaitGone("label=\"设置成功\"");
+
                 // 69: the join power condition is a number.
                 p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "很强");
                 p.Click(Pop + "ManageGang/bgborder/setconditionbtn");
