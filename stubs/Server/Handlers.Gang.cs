@@ -35,7 +35,7 @@ namespace ServerStub
         }
 
         /// <summary>
-        /// GangRQ (781) by its Action (protocol.md §4): the lists and the own gang's info need no
+        /// GangRQ (781) by its Action: the lists and the own gang's info need no
         /// gang; the rest is about the player's gang.
         /// </summary>
         private void Gang(GameSession s, GangRQ rq)

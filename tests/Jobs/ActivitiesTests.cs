@@ -16,7 +16,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §J 87-97: the activities, each in the window that the server opens around the
+    /// The activities, each in the window that the server opens around the
     /// present (activity-days).
     /// </summary>
     public class ActivitiesTests : IClassFixture<ActivitiesFixture>

@@ -18,7 +18,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §B 7 and 11-19 with the game server: auto combat and its statistics, changing map,
+    /// Auto combat and its statistics, changing map,
     /// map bosses (fight, ticket, sweep, bought attempts), quick and offline combat, and chat.
     /// </summary>
     public class CombatTests : IClassFixture<CombatFixture>

@@ -22,7 +22,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §C 20-37: the character page, the bag and the equipment popups, each from the home
+    /// The character page, the bag and the equipment popups, each from the home
     /// screen as a person plays them.
     /// </summary>
     public class EquipTests : IClassFixture<EquipFixture>

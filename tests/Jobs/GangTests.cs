@@ -41,7 +41,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §H 59-76: the gang, from the home screen's gang button, as a person plays it; the
+    /// The gang, from the home screen's gang button, as a person plays it; the
     /// jobs of a leader and a member run with two players at once.
     /// </summary>
     public class GangTests : IClassFixture<GangFixture>
@@ -106,14 +106,14 @@ namespace Tests.Jobs
             _server.MakeCharacter("gang_j1");
             using (var p = _server.LoggedIn("gang_j1"))
             {
-                // 59: the recommended list; a gang whose condition the player meets has a join button.
+                // The recommended list; a gang whose condition the player meets has a join button.
                 OpenGang(p, false);
                 var openRow = Row(p, Pre + "defaultList/", "青龙帮");
                 var strictRow = Row(p, Pre + "defaultList/", "白虎帮");
                 Assert.NotEmpty(p.Find(openRow + "/border/contentbg/gang_join"));
                 Assert.Contains("战斗力>999999", p.Find(strictRow + "/border/contentbg/label5")[0]);
 
-                // 61: search by number.
+                // Search by number.
                 p.Click(Pre + "searchbtn");
                 p.Type(Pop + "SearchGang/bgborder/searchValueBg/searchValue", "abc");
                 p.Click(Pop + "SearchGang/bgborder/ok");
@@ -127,17 +127,17 @@ namespace Tests.Jobs
                 p.Wait(1);
                 Assert.Empty(p.Find(Pre + "seachList/listpanel/item1"));
 
-                // 60: back to the recommended list (already fetched, so no new request).
+                // Back to the recommended list (already fetched, so no new request).
                 p.Click(Pre + "refreshbtn");
                 Assert.Equal(openRow, Row(p, Pre + "defaultList/", "青龙帮"));
 
-                // 64: the leaderboard.
+                // The leaderboard.
                 p.Click(Pre + "leaderborderbtn");
                 p.WaitFor("label=\"帮派排行榜\"");
                 Row(p, "UI Root/GangLeaderborderPop/", "白虎帮");
                 p.Click("UI Root/GangLeaderborderPop/bgborder/close");
 
-                // 63: the server checks the power condition, then joining opens the gang page.
+                // The server checks the power condition, then joining opens the gang page.
                 p.Click(strictRow + "/border");
                 p.WaitFor("label=\"是否要加入 白虎帮 \"");
                 p.Click(Confirm + "ok");
@@ -156,7 +156,7 @@ namespace Tests.Jobs
             var account = _server.MakeCharacter("gang_c1");
             using (var p = _server.LoggedIn("gang_c1"))
             {
-                // 62: the name and notice are checked before the request; creating costs 300 元宝.
+                // The name and notice are checked before the request; creating costs 300 元宝.
                 OpenGang(p, false);
                 p.Click(Pre + "createbtn");
                 p.Click(Pop + "CreateGang/bgborder/ok");
@@ -174,13 +174,13 @@ namespace Tests.Jobs
                 p.WaitFor("UI Root/gang/ganginfo/noticebg/notice\t公告:同心协力");
                 Assert.Equal(700, account.Client.Money);
 
-                // 67: the members, the leader first.
+                // The members, the leader first.
                 p.Click("UI Root/gang/membersbtn");
                 p.WaitFor("UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label2\tgang_c1");
                 p.WaitFor("UI Root/gangmemberpop/memberpanel/item1/border/contentbg/label4\t帮主");
                 p.WaitFor("UI Root/gangmemberpop/membercount\t帮会人数：1/25");
 
-                // 68: quitting goes back to the gang list.
+                // Quitting goes back to the gang list.
                 p.Click("UI Root/gangmemberpop/gang_quit");
                 p.Confirm("确认要退出帮会？");
                 p.WaitFor(Pre + "createbtn");
@@ -199,7 +199,7 @@ namespace Tests.Jobs
                 OpenGang(p);
                 p.WaitFor("UI Root/gang/ganginfo/name\t玄武帮");
 
-                // 74: the boss (1000 HP a level) beaten within the raid by the opening hit and two
+                // The boss (1000 HP a level) beaten within the raid by the opening hit and two
                 // strikes: its level rises by 5 and its fighter gets 100 contribution.
                 p.Click(Boss + "_bossSet/battle#0");
                 p.Confirm("本次为免费次数");
@@ -215,7 +215,7 @@ namespace Tests.Jobs
                 Assert.False(gang.BossOn);
                 Assert.Equal(25, gang.BossLevel);
 
-                // 65: the sign-in gives contribution once a day.
+                // The sign-in gives contribution once a day.
                 p.Click("UI Root/gang/signinbtn");
                 p.WaitFor("label=\"成功签到\"");
                 p.WaitFor("label=\"获得公会贡献20\"");
@@ -223,7 +223,7 @@ namespace Tests.Jobs
                 p.Click("UI Root/gang/signinbtn");
                 p.WaitFor("label=\"你今天已经签到过了\"");
 
-                // 66: goods for contribution.
+                // Goods for contribution.
                 p.Click("UI Root/gang/storebtn");
                 p.WaitFor("label=\"强化玄晶\"");
                 p.Click("UI Root/gang/store/item0/b#4");
@@ -245,7 +245,7 @@ namespace Tests.Jobs
                 OpenGang(p);
                 p.WaitFor("UI Root/gang/ganginfo/name\t飞鹰帮");
 
-                // 65: signed in elsewhere today: the server's answer marks it, then the page knows.
+                // Signed in elsewhere today: the server's answer marks it, then the page knows.
                 lock (_server.World.Lock)
                 {
                     _server.World.Find("gang_m0").GangSignDay = DateTime.Today.ToString("yyyy-MM-dd");
@@ -265,7 +265,7 @@ namespace Tests.Jobs
                 Assert.Equal("欢迎加入飞鹰帮", gang.Notice);
                 p.WaitGone("label=\"设置成功\"");
 
-                // 69: the join power condition is a number.
+                // The join power condition is a number.
                 p.Type(Pop + "ManageGang/bgborder/conditionBg/condition", "很强");
                 p.Click(Pop + "ManageGang/bgborder/setconditionbtn");
                 p.WaitFor("label=\"战斗力力需为大于0的数字\"");
@@ -275,7 +275,7 @@ namespace Tests.Jobs
                 p.WaitFor(Pop + "ManageGang/bgborder/conditionBg/condition\t战斗力大于500才可加入");
                 Assert.Equal(500, gang.Power);
 
-                // 70: the notice.
+                // The notice.
                 p.Type(Pop + "ManageGang/bgborder/manageNoticeBg/manageNotice", "傻逼");
                 p.Click(Pop + "ManageGang/bgborder/setNoticebtn");
                 p.WaitFor("label=\"帮会公告中含有敏感词\"");
@@ -340,7 +340,7 @@ namespace Tests.Jobs
                     Assert.Contains(text, m.Find(Row(m, "UI Root/gangmemberpop/", "gang_r1") + "/border/contentbg/label4")[0]);
                 };
 
-                // 72: appoint a deputy, remove it; the member is told each time.
+                // Appoint a deputy, remove it; the member is told each time.
                 OpenOtherMember(l, "gang_r1");
                 Assert.NotEmpty(l.Find(Pop + "memberpopbox/bgborder/kickout"));
                 l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
@@ -353,7 +353,7 @@ namespace Tests.Jobs
                 place("label=\"帮众\"");
                 Assert.Equal(3, member.GangRight);
 
-                // 73: hand the leadership over to a deputy.
+                // Hand the leadership over to a deputy.
                 OpenOtherMember(l, "gang_r1");
                 l.Click(Pop + "memberpopbox/bgborder/appointDeputy");
                 BothShow(l, "设置副帮主成功", m, "您已被提升为副帮主");
@@ -364,7 +364,7 @@ namespace Tests.Jobs
                 Assert.Equal(1, member.GangRight);
                 Assert.Equal(3, leader.GangRight);
 
-                // 71: the new leader kicks the old one out, who goes back to the gang list.
+                // The new leader kicks the old one out, who goes back to the gang list.
                 OpenOtherMember(m, "gang_r0");
                 m.Click(Pop + "memberpopbox/bgborder/kickout");
                 BothShow(m, "踢人成功", l, "您已被踢出帮会");
@@ -390,7 +390,7 @@ namespace Tests.Jobs
                 OpenGang(l);
                 OpenGang(m);
 
-                // 74: the leader opens the raid (free this week), gets silver for it and hits the
+                // The leader opens the raid (free this week), gets silver for it and hits the
                 // boss; the member online is told and joins it.
                 l.Click(Boss + "_bossSet/battle#0");
                 l.Confirm("本次为免费次数");
@@ -402,14 +402,14 @@ namespace Tests.Jobs
                 Assert.True(gang.BossOn);
                 Assert.Equal(0, gang.BossWeekFree);
 
-                // 75: a strike costs 20 元宝 and hits for 24.
+                // A strike costs 20 元宝 and hits for 24.
                 l.Click(Boss + "_bossStart/battle#1");
                 l.Confirm("是否花费20元宝进行一次强击");
                 l.WaitFor(Boss + "_bossStart/t1#1\t强击：1/5");
                 l.WaitFor(Boss + "_bossStart/dmg\t-" + (24 * hit));
                 Assert.Equal(980, leader.Client.Money);
 
-                // 76: the damage ranking, whole on each member's hit: both fighters in each one's.
+                // The damage ranking, whole on each member's hit: both fighters in each one's.
                 l.Click(Boss + "_bossStart/battle#0");
                 l.WaitFor("UI Root/gangRankPop/memberpanel/item1/border/contentbg/label2\tgang_b0");
                 l.WaitFor("UI Root/gangRankPop/memberpanel/item2/border/contentbg/label2\tgang_b1");

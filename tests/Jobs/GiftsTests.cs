@@ -16,7 +16,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §K 98-105: gifts, pay and VIP, each from the start as a person plays it. Nothing
+    /// Gifts, pay and VIP, each from the start as a person plays it. Nothing
     /// is paid: a VIP level, a monthly card or a beaten boss is the test's own call on the account.
     /// </summary>
     public class GiftsTests : IClassFixture<GiftsFixture>
@@ -38,7 +38,7 @@ namespace Tests.Jobs
         }
 
         /// <summary>
-        /// Jobs 98-100: the login, server, grade and boss gifts claimed from GiftBagPop (rows
+        /// The login, server, grade and boss gifts claimed from GiftBagPop (rows
         /// refresh to the next grade and boss), the monthly card's buy reaching the unpaid pay
         /// path, and an activation code (a wrong one gives nothing).
         /// </summary>
@@ -93,9 +93,9 @@ namespace Tests.Jobs
         }
 
         /// <summary>
-        /// Jobs 103-105 and 99's refusal: RechargePop's VIP bar and packs, the monthly card while
-        /// one runs, another pack reaching the unpaid pay path, the VIP privileges paged, the VIP1
-        /// gift claimed (its row leaves the list), and the card's days in the gift bag.
+        /// RechargePop's VIP bar and packs, the monthly card while one runs, another pack reaching
+        /// the unpaid pay path, the VIP privileges paged, the VIP1 gift claimed (its row leaves the
+        /// list), and the card's days in the gift bag.
         /// </summary>
         [Fact]
         public void RechargeShowsVipAndPacksPayStaysUnpaidAndTheVipGiftIsClaimed()
@@ -147,7 +147,7 @@ namespace Tests.Jobs
         }
 
         /// <summary>
-        /// Job 101: the online gift, due once its minutes have passed, claimed from LoginGiftPop;
+        /// The online gift, due once its minutes have passed, claimed from LoginGiftPop;
         /// the countdown restarts and the pop then shows no claim button.
         /// </summary>
         [Fact]
@@ -178,9 +178,9 @@ namespace Tests.Jobs
         }
 
         /// <summary>
-        /// Job 102 (and 101's end: after 10 online gifts the button is gone): VitalityGiftPop shows
-        /// today's vitality, earned by the day's login, a quick combat and a money-tree shake; a
-        /// box reached is claimed, one not reached is refused.
+        /// VitalityGiftPop shows today's vitality, earned by the day's login, a quick combat and a
+        /// money-tree shake; a box reached is claimed, one not reached is refused. After 10 online
+        /// gifts their button is gone.
         /// </summary>
         [Fact]
         public void VitalityBoxIsClaimedOnceReachedAndRefusedBefore()

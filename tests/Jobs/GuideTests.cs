@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Jobs
 {
     /// <summary>
-    /// jobs.md §M 113 and 114: the new-player guide (GuidesPop from Self.Guide1, its end saved with
+    /// The new-player guide (GuidesPop from Self.Guide1, its end saved with
     /// 681) and the feature guides that a level opens.
     /// </summary>
     public class GuideTests : IClassFixture<ServerFixture>

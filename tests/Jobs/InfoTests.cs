@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Jobs
 {
     /// <summary>
-    /// jobs.md §L and §M 106-112: rankings, mail, the notice, the marquee, the profile's
+    /// Rankings, mail, the notice, the marquee, the profile's
     /// signature, the combat settings and the "more" box.
     /// </summary>
     public class InfoTests : IClassFixture<ServerFixture>

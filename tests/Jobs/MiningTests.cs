@@ -17,7 +17,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §I 77-86: 九州宝地, from the home screen's JZ button, as a person plays it; the dig
+    /// 九州宝地, from the home screen's JZ button, as a person plays it; the dig
     /// tick is shortened to 3 s (the client's own 180 s countdown stays) and each dig finds a chest.
     /// </summary>
     public class MiningTests : IClassFixture<MiningFixture>

@@ -20,7 +20,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §F and §G (47-58): the arena and the market, each from the home screen as a person
+    /// The arena and the market, each from the home screen as a person
     /// plays it.
     /// </summary>
     public class PvpMarketTests : IClassFixture<PvpMarketFixture>

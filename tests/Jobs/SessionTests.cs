@@ -15,7 +15,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §A 4, 6, 8 and 10 with the game server: character creation, logging in again, a
+    /// Character creation, logging in again, a
     /// second login, the keep-alive, the tabs that login opens, and quitting.
     /// </summary>
     public class SessionTests : IClassFixture<SessionFixture>

@@ -22,7 +22,7 @@ namespace Tests.Jobs
     }
 
     /// <summary>
-    /// jobs.md §D and §E (38-46): skill sequences, recruiting, the company slots, 传功 and 领悟,
+    /// Skill sequences, recruiting, the company slots, 传功 and 领悟,
     /// each from the start as a person plays it.
     /// </summary>
     public class SkillsTests : IClassFixture<SkillsFixture>

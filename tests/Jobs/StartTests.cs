@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Jobs
 {
     /// <summary>
-    /// jobs.md §A 1-4: the launcher, the server list, registering and logging in, each from the
+    /// The launcher, the server list, registering and logging in, each from the
     /// start as a person plays it.
     /// </summary>
     public class StartTests : IClassFixture<ServerFixture>
