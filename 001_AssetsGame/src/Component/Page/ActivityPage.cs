@@ -1306,8 +1306,8 @@ public void RedPaySyncUi()
 				DateTime dtNow = DateTime.Now;
 				// The double days run for six days (144 hours) from account creation, the end of
 				// the last window set in SyncQJF.
-				DateTime aaa = createTime.AddHours(24*6);
-				if (dtNow > aaa)
+				DateTime doubleDaysEnd = createTime.AddHours(24*6);
+				if (dtNow > doubleDaysEnd)
 				{
 					_qjfOver.gameObject.SetActive(true);
 					item4.gameObject.SetActive(false);
@@ -1799,11 +1799,11 @@ public void RedPaySyncUi()
 					_chongjiHour.text = _chongjitime.Hours.ToString("D2");
 					_chongjiMin.text = _chongjitime.Minutes.ToString("D2");
 					// Rows are built in ascending level order, so the top row is the lowest level.
-					var qqq = ChongJiPass.Act.Rewards.OrderBy(p=>p.Level).ToList();
+					var levelGifts = ChongJiPass.Act.Rewards.OrderBy(p=>p.Level).ToList();
 					var day = ChongJiBg.gameObject.AddGo("day", string.Empty).AddTTLabel(Res.HuaWenLiShu, 0.04f, new Vector2(0f, 0.233f), UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
 					day.fontStyle = FontStyle.Bold;
 					day.text = string.Format("[510800]第{0}天",ChongJiPass.Act.Day);
-					for(int j=0;j< qqq.Count;j++)
+					for(int j=0;j< levelGifts.Count;j++)
 					{
 						var temp=j;
 						// Rows are 0.14 apart from 0.104 down, so level k sits at 0.104 − 0.14·k.
@@ -1813,9 +1813,9 @@ public void RedPaySyncUi()
 						Rewardsbg.width = 450;
 						Rewardsbg.fontStyle = FontStyle.Bold;
 						Rewardsbg.alignment = NGUIText.Alignment.Left;
-						Rewardsbg.text = string.Format("[510800]{0}级冲级大礼包",qqq[j].Level);
+						Rewardsbg.text = string.Format("[510800]{0}级冲级大礼包",levelGifts[j].Level);
 						
-						for(int i=0;i<qqq[j].Rewards.Count;i++)
+						for(int i=0;i<levelGifts[j].Rewards.Count;i++)
 						{
 							var temp2=i;
 							var down2 = down.gameObject.AddGo("cell", string.Empty).AddUISprite("q0", 5, new Vector2(-0.2444f + i * 0.25f, -0.01146f));
@@ -1824,54 +1824,54 @@ public void RedPaySyncUi()
 							tip.overflowMethod = UILabel.Overflow.ClampContent;
 							tip.alignment = NGUIText.Alignment.Right;
 							tip.width = 130;							
-							tip.text = qqq [j].Rewards[i].Count.ToGoldString();
+							tip.text = levelGifts [j].Rewards[i].Count.ToGoldString();
 							// Only these four reward names get an icon and a detail popup; other
 							// rewards keep the default icon.
-							if(qqq[j].Rewards[i].Name == "1级宝石")
+							if(levelGifts[j].Rewards[i].Name == "1级宝石")
 							{
-								var aaa = new Item();
-								aaa.Id = qqq [j].Rewards[i].Id;
-								aaa.Name = "1级宝石";
-								aaa.Desc = "[510800]可以镶嵌到装备镶嵌孔上，激活镶嵌孔属性";
+								var rewardItem = new Item();
+								rewardItem.Id = levelGifts [j].Rewards[i].Id;
+								rewardItem.Name = "1级宝石";
+								rewardItem.Desc = "[510800]可以镶嵌到装备镶嵌孔上，激活镶嵌孔属性";
 								type.AddTrigger(new EventDelegate(()=>
 								{
-									ItemDetailPop.Instance.Show(aaa,false);
+									ItemDetailPop.Instance.Show(rewardItem,false);
 								})).AddCollider(new Vector2(0, 0));
 								type.sprite2D = Res.SpriteGet("item1");
 							}
-							else if(qqq[j].Rewards[i].Name == "初级英雄帖")
+							else if(levelGifts[j].Rewards[i].Name == "初级英雄帖")
 							{
-								var aaa = new Item();
-								aaa.Id = qqq [j].Rewards[i].Id;
-								aaa.Name = "初级英雄帖";
-								aaa.Desc = "[510800]可在十里挑一中使用";
+								var rewardItem = new Item();
+								rewardItem.Id = levelGifts [j].Rewards[i].Id;
+								rewardItem.Name = "初级英雄帖";
+								rewardItem.Desc = "[510800]可在十里挑一中使用";
 								type.AddTrigger(new EventDelegate(()=>
 								{
-									ItemDetailPop.Instance.Show(aaa,false);
+									ItemDetailPop.Instance.Show(rewardItem,false);
 								})).AddCollider(new Vector2(0, 0));
 								type.sprite2D = Res.SpriteGet("item19");
 							}
-							else if(qqq[j].Rewards[i].Name == "高级英雄帖")
+							else if(levelGifts[j].Rewards[i].Name == "高级英雄帖")
 							{
-								var aaa = new Item();
-								aaa.Id = qqq [j].Rewards[i].Id;
-								aaa.Name = "高级英雄帖";
-								aaa.Desc = "[510800]可在百里挑一中使用";
+								var rewardItem = new Item();
+								rewardItem.Id = levelGifts [j].Rewards[i].Id;
+								rewardItem.Name = "高级英雄帖";
+								rewardItem.Desc = "[510800]可在百里挑一中使用";
 								type.AddTrigger(new EventDelegate(()=>
 								{
-									ItemDetailPop.Instance.Show(aaa,false);
+									ItemDetailPop.Instance.Show(rewardItem,false);
 								})).AddCollider(new Vector2(0, 0));
 								type.sprite2D = Res.SpriteGet("item20");
 							}
-							else if(qqq[j].Rewards[i].Name == "菩提果")
+							else if(levelGifts[j].Rewards[i].Name == "菩提果")
 							{
-								var aaa = new Item();
-								aaa.Id = qqq [j].Rewards[i].Id;
-								aaa.Name = "菩提果";
-								aaa.Desc = "[510800]可在门客领悟中使用";
+								var rewardItem = new Item();
+								rewardItem.Id = levelGifts [j].Rewards[i].Id;
+								rewardItem.Name = "菩提果";
+								rewardItem.Desc = "[510800]可在门客领悟中使用";
 								type.AddTrigger(new EventDelegate(()=>
 								{
-									ItemDetailPop.Instance.Show(aaa,false);
+									ItemDetailPop.Instance.Show(rewardItem,false);
 								})).AddCollider(new Vector2(0, 0));
 								type.sprite2D = Res.SpriteGet("item18");
 							}
@@ -1886,12 +1886,12 @@ public void RedPaySyncUi()
 						{
 							// temp is copied per row so each button claims its own level, not the
 							// last one in the loop.
-							GetChongJi(GetGiftCJ,getbtn,qqq[temp].Level);
+							GetChongJi(GetGiftCJ,getbtn,levelGifts[temp].Level);
 						}), new Vector2(0, 0)).AddBtnPunchScale();
 						// A level already present in Gots starts in the claimed style.
 						for(int i = 0;i<ChongJiPass.Act.Gots.Count;i++)
 						{
-							if(ChongJiPass.Act.Gots[i] == qqq[j].Level)
+							if(ChongJiPass.Act.Gots[i] == levelGifts[j].Level)
 							{
 								GetGiftCJ.sprite2D = Res.SpriteGet("icon17");
 								getbtn.sprite2D = Res.SpriteGet("Hd_label7");

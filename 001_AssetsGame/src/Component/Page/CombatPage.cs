@@ -644,8 +644,8 @@ namespace Assets.Game.Component.Page
             GameRoot.Instance.GoldChanged(_quickRp.Gold);
 
             //同步角色信息
-            var bx = new CharInfoUpdateRQ { Hid = GameRoot.Instance.CurClient.Self.Id };
-            bx.Send(false);
+            var charInfoRq = new CharInfoUpdateRQ { Hid = GameRoot.Instance.CurClient.Self.Id };
+            charInfoRq.Send(false);
         }
 
         private void Pvp1CombatResponse(byte[] bytes)
@@ -783,8 +783,8 @@ namespace Assets.Game.Component.Page
                                 
 
                                 //同步
-                                var bx = new CharInfoUpdateRQ { Hid= GameRoot.Instance.CurClient.Self.Id};
-                                bx.Send(false);
+                                var charInfoRq = new CharInfoUpdateRQ { Hid= GameRoot.Instance.CurClient.Self.Id};
+                                charInfoRq.Send(false);
 
                                 // Beating a boss moves the player to the map given in the reply
                                 // and asks for the next gift.

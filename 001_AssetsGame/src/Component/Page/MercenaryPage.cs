@@ -74,8 +74,8 @@ namespace Assets.Game.Component.Page {
         private GameObject _again01Btn;
         private GameObject _again02Btn;
         private GameObject _again03Btn;
-        private UILabel ccc;
-        private UILabel bbb;
+        private UILabel _orangeHintLabel;
+        private UILabel _againPriceLabel;
 
         private GameObject _getMerContainer1;
         public UI2DSprite getMerBack1Btn;
@@ -534,8 +534,8 @@ namespace Assets.Game.Component.Page {
 
                     // The result view's buttons are set up right away, even when the draw is still
                     // waiting in the confirm popup.
-                    ccc.gameObject.SetActive(false);
-                    bbb.gameObject.SetActive(false);
+                    _orangeHintLabel.gameObject.SetActive(false);
+                    _againPriceLabel.gameObject.SetActive(false);
                     _again01Btn.gameObject.SetActive(false);
                     _again02Btn.gameObject.SetActive(false);
                     _again03Btn.gameObject.SetActive(true);
@@ -567,8 +567,8 @@ namespace Assets.Game.Component.Page {
                         HighHero1.gameObject.SetActive(true);
                         LowHero1.gameObject.SetActive(false);
                     }
-                    ccc.gameObject.SetActive(false);
-                    bbb.gameObject.SetActive(false);
+                    _orangeHintLabel.gameObject.SetActive(false);
+                    _againPriceLabel.gameObject.SetActive(false);
                     _again01Btn.gameObject.SetActive(false);
                     _again02Btn.gameObject.SetActive(true);
                     _again03Btn.gameObject.SetActive(false);
@@ -588,8 +588,8 @@ namespace Assets.Game.Component.Page {
                     {
                         ToRecruit(30);
 
-                        ccc.gameObject.SetActive(true);
-                        bbb.gameObject.SetActive(true);
+                        _orangeHintLabel.gameObject.SetActive(true);
+                        _againPriceLabel.gameObject.SetActive(true);
                         LowHero1.gameObject.SetActive(false);
                         HighHero1.gameObject.SetActive(false);
                         _again01Btn.gameObject.SetActive(true);
@@ -608,8 +608,8 @@ namespace Assets.Game.Component.Page {
                         MessagePop.Instance.Show("门客招募", "是否花费300元宝进行一次招募？", new EventDelegate(() =>
                         {
                             ToRecruit(3);
-                            ccc.gameObject.SetActive(true);
-                            bbb.gameObject.SetActive(true);
+                            _orangeHintLabel.gameObject.SetActive(true);
+                            _againPriceLabel.gameObject.SetActive(true);
                             LowHero1.gameObject.SetActive(false);
                             HighHero1.gameObject.SetActive(false);
                             _again01Btn.gameObject.SetActive(true);
@@ -622,8 +622,8 @@ namespace Assets.Game.Component.Page {
                         ToRecruit(3);
                         LowHero1.gameObject.SetActive(false);
                         HighHero1.gameObject.SetActive(false);
-                        ccc.gameObject.SetActive(true);
-                        bbb.gameObject.SetActive(true);
+                        _orangeHintLabel.gameObject.SetActive(true);
+                        _againPriceLabel.gameObject.SetActive(true);
                         _again01Btn.gameObject.SetActive(true);
                         _again02Btn.gameObject.SetActive(false);
                         _again03Btn.gameObject.SetActive(false);
@@ -689,17 +689,17 @@ namespace Assets.Game.Component.Page {
                 }), null, false, true);
             })).AddBtnPunchScale().gameObject.AddGo("l").AddUISprite("label112", 14, Vector2.zero);
 
-		bbb = _getMerContainer1.AddGo("ttaa").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0.27f, -0.403f));
-		bbb.color = "ffd801".ParseColor();
-		bbb.text = "300";
+		_againPriceLabel = _getMerContainer1.AddGo("ttaa").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0.27f, -0.403f));
+		_againPriceLabel.color = "ffd801".ParseColor();
+		_againPriceLabel.text = "300";
 
-		bbb.gameObject.AddGo("aa").AddUISprite("icon111", 12, new Vector2(-0.0815f, 0));
+		_againPriceLabel.gameObject.AddGo("aa").AddUISprite("icon111", 12, new Vector2(-0.0815f, 0));
 
-		ccc = _getMerContainer1.AddGo("ttaa").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, -0.291f));
+		_orangeHintLabel = _getMerContainer1.AddGo("ttaa").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, -0.291f));
 		// _f10000 is the number of draws made toward the guaranteed orange companion, out of 10;
 		// e.g. with 3 done it shows 7. The text is set again on every visit to the recruit
 		// screens.
-		ccc.text = string.Format("再招募 [ffd801]{0} [000000]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
+		_orangeHintLabel.text = string.Format("再招募 [ffd801]{0} [000000]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
 
         _again02Btn = _getMerContainer1.AddGo("Go");
 		_again02Btn.AddUISprite("icon16", 12, new Vector2(0.24f, -0.36f),
@@ -1337,7 +1337,7 @@ namespace Assets.Game.Component.Page {
         _titleLabel.text = "门客招募";
         _r10LebaleTip.text = string.Format("[00FF00]今日可免费招募 [ffd801]{0} [00FF00]次",_free10);
         _r10000LebaleTip.text = string.Format("[00FF00]再招募 [ffd801]{0} [00FF00]次必定获得橙色门客",(10-_f10000));
-        ccc.text = string.Format("再招募 [ffd801]{0} [000000]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
+        _orangeHintLabel.text = string.Format("再招募 [ffd801]{0} [000000]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
         if (_free10 <= 0)
         {
             _r10Sprite.sprite2D = Res.SpriteGet("label107");
@@ -1472,7 +1472,7 @@ namespace Assets.Game.Component.Page {
 
         _r10LebaleTip.text = string.Format("[00FF00]今日可免费招募 [ffd801]{0} [00FF00]次", _free10);
         _r10000LebaleTip.text = string.Format("[00FF00]再招募 [ffd801]{0} [00FF00]次必定获得橙色门客", (10 - _f10000));
-        ccc.text = string.Format("再招募 [ffd801]{0} [ffffff]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
+        _orangeHintLabel.text = string.Format("再招募 [ffd801]{0} [ffffff]次,必定获得 [ffd801]橙色门客", (10 - _f10000));
 	}
 
 	/// <summary>

@@ -104,15 +104,15 @@ namespace Assets.Game.Component.Popup
                     UnityEngine.Object.Destroy(gameObject);
                 }
                 // Rows start at 0.259 and step down 0.074, so row 3 sits at 0.111.
-                float num2 = 0.259f;
+                float rowY = 0.259f;
                 for (int j = 0; j < this._defaultListItems.Count; j++)
                 {
                     GangVO vo = this._defaultListItems[j];
                     GangItemIntro introByObj = this._defaultListPanel.gameObject.AddGo(string.Format("item{0}", (j + 1).ToString()), string.Empty).AddComponent<GangItemIntro>();
                     introByObj.Initialize();
                     introByObj.GangVO = vo;
-                    introByObj.gameObject.transform.SetPos(0, num2);
-                    num2 -= 0.074f;
+                    introByObj.gameObject.transform.SetPos(0, rowY);
+                    rowY -= 0.074f;
                 }
             }
         }

@@ -180,15 +180,15 @@ namespace Assets.Game.Component.Popup
                 UnityEngine.Object.Destroy(gameObject);
             }
             // Rows start at 0.225 and step down 0.074, so the second row sits at 0.151.
-            float num2 = 0.225f;
+            float rowY = 0.225f;
             for (int j = 0; j < this._memberItems.Count; j++)
             {
                 GangMemberVO vo2 = this._memberItems[j];
                 GangItemIntro introByObj = this._memberPanel.gameObject.AddGo(string.Format("item{0}", (j + 1).ToString()), string.Empty).AddComponent<GangItemIntro>();
                 introByObj.Initialize();
                 introByObj.GangMemberVO = vo2;
-                introByObj.gameObject.transform.SetPos(0, num2);
-                num2 -= 0.074f;
+                introByObj.gameObject.transform.SetPos(0, rowY);
+                rowY -= 0.074f;
             }
         }
 

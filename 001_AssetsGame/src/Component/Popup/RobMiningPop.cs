@@ -248,7 +248,7 @@ namespace Assets.Game.Component.Popup
             this.miners.Clear();
             // Visible slots grow by a factor of three per mine id from 6: id 6 gives 1, id 7 gives
             // 3, id 8 gives 9. Ids below 6 give a fraction below 1, so only row 0 shows.
-            double num2 = Math.Pow((double) 3.0, (double) (this._Mid - 6));
+            double visibleSlots = Math.Pow(3.0, this._Mid - 6);
             if (_rp.MineInfo != null)
             {
                 foreach (Miner current in _rp.MineInfo.miners.Values)
@@ -261,7 +261,7 @@ namespace Assets.Game.Component.Popup
             // value order.
             for (int j = 0; j < 9; j++)
             {
-                if (j >= num2)
+                if (j >= visibleSlots)
                 {
                     this._oppsT[j].gameObject.SetActive(false);
                 }
