@@ -769,7 +769,7 @@ namespace Assets.Game.Component.Page
             _choseCareer.SetActive(false);
             _createChar.gameObject.SetActive(false);
             _mainGo.SetActive(false);
-            MsgCenter.RegHandler((short)202, OnLoginRP);
+            MsgCenter.RegHandler(202, OnLoginRP);
             if (t == 1)
             {
                 StartOpenDev();
