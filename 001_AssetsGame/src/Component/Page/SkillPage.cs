@@ -273,9 +273,10 @@ namespace Assets.Game.Component.Page
         }
 
         /// <summary>
-        /// id is the 1-based slot to move up; it swaps with slot id-1. For example id 2 exchanges
-        /// elements 1 and 0 of the open sequence. The whole list is then sent with its type, and
-        /// the reply is handled by SkillChanged.
+        /// id is the 0-based index of the slot to move up (SkillIntro passes its priority minus
+        /// one); it swaps with the slot above. For example id 1 exchanges elements 1 and 0 of the
+        /// open sequence. The whole list is then sent with its type, and the reply is handled by
+        /// SkillChanged.
         /// </summary>
         public void WannaUp(int id)
         {
