@@ -92,14 +92,14 @@ namespace Assets.Game.Component.Popup
             _searchpopbox = gameObject.AddGo("SearchGang");
             _searchpopbox.gameObject.transform.SetPos(2f, 0f);
 
-            var zi6 = _searchpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.161f));
-            goldLabel.text = "搜索帮会";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var border = _searchpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.161f));
+            titleLabel.text = "搜索帮会";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
-            var zi5 = zi6.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.074f));
-            var createTitle = zi5.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.016f, new Vector2(-0.345f, -0.003f), pivot: UIWidget.Pivot.Left);
+            var createTitleBg = border.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.074f));
+            var createTitle = createTitleBg.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.016f, new Vector2(-0.345f, -0.003f), pivot: UIWidget.Pivot.Left);
             createTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
             createTitle.spacingX = 4;
             createTitle.spacingY = 6;
@@ -109,8 +109,8 @@ namespace Assets.Game.Component.Popup
     "[510800]您可以向公会会长索要公会ID,输入ID即可搜索公会[-]";
 
 
-            var zi52 = zi6.gameObject.AddGo("searchValueBg").AddUISprite("icon19", 4, new Vector2(0, -0.032f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.142f));
-            _searchValue = zi52.gameObject.AddGo("searchValue").AddTTLabel(Res.Msyh, 0.042f, new Vector2(0f, 0f), pivot: UIWidget.Pivot.Center);
+            var searchValueBg = border.gameObject.AddGo("searchValueBg").AddUISprite("icon19", 4, new Vector2(0, -0.032f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.142f));
+            _searchValue = searchValueBg.gameObject.AddGo("searchValue").AddTTLabel(Res.Msyh, 0.042f, new Vector2(0f, 0f), pivot: UIWidget.Pivot.Center);
             _searchValue.overflowMethod = UILabel.Overflow.ResizeHeight;
             _searchValue.spacingX = 4;
             _searchValue.spacingY = 6;
@@ -127,18 +127,18 @@ namespace Assets.Game.Component.Popup
             // The collider size and offset below are tuned so the whole box around the label takes
             // taps, and not just the text.
             _searchValueInput.AddCollider(new Vector2(0, 0));
-            var zi2boxCollider = _searchValueInput.GetComponent<BoxCollider2D>();
-            zi2boxCollider.offset = new Vector2(0f, -9.4f);
-            zi2boxCollider.size = new Vector2(761, 216);
+            var searchValueCollider = _searchValueInput.GetComponent<BoxCollider2D>();
+            searchValueCollider.offset = new Vector2(0f, -9.4f);
+            searchValueCollider.size = new Vector2(761, 216);
             _searchValueInput.onReturnKey = UIInput.OnReturnKey.Submit;
 
-            var zi4 = zi6.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi4.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = zi4.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
+            var cancelButton = border.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            cancelButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var cancelLabelSprite = cancelButton.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
 
-            var zi3 = zi6.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi3.AddTrigger<UI2DSprite>(new EventDelegate(SearchSubmit)).AddBtnPunchScale<UI2DSprite>();
-            var zii3 = zi3.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
+            var okButton = border.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            okButton.AddTrigger<UI2DSprite>(new EventDelegate(SearchSubmit)).AddBtnPunchScale<UI2DSprite>();
+            var okLabelSprite = okButton.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
 
             _searchpopbox.SetActive(false);
 
@@ -149,14 +149,14 @@ namespace Assets.Game.Component.Popup
             _createpopbox = gameObject.AddGo("CreateGang");
             _createpopbox.gameObject.transform.SetPos(2f, 0f);
 
-            var zi6 = _createpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.161f));
-            goldLabel.text = "创建帮会";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var border = _createpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.161f));
+            titleLabel.text = "创建帮会";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
-            var zi5 = zi6.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
-            var createTitle = zi5.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0, -0.003f), pivot: UIWidget.Pivot.Center);
+            var createTitleBg = border.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
+            var createTitle = createTitleBg.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0, -0.003f), pivot: UIWidget.Pivot.Center);
             createTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
             createTitle.spacingX = 4;
             createTitle.spacingY = 6;
@@ -165,12 +165,12 @@ namespace Assets.Game.Component.Popup
             createTitle.fontStyle = FontStyle.Bold;
             createTitle.text = "创建帮会需要300元宝";
 
-            var zi56 = zi6.gameObject.AddGo("createNameL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.365f, 0.038f), pivot: UIWidget.Pivot.Left);
-            zi56.fontStyle = FontStyle.Bold;
-            zi56.color = Extension.ParseColor("1e411f");
-            zi56.text = "帮会名：";
-            var zi52 = zi6.gameObject.AddGo("createNameBg").AddUISprite("icon19", 4, new Vector2(0.066f, 0.039f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.586f, 0.028f));
-            _createName = zi52.gameObject.AddGo("createName").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.283f, 0.007f), pivot: UIWidget.Pivot.TopLeft);
+            var createNameCaption = border.gameObject.AddGo("createNameL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.365f, 0.038f), pivot: UIWidget.Pivot.Left);
+            createNameCaption.fontStyle = FontStyle.Bold;
+            createNameCaption.color = Extension.ParseColor("1e411f");
+            createNameCaption.text = "帮会名：";
+            var createNameBg = border.gameObject.AddGo("createNameBg").AddUISprite("icon19", 4, new Vector2(0.066f, 0.039f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.586f, 0.028f));
+            _createName = createNameBg.gameObject.AddGo("createName").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.283f, 0.007f), pivot: UIWidget.Pivot.TopLeft);
             _createName.overflowMethod = UILabel.Overflow.ResizeHeight;
             _createName.spacingX = 4;
             _createName.spacingY = 6;
@@ -183,18 +183,18 @@ namespace Assets.Game.Component.Popup
             _createNameInput.characterLimit = 8;
             _createNameInput.value = string.Empty;
             _createNameInput.AddCollider(new Vector2(0, 0));
-            var zi2boxCollider2 = _createNameInput.GetComponent<BoxCollider2D>();
-            zi2boxCollider2.offset = new Vector2(307f, -17f);
-            zi2boxCollider2.size = new Vector2(636, 58);
+            var createNameCollider = _createNameInput.GetComponent<BoxCollider2D>();
+            createNameCollider.offset = new Vector2(307f, -17f);
+            createNameCollider.size = new Vector2(636, 58);
             _createNameInput.onReturnKey = UIInput.OnReturnKey.Submit;
 
 
-            var zi53 = zi6.gameObject.AddGo("createNoticeL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.365f, 0f), pivot: UIWidget.Pivot.Left);
-            zi53.fontStyle = FontStyle.Bold;
-            zi53.color = Extension.ParseColor("1e411f");
-            zi53.text = "公告：";
-            var zi522 = zi6.gameObject.AddGo("createNoticeBg").AddUISprite("icon19", 4, new Vector2(0.053f, -0.049f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.617f, 0.121f));
-            _createNotice = zi522.gameObject.AddGo("createNotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.291f, 0.052f), pivot: UIWidget.Pivot.TopLeft);
+            var createNoticeCaption = border.gameObject.AddGo("createNoticeL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.365f, 0f), pivot: UIWidget.Pivot.Left);
+            createNoticeCaption.fontStyle = FontStyle.Bold;
+            createNoticeCaption.color = Extension.ParseColor("1e411f");
+            createNoticeCaption.text = "公告：";
+            var createNoticeBg = border.gameObject.AddGo("createNoticeBg").AddUISprite("icon19", 4, new Vector2(0.053f, -0.049f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.617f, 0.121f));
+            _createNotice = createNoticeBg.gameObject.AddGo("createNotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.291f, 0.052f), pivot: UIWidget.Pivot.TopLeft);
             _createNotice.overflowMethod = UILabel.Overflow.ResizeHeight;
             _createNotice.spacingX = 4;
             _createNotice.spacingY = 6;
@@ -207,18 +207,18 @@ namespace Assets.Game.Component.Popup
             _createNoticeInput.characterLimit = 80;
             _createNoticeInput.value = string.Empty;
             _createNoticeInput.AddCollider(new Vector2(0, 0));
-            var zi2boxCollider3 = _createNoticeInput.GetComponent<BoxCollider2D>();
-            zi2boxCollider3.offset = new Vector2(314f, -99f);
-            zi2boxCollider3.size = new Vector2(671, 227);
+            var createNoticeCollider = _createNoticeInput.GetComponent<BoxCollider2D>();
+            createNoticeCollider.offset = new Vector2(314f, -99f);
+            createNoticeCollider.size = new Vector2(671, 227);
             _createNoticeInput.onReturnKey = UIInput.OnReturnKey.Submit;
 
-            var zi4 = zi6.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi4.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = zi4.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
+            var cancelButton = border.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            cancelButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var cancelLabelSprite = cancelButton.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
 
-            var zi3 = zi6.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi3.AddTrigger<UI2DSprite>(new EventDelegate(CreateGang)).AddBtnPunchScale<UI2DSprite>();
-            var zii3 = zi3.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
+            var okButton = border.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            okButton.AddTrigger<UI2DSprite>(new EventDelegate(CreateGang)).AddBtnPunchScale<UI2DSprite>();
+            var okLabelSprite = okButton.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
 
             _createpopbox.SetActive(false);
         }
@@ -226,29 +226,29 @@ namespace Assets.Game.Component.Popup
         {
             _managepopbox = gameObject.AddGo("ManageGang");
             _managepopbox.gameObject.transform.SetPos(2f, 0f);
-            var zi6 = _managepopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.502f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.502f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.207f));
-            goldLabel.text = "帮会管理";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var border = _managepopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.502f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.502f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.207f));
+            titleLabel.text = "帮会管理";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
-            var zi5 = zi6.gameObject.AddGo("topTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.151f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
-            var createTitle = zi5.gameObject.AddGo("topTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0f, -0.003f), pivot: UIWidget.Pivot.Center);
-            createTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
-            createTitle.spacingX = 4;
-            createTitle.spacingY = 6;
-            createTitle.SetWidth(0.691f);
-            createTitle.color = Extension.ParseColor("1e411f");
-            createTitle.fontStyle = FontStyle.Bold;
-            createTitle.text = "帮会管理权限仅限帮会会长";
+            var topTitleBg = border.gameObject.AddGo("topTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.151f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
+            var topTitle = topTitleBg.gameObject.AddGo("topTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0f, -0.003f), pivot: UIWidget.Pivot.Center);
+            topTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
+            topTitle.spacingX = 4;
+            topTitle.spacingY = 6;
+            topTitle.SetWidth(0.691f);
+            topTitle.color = Extension.ParseColor("1e411f");
+            topTitle.fontStyle = FontStyle.Bold;
+            topTitle.text = "帮会管理权限仅限帮会会长";
 
 
-            var zi56 = zi6.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(-0.098f, 0.085f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.525f, 0.059f));
-            var zi563 = zi56.gameObject.AddGo("conditionL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.251f, 0.011f), pivot: UIWidget.Pivot.Left);
-            zi563.fontStyle = FontStyle.Bold;
-            zi563.color = Extension.ParseColor("1e411f");
-            zi563.text = "入会条件：";
-            _managecondition = zi56.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.251f, -0.004f), pivot: UIWidget.Pivot.TopLeft);
+            var conditionBg = border.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(-0.098f, 0.085f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.525f, 0.059f));
+            var conditionCaption = conditionBg.gameObject.AddGo("conditionL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.251f, 0.011f), pivot: UIWidget.Pivot.Left);
+            conditionCaption.fontStyle = FontStyle.Bold;
+            conditionCaption.color = Extension.ParseColor("1e411f");
+            conditionCaption.text = "入会条件：";
+            _managecondition = conditionBg.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.251f, -0.004f), pivot: UIWidget.Pivot.TopLeft);
             _managecondition.overflowMethod = UILabel.Overflow.ResizeHeight;
             _managecondition.spacingX = 4;
             _managecondition.spacingY = 6;
@@ -261,24 +261,24 @@ namespace Assets.Game.Component.Popup
             _manageconditionInput.characterLimit = 50;
             _manageconditionInput.value = string.Empty;
             _manageconditionInput.AddCollider(new Vector2(0, 0));
-            var zi2boxCollider4 = _manageconditionInput.GetComponent<BoxCollider2D>();
-            zi2boxCollider4.offset = new Vector2(267f, -17f);
-            zi2boxCollider4.size = new Vector2(533, 58);
+            var conditionCollider = _manageconditionInput.GetComponent<BoxCollider2D>();
+            conditionCollider.offset = new Vector2(267f, -17f);
+            conditionCollider.size = new Vector2(533, 58);
             _manageconditionInput.onReturnKey = UIInput.OnReturnKey.Submit;
             // Pressing Return only previews the text in the label, and the set button next to it
             // sends the request.
             _manageconditionInput.onSubmit.Add(new EventDelegate(ManageconditionSubmit));
 
-            var zi3 = zi6.gameObject.AddGo("setconditionbtn").AddUISprite("icon17", 5, new Vector2(0.268f, 0.085f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.181f, 0.05f));
-            zi3.AddTrigger<UI2DSprite>(new EventDelegate(SetManagecondition)).AddBtnPunchScale<UI2DSprite>();
-            var zii3 = zi3.gameObject.AddGo("l").AddUISprite("gang_setting_l", 8, Vector2.zero);
+            var setConditionButton = border.gameObject.AddGo("setconditionbtn").AddUISprite("icon17", 5, new Vector2(0.268f, 0.085f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.181f, 0.05f));
+            setConditionButton.AddTrigger<UI2DSprite>(new EventDelegate(SetManagecondition)).AddBtnPunchScale<UI2DSprite>();
+            var setConditionLabelSprite = setConditionButton.gameObject.AddGo("l").AddUISprite("gang_setting_l", 8, Vector2.zero);
 
-            var zi562 = zi6.gameObject.AddGo("manageNoticeBg").AddUISprite("icon19", 4, new Vector2(-0.097f, -0.052f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.525f, 0.194f));
-            var zi5632 = zi562.gameObject.AddGo("manageNoticeL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.251f, 0.079f), pivot: UIWidget.Pivot.Left);
-            zi5632.fontStyle = FontStyle.Bold;
-            zi5632.color = Extension.ParseColor("1e411f");
-            zi5632.text = "帮会公告：";
-            _manageNotice = zi562.gameObject.AddGo("manageNotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.251f, 0.063f), pivot: UIWidget.Pivot.TopLeft);
+            var manageNoticeBg = border.gameObject.AddGo("manageNoticeBg").AddUISprite("icon19", 4, new Vector2(-0.097f, -0.052f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.525f, 0.194f));
+            var manageNoticeCaption = manageNoticeBg.gameObject.AddGo("manageNoticeL").AddTTLabel(Res.Msyh, 0.02f, new Vector2(-0.251f, 0.079f), pivot: UIWidget.Pivot.Left);
+            manageNoticeCaption.fontStyle = FontStyle.Bold;
+            manageNoticeCaption.color = Extension.ParseColor("1e411f");
+            manageNoticeCaption.text = "帮会公告：";
+            _manageNotice = manageNoticeBg.gameObject.AddGo("manageNotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.251f, 0.063f), pivot: UIWidget.Pivot.TopLeft);
             _manageNotice.overflowMethod = UILabel.Overflow.ResizeHeight;
             _manageNotice.spacingX = 4;
             _manageNotice.spacingY = 6;
@@ -291,20 +291,20 @@ namespace Assets.Game.Component.Popup
             _manageNoticeInput.characterLimit = 80;
             _manageNoticeInput.value = string.Empty;
             _manageNoticeInput.AddCollider(new Vector2(0, 0));
-            var zi2boxCollider5 = _manageNoticeInput.GetComponent<BoxCollider2D>();
-            zi2boxCollider5.offset = new Vector2(268f, -71f);
-            zi2boxCollider5.size = new Vector2(538, 146);
+            var manageNoticeCollider = _manageNoticeInput.GetComponent<BoxCollider2D>();
+            manageNoticeCollider.offset = new Vector2(268f, -71f);
+            manageNoticeCollider.size = new Vector2(538, 146);
             _manageNoticeInput.onReturnKey = UIInput.OnReturnKey.Submit;
             _manageNoticeInput.onSubmit.Add(new EventDelegate(ManageNoticeSubmit));
 
-            var zi32 = zi6.gameObject.AddGo("setNoticebtn").AddUISprite("icon17", 5, new Vector2(0.268f, 0.016f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.181f, 0.05f));
-            zi32.AddTrigger<UI2DSprite>(new EventDelegate(SetManageNotice)).AddBtnPunchScale<UI2DSprite>();
-            var zii32 = zi32.gameObject.AddGo("l").AddUISprite("gang_setting_l", 8, Vector2.zero);
+            var setNoticeButton = border.gameObject.AddGo("setNoticebtn").AddUISprite("icon17", 5, new Vector2(0.268f, 0.016f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.181f, 0.05f));
+            setNoticeButton.AddTrigger<UI2DSprite>(new EventDelegate(SetManageNotice)).AddBtnPunchScale<UI2DSprite>();
+            var setNoticeLabelSprite = setNoticeButton.gameObject.AddGo("l").AddUISprite("gang_setting_l", 8, Vector2.zero);
 
-            var zi4 = zi6.gameObject.AddGo("close").AddUISprite("icon16", 5, new Vector2(0, -0.189f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            var closeButton = border.gameObject.AddGo("close").AddUISprite("icon16", 5, new Vector2(0, -0.189f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
             // Closing the manage box returns to the member list instead of just hiding.
-            zi4.AddTrigger<UI2DSprite>(new EventDelegate(() => { Close(); GangMemberPop.Instance.Show(); })).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = zi4.gameObject.AddGo("l").AddUISprite("gang_close_l", 8, Vector2.zero);
+            closeButton.AddTrigger<UI2DSprite>(new EventDelegate(() => { Close(); GangMemberPop.Instance.Show(); })).AddBtnPunchScale<UI2DSprite>();
+            var closeLabelSprite = closeButton.gameObject.AddGo("l").AddUISprite("gang_close_l", 8, Vector2.zero);
 
             _managepopbox.SetActive(false);
         }
@@ -312,30 +312,30 @@ namespace Assets.Game.Component.Popup
         {
             _setconditionpopbox = gameObject.AddGo("setcondition");
             _setconditionpopbox.gameObject.transform.SetPos(2f, 0f);
-            var zi6 = _setconditionpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404000020027161f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404000020027161f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var border = _setconditionpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404000020027161f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404000020027161f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
 
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.16100001f));
-            goldLabel.text = "设定入帮条件";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.16100001f));
+            titleLabel.text = "设定入帮条件";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
 
-            var zi52 = zi6.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(0, 0.084f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.709f, 0.059f));
-            var zi5 = zi52.gameObject.AddGo("conditionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.336f, 0.011f), pivot: UIWidget.Pivot.Left);
-            zi5.fontStyle = FontStyle.Bold;
-            zi5.color = Extension.ParseColor("1e411f");
-            zi5.text = "请设置你的帮会要求下限：";
+            var conditionHintBg = border.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(0, 0.084f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.709f, 0.059f));
+            var conditionCaption = conditionHintBg.gameObject.AddGo("conditionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.336f, 0.011f), pivot: UIWidget.Pivot.Left);
+            conditionCaption.fontStyle = FontStyle.Bold;
+            conditionCaption.color = Extension.ParseColor("1e411f");
+            conditionCaption.text = "请设置你的帮会要求下限：";
 
-            var zi53 = zi52.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.014f, new Vector2(-0.336f, -0.004f), pivot: UIWidget.Pivot.TopLeft);
-            zi53.overflowMethod = UILabel.Overflow.ResizeHeight;
-            zi53.spacingX = 1;
-            zi53.spacingY = 2;
-            zi53.SetWidth(0.676f);
-            zi53.color = Extension.ParseColor("510500");
-            zi53.text = "列如1000，就表示战斗力达到1000的玩家才可申请入会";
+            var conditionHint = conditionHintBg.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.014f, new Vector2(-0.336f, -0.004f), pivot: UIWidget.Pivot.TopLeft);
+            conditionHint.overflowMethod = UILabel.Overflow.ResizeHeight;
+            conditionHint.spacingX = 1;
+            conditionHint.spacingY = 2;
+            conditionHint.SetWidth(0.676f);
+            conditionHint.color = Extension.ParseColor("510500");
+            conditionHint.text = "列如1000，就表示战斗力达到1000的玩家才可申请入会";
 
-            var zi522 = zi6.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(0, -0.033f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.709f, 0.133f));
-            _setcondition = zi522.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.04f, new Vector2(0f, 0f), pivot: UIWidget.Pivot.Center);
+            var conditionValueBg = border.gameObject.AddGo("conditionBg").AddUISprite("icon19", 4, new Vector2(0, -0.033f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.709f, 0.133f));
+            _setcondition = conditionValueBg.gameObject.AddGo("condition").AddTTLabel(Res.Msyh, 0.04f, new Vector2(0f, 0f), pivot: UIWidget.Pivot.Center);
             _setcondition.overflowMethod = UILabel.Overflow.ResizeHeight;
             _setcondition.spacingX = 4;
             _setcondition.spacingY = 6;
@@ -343,13 +343,13 @@ namespace Assets.Game.Component.Popup
             _setcondition.color = Extension.ParseColor("1e411f");
             _setcondition.text = "10000";
 
-            var zi4 = zi6.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi4.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = zi4.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
+            var cancelButton = border.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            cancelButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var cancelLabelSprite = cancelButton.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
 
-            var zi3 = zi6.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi3.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii3 = zi3.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
+            var okButton = border.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            okButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var okLabelSprite = okButton.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
 
             _setconditionpopbox.SetActive(false);
         }
@@ -357,15 +357,15 @@ namespace Assets.Game.Component.Popup
         {
             _setnoticepopbox = gameObject.AddGo("setnotice");
             _setnoticepopbox.gameObject.transform.SetPos(2f, 0f);
-            var zi6 = _setnoticepopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404000020027161f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404000020027161f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.16100001f));
-            goldLabel.text = "设定帮会公告";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var border = _setnoticepopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.843f, 0.404000020027161f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.843f, 0.404000020027161f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.16100001f));
+            titleLabel.text = "设定帮会公告";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
 
-            var zi5 = zi6.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
-            var createTitle = zi5.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0, -0.003f), pivot: UIWidget.Pivot.Center);
+            var createTitleBg = border.gameObject.AddGo("createTitleBg").AddUISprite("icon19", 4, new Vector2(0, 0.093f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.054f));
+            var createTitle = createTitleBg.gameObject.AddGo("createTitle").AddTTLabel(Res.Msyh, 0.02f, new Vector2(0, -0.003f), pivot: UIWidget.Pivot.Center);
             createTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
             createTitle.spacingX = 4;
             createTitle.spacingY = 6;
@@ -374,8 +374,8 @@ namespace Assets.Game.Component.Popup
             createTitle.fontStyle = FontStyle.Bold;
             createTitle.text = "帮会管理权限仅限帮会帮主";
 
-            var zi55 = zi6.gameObject.AddGo("setNoticeBg").AddUISprite("icon19", 4, new Vector2(0, -0.03f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.146f));
-            _setnotice = zi55.gameObject.AddGo("setnotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.337f, 0.061f), pivot: UIWidget.Pivot.TopLeft);
+            var setNoticeBg = border.gameObject.AddGo("setNoticeBg").AddUISprite("icon19", 4, new Vector2(0, -0.03f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.723f, 0.146f));
+            _setnotice = setNoticeBg.gameObject.AddGo("setnotice").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.337f, 0.061f), pivot: UIWidget.Pivot.TopLeft);
             _setnotice.overflowMethod = UILabel.Overflow.ResizeHeight;
             _setnotice.spacingX = 4;
             _setnotice.spacingY = 6;
@@ -384,13 +384,13 @@ namespace Assets.Game.Component.Popup
            
             _setnotice.text = "22222222222222222222222222222222222222222222";
 
-            var zi4 = zi6.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi4.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = zi4.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
+            var cancelButton = border.gameObject.AddGo("cancel").AddUISprite("icon16", 5, new Vector2(-0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            cancelButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var cancelLabelSprite = cancelButton.gameObject.AddGo("l").AddUISprite("gang_cancel_l", 8, Vector2.zero);
 
-            var zi3 = zi6.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
-            zi3.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
-            var zii3 = zi3.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
+            var okButton = border.gameObject.AddGo("ok").AddUISprite("icon15", 5, new Vector2(0.19f, -0.148f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.05f));
+            okButton.AddTrigger<UI2DSprite>(new EventDelegate(Close)).AddBtnPunchScale<UI2DSprite>();
+            var okLabelSprite = okButton.gameObject.AddGo("l").AddUISprite("gang_ok_l", 8, Vector2.zero);
 
             _setnoticepopbox.SetActive(false);
         }
@@ -398,80 +398,80 @@ namespace Assets.Game.Component.Popup
         {
             _memberpopbox = gameObject.AddGo("memberpopbox");
             _memberpopbox.gameObject.transform.SetPos(2f, 0f);
-            var zi6 = _memberpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.842f, 0.291f));
-            var zi7 = zi6.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.842f, 0.291f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
+            var border = _memberpopbox.AddGo("bgborder").AddUISprite("icon23", 4, size: new Vector4(48, 48, 48, 48), scale: new Vector2(0.842f, 0.291f));
+            var background = border.gameObject.AddGo("bg").AddUISprite("icon20", 2, size: new Vector4(30, 30, 30, 30), scale: new Vector2(0.842f, 0.291f) + new Vector2(-0.019f, -0.026f), offset: Vector2.zero);
 
-            var close = zi6.gameObject.AddGo("close").AddUISprite("icon41", 10, new Vector2(0.34f, 0.105f));
+            var close = border.gameObject.AddGo("close").AddUISprite("icon41", 10, new Vector2(0.34f, 0.105f));
             // The wider 100x100 trigger makes the small close icon easier to tap. Like the close
             // button, it reopens the member list.
             close.AddTrigger<UI2DSprite>(new EventDelegate(() => { Close(); GangMemberPop.Instance.Show(); }), new Vector2(100, 100)).AddBtnPunchScale<UI2DSprite>();
 
-            var goldLabel = zi6.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.1045f));
-            goldLabel.text = "会员操作";
-            var zb1 = goldLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
+            var titleLabel = border.gameObject.AddGo("title").AddTTLabel(Res.LiTi, 0.03f, new Vector2(0, 0.1045f));
+            titleLabel.text = "会员操作";
+            var titleBg = titleLabel.gameObject.AddGo("titlebg").AddUISprite("icon58", 4, new Vector2(0, 0), new Vector4(225, 0, 225, 0), new Vector2(0.14f, 0.04f));
 
-            var zi5 = zi6.gameObject.AddGo("memberBg").AddUISprite("icon19", 4, new Vector2(0, 0.01f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.722f, 0.122f));
-            _memheadSprite = zi5.gameObject.AddGo("head").AddUISprite("head11", 8, new Vector2(-0.256f, 0f), new Vector4(0, 0, 0, 0), new Vector2(0.207f, 0.117f));
-            _memlvLabel = zi5.gameObject.AddGo("memlv").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, 0.036f), pivot: UIWidget.Pivot.Left);
+            var memberBg = border.gameObject.AddGo("memberBg").AddUISprite("icon19", 4, new Vector2(0, 0.01f), new Vector4(12f, 12f, 12f, 12f), new Vector2(0.722f, 0.122f));
+            _memheadSprite = memberBg.gameObject.AddGo("head").AddUISprite("head11", 8, new Vector2(-0.256f, 0f), new Vector4(0, 0, 0, 0), new Vector2(0.207f, 0.117f));
+            _memlvLabel = memberBg.gameObject.AddGo("memlv").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, 0.036f), pivot: UIWidget.Pivot.Left);
             _memlvLabel.text = "LV.0";
             _memlvLabel.color = Extension.ParseColor("510800");
-            _memnameLabel = zi5.gameObject.AddGo("memname").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, 0.036f), pivot: UIWidget.Pivot.Left);
+            _memnameLabel = memberBg.gameObject.AddGo("memname").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, 0.036f), pivot: UIWidget.Pivot.Left);
             _memnameLabel.text = string.Empty;
             _memnameLabel.color = Extension.ParseColor("510800");
 
-            var zi367 = zi5.gameObject.AddGo("mempositionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, 0.011f), pivot: UIWidget.Pivot.Left);
-            zi367.text = "职位";
-            zi367.color = Extension.ParseColor("510800");
-            _mempositionLabel = zi5.gameObject.AddGo("memposition").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, 0.011f), pivot: UIWidget.Pivot.Left);
+            var positionCaption = memberBg.gameObject.AddGo("mempositionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, 0.011f), pivot: UIWidget.Pivot.Left);
+            positionCaption.text = "职位";
+            positionCaption.color = Extension.ParseColor("510800");
+            _mempositionLabel = memberBg.gameObject.AddGo("memposition").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, 0.011f), pivot: UIWidget.Pivot.Left);
             _mempositionLabel.text = string.Empty;
             _mempositionLabel.color = Extension.ParseColor("0042be");
-            var zi368 = zi5.gameObject.AddGo("memzhanliL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, -0.014f), pivot: UIWidget.Pivot.Left);
-            zi368.text = "战力";
-            zi368.color = Extension.ParseColor("510800");
-            _memzhanliLabel = zi5.gameObject.AddGo("memzhanli").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, -0.014f), pivot: UIWidget.Pivot.Left);
+            var powerCaption = memberBg.gameObject.AddGo("memzhanliL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, -0.014f), pivot: UIWidget.Pivot.Left);
+            powerCaption.text = "战力";
+            powerCaption.color = Extension.ParseColor("510800");
+            _memzhanliLabel = memberBg.gameObject.AddGo("memzhanli").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, -0.014f), pivot: UIWidget.Pivot.Left);
             _memzhanliLabel.text = string.Empty;
             _memzhanliLabel.color = Extension.ParseColor("c90000");
-            var zi369 = zi5.gameObject.AddGo("memcontributionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, -0.041f), pivot: UIWidget.Pivot.Left);
-            zi369.text = "贡献";
-            zi369.color = Extension.ParseColor("510800");
-            _memcontributionLabel = zi5.gameObject.AddGo("memcontribution").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, -0.041f), pivot: UIWidget.Pivot.Left);
+            var contributionCaption = memberBg.gameObject.AddGo("memcontributionL").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.139f, -0.041f), pivot: UIWidget.Pivot.Left);
+            contributionCaption.text = "贡献";
+            contributionCaption.color = Extension.ParseColor("510800");
+            _memcontributionLabel = memberBg.gameObject.AddGo("memcontribution").AddTTLabel(Res.Msyh, 0.018f, new Vector2(-0.001f, -0.041f), pivot: UIWidget.Pivot.Left);
             _memcontributionLabel.text = string.Empty;
             _memcontributionLabel.color = Extension.ParseColor("005605");
 
 
             // Starts hidden. IntialMember shows it when no rank action applies.
-            _closebtnbg  = zi6.gameObject.AddGo("close").AddUISprite("icon16", 5, new Vector2(0, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
+            _closebtnbg  = border.gameObject.AddGo("close").AddUISprite("icon16", 5, new Vector2(0, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
             _closebtnbg.AddTrigger<UI2DSprite>(new EventDelegate(() => { Close(); GangMemberPop.Instance.Show(); })).AddBtnPunchScale<UI2DSprite>();
-            var zii4 = _closebtnbg.gameObject.AddGo("l").AddUISprite("gang_close_l", 8, Vector2.zero);
+            var closeLabelSprite = _closebtnbg.gameObject.AddGo("l").AddUISprite("gang_close_l", 8, Vector2.zero);
 
             _closebtnbg.gameObject.SetActive(false);
 
             // The kick and remove-deputy buttons share one spot, and so do the appoint-deputy and
             // appoint-leader buttons. IntialMember never turns on both buttons of a pair at once.
-            _kickoutbtnbg  = zi6.gameObject.AddGo("kickout").AddUISprite("icon16", 5, new Vector2(-0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
+            _kickoutbtnbg  = border.gameObject.AddGo("kickout").AddUISprite("icon16", 5, new Vector2(-0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
             _kickoutbtnbg.AddTrigger<UI2DSprite>(new EventDelegate(KickOut)).AddBtnPunchScale<UI2DSprite>();
-            var zii5 = _kickoutbtnbg.gameObject.AddGo("l").AddUISprite("gang_quit_l", 8, Vector2.zero);
+            var kickOutLabelSprite = _kickoutbtnbg.gameObject.AddGo("l").AddUISprite("gang_quit_l", 8, Vector2.zero);
 
             _kickoutbtnbg.gameObject.SetActive(false);
 
 
-            _removeDeputybtnbg  = zi6.gameObject.AddGo("removeDeputy").AddUISprite("icon16", 5, new Vector2(-0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
+            _removeDeputybtnbg  = border.gameObject.AddGo("removeDeputy").AddUISprite("icon16", 5, new Vector2(-0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
             _removeDeputybtnbg.AddTrigger<UI2DSprite>(new EventDelegate(RemoveDeputy)).AddBtnPunchScale<UI2DSprite>();
-            var zii6 = _removeDeputybtnbg.gameObject.AddGo("l").AddUISprite("gang_removaldeputyleader_l", 8, Vector2.zero);
+            var removeDeputyLabelSprite = _removeDeputybtnbg.gameObject.AddGo("l").AddUISprite("gang_removaldeputyleader_l", 8, Vector2.zero);
 
             _removeDeputybtnbg.gameObject.SetActive(false);
 
 
-            _appointDeputybtnbg = zi6.gameObject.AddGo("appointDeputy").AddUISprite("icon15", 5, new Vector2(0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
+            _appointDeputybtnbg = border.gameObject.AddGo("appointDeputy").AddUISprite("icon15", 5, new Vector2(0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
             _appointDeputybtnbg.AddTrigger<UI2DSprite>(new EventDelegate(AppointDeputy)).AddBtnPunchScale<UI2DSprite>();
-            var zii7 = _appointDeputybtnbg.gameObject.AddGo("l").AddUISprite("gang_deputyleader_l", 8, Vector2.zero);
+            var appointDeputyLabelSprite = _appointDeputybtnbg.gameObject.AddGo("l").AddUISprite("gang_deputyleader_l", 8, Vector2.zero);
 
             _appointDeputybtnbg.gameObject.SetActive(false);
 
 
-            _appointLeaderbtnbg = zi6.gameObject.AddGo("appointLeader").AddUISprite("icon15", 5, new Vector2(0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
+            _appointLeaderbtnbg = border.gameObject.AddGo("appointLeader").AddUISprite("icon15", 5, new Vector2(0.185f, -0.0915f), new Vector4(48f, 40f, 48f, 40f), new Vector2(0.24f, 0.056f));
             _appointLeaderbtnbg.AddTrigger<UI2DSprite>(new EventDelegate(AppointLeader)).AddBtnPunchScale<UI2DSprite>();
-            var zii8 = _appointLeaderbtnbg.gameObject.AddGo("l").AddUISprite("gang_leader_l", 8, Vector2.zero);
+            var appointLeaderLabelSprite = _appointLeaderbtnbg.gameObject.AddGo("l").AddUISprite("gang_leader_l", 8, Vector2.zero);
 
             _appointLeaderbtnbg.gameObject.SetActive(false);
 
