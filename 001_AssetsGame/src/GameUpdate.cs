@@ -169,12 +169,9 @@ public class GameUpdate : MonoBehaviour
             print(www.text);
             ResultInfo result = SimpleJson.SimpleJson.DeserializeObject<ResultInfo>(www.text);
             List<ServerInfo> servers = result.Servers ?? new List<ServerInfo>();
-            if (servers != null)
+            if (Partner.IndexOf("tuiguang") == 0)
             {
-                if (Partner.IndexOf("tuiguang") == 0)
-                {
-                    servers = servers.Where(t => t.ServerNo == "qudao").ToList();
-                }
+                servers = servers.Where(t => t.ServerNo == "qudao").ToList();
             }
             if (Partner.IndexOf("banshu") == 0)
             {
