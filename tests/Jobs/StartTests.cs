@@ -24,11 +24,12 @@ namespace Tests.Jobs
             using (var p = _server.NewPlayer())
             {
                 Assert.NotEmpty(p.Find("健康游戏忠告"));
-                // The version label lives only while the check runs: look at every frame.
-                var seen = Enumerable.Range(0, 150).Select(i => p.Find("正在检查最新版本").Concat(p.Find("当前版本：1.7")))
-                    .TakeWhile(l => p.Find("sprite=icon36").Count == 0).SelectMany(l => l).ToList();
-                Assert.Contains(seen, l => l.Contains("label=\"正在检查最新版本\""));
-                Assert.Contains(seen, l => l.Contains("label=\"当前版本：1.7\""));
+                // The check shows until the version service answers, which it does under the world's lock.
+                lock (_server.World.Lock)
+                {
+                    p.WaitFor("label=\"正在检查最新版本\"");
+                    Assert.NotEmpty(p.Find("label=\"当前版本：1.7\""));
+                }
                 p.ToLogin();
                 Assert.DoesNotContain("version service was not reached", string.Join("\n", p.Log));
             }
