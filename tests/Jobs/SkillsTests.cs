@@ -345,5 +345,58 @@ namespace Tests.Jobs
                 }
             }
         }
+
+        [Fact]
+        public void InheritCountsTheHandItemsOfAllTheSacrificesBeforeAnyPrompt()
+        {
+            var account = _server.MakeCharacter("inherit04");
+            var target = Give(account, 2, 50);
+            var cheap1 = Give(account, 0, 10);
+            var cheap2 = Give(account, 0, 20);
+            var orange = Give(account, 4, 40);
+            account.Client.MerA = target.Id;
+            // Each cheap one holds a weapon, the orange one both hand items; one bag slot is free.
+            foreach (var m in new[] { cheap1, cheap2, orange })
+            {
+                m.ESlots[EQUIP_TYPE.MAIN_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.MAIN_HAND, m.Career, 1, 1);
+            }
+            orange.ESlots[EQUIP_TYPE.OFF_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.OFF_HAND, orange.Career, 1, 1);
+            foreach (var id in account.Client.FreeESlots.Skip(1).ToList())
+            {
+                account.Client.FreeESlots.Remove(id);
+                account.Client.AllESlots.Remove(id);
+                account.Client.PackCap--;
+            }
+            using (var p = _server.LoggedIn("inherit04"))
+            {
+                // The orange one's two hand items have no room: said before the orange prompt.
+                p.Click("UI Root/bottomBar/b5");
+                p.Click(Detail + "Go#19");
+                p.Click("UI Root/inherit/cand/Go#0/2");
+                p.Click("UI Root/changeMer/sv/intro#2/");
+                p.Click("UI Root/inherit/Go#6");
+                Assert.Empty(p.Find("label=\"是否消耗橙色品质门客进行传功\""));
+                p.WaitFor("label=\"背包已满\"");
+                p.Click("UI Root/inherit/close");
+
+                // The two cheap ones fit one by one, not together; the client keeps both.
+                p.Click(Detail + "Go#19");
+                p.Click("UI Root/inherit/cand/Go#0/2");
+                p.Click("UI Root/changeMer/sv/intro#0/");
+                p.Click("UI Root/inherit/cand/Go#1/2");
+                p.Click("UI Root/changeMer/sv/intro#0/");
+                p.WaitFor("UI Root/inherit/cost\t3000");
+                p.Click("UI Root/inherit/Go#6");
+                p.Click("UI Root/inherit/close");
+                p.Click(Detail + "Go#19");
+                p.ClickOn("sprite=label116", true);
+                p.WaitFor("UI Root/inherit/cost\t63000");
+                lock (_server.World.Lock)
+                {
+                    Assert.Equal(4, account.Client.Mercenaries.Count);
+                    Assert.DoesNotContain("背包已满", account.Session.Errors);
+                }
+            }
+        }
     }
 }

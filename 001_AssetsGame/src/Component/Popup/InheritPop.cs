@@ -292,24 +292,11 @@ namespace Assets.Game.Component.Popup {
                 GameRoot.Instance.ErrorInfo = "银两不足";
                 return;
             }
-            // The two confirmations are checked in order, and only the first match is shown.
-            // Confirming calls Inherit directly, which skips the bag-space check below and does
-            // not clear the cost label.
-            bool higher = CandMers.Where(c => c.Mercenary != null && c.Mercenary.Quality > CurMercenary.Quality).Any();
-            if (higher) {
-                ConfirmPop.Instance.ShowConfirmBox("传功提示", string.Format("有传功门客品质高于传功者是否继续传功"), null, null, null, null, Inherit);
-                return;
-            }
-            bool orange = CandMers.Where(c => c.Mercenary != null && c.Mercenary.QLv >= 4).Any();
-            if (orange) {
-                ConfirmPop.Instance.ShowConfirmBox("传功提示", string.Format("是否消耗橙色品质门客进行传功"), null, null, null, null, Inherit);
-                return;
-            }
-            // Each hero is checked on its own: a hero holding two hand items needs two free bag
-            // slots. The total across all heroes is not counted.
+            // The hand items of all the heroes together need as many free bag slots. This is
+            // checked before the confirmations, because confirming calls Inherit directly.
+            int count = 0;
             foreach (var cand in CandMers) {
                 if (cand.Mercenary != null) {
-                    int count = 0;
                     if (cand.Mercenary.ESlots[EQUIP_TYPE.MAIN_HAND].Equip.MA != null) {
                         count++;
                     }
@@ -321,6 +308,18 @@ namespace Assets.Game.Component.Popup {
                         return;
                     }
                 }
+            }
+            // The two confirmations are checked in order, and only the first match is shown.
+            // Confirming calls Inherit directly, which does not clear the cost label.
+            bool higher = CandMers.Where(c => c.Mercenary != null && c.Mercenary.Quality > CurMercenary.Quality).Any();
+            if (higher) {
+                ConfirmPop.Instance.ShowConfirmBox("传功提示", string.Format("有传功门客品质高于传功者是否继续传功"), null, null, null, null, Inherit);
+                return;
+            }
+            bool orange = CandMers.Where(c => c.Mercenary != null && c.Mercenary.QLv >= 4).Any();
+            if (orange) {
+                ConfirmPop.Instance.ShowConfirmBox("传功提示", string.Format("是否消耗橙色品质门客进行传功"), null, null, null, null, Inherit);
+                return;
             }
             Inherit();
             CurCost.text = string.Empty;
