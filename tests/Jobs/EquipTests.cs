@@ -437,6 +437,22 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void TheBagListsMoreKindsOfItemsThanItsFirstHundredCells()
+        {
+            var a = _server.MakeCharacter("eqkinds");
+            for (var id = 1001; id <= 1101; id++)
+            {
+                Items(a, id, 1);
+            }
+            using (var p = Home(a))
+            {
+                p.Click(PackTab);
+                p.Click(ItemsTab);
+                p.WaitFor("label=\"道具1101\"");
+            }
+        }
+
+        [Fact]
         public void OpenChestsUntilTheLastThenInspectAnItemAndAnEquip()
         {
             var a = _server.MakeCharacter("eqchest");

@@ -191,8 +191,7 @@ namespace Assets.Game.Component.Page
             _itemGo = RootSprite.gameObject.AddGo("item");
             _itemPanel = _itemGo.AddGo("items").AddScrollView(new Vector2(0.86f, 0.558f), 2);
             _itemPanel.transform.SetPos(0f, -0.042f);
-            // The item pool is fixed at 100 cells. ReorderItems pops from it with no refill, so
-            // more than 100 items with a positive count would empty the stack and make Pop throw.
+            // The item pool starts with 100 cells; ReorderItems makes another when it runs out.
             for (var index = 0; index < 100; index++)
             {
                 var cell = _itemPanel.gameObject.AddGo("Go")
@@ -480,6 +479,13 @@ namespace Assets.Game.Component.Page
 
             while (_itemCells.Count < itemDictionary.Count)
             {
+                if (_itemCellPool.Count == 0)
+                {
+                    var newCell = _itemPanel.gameObject.AddGo("Go").AddComponent<ItemCell>();
+                    newCell.Initialize();
+                    newCell.SetOnClick(go => { ItemDetailPop.Instance.Show(newCell.Item, true); });
+                    _itemCellPool.Push(newCell);
+                }
                 _itemCells.Add(_itemCellPool.Pop());
             }
 
