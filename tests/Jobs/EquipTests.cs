@@ -49,21 +49,6 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>Leaves the bag only this many free slots.</summary>
-        private void KeepFree(Account a, int free)
-        {
-            lock (_server.World.Lock)
-            {
-                var c = a.Client;
-                foreach (var id in c.FreeESlots.Skip(free).ToList())
-                {
-                    c.FreeESlots.Remove(id);
-                    c.AllESlots.Remove(id);
-                    c.PackCap--;
-                }
-            }
-        }
-
         private void Items(Account a, int id, int count)
         {
             lock (_server.World.Lock)
@@ -157,7 +142,7 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.MAIN_HAND, 1, 2, 5102).Limit = 2;
             ToBag(a, EQUIP_TYPE.RING, 12, 0, 5103).Score = 0;
             ToBag(a, EQUIP_TYPE.RING, 11, 0, 5104).Score = 0;
-            KeepFree(a, 1);
+            _server.KeepFree(a, 1);
             using (var p = Home(a))
             {
                 p.Click(CharTab);
@@ -323,7 +308,7 @@ namespace Tests.Jobs
             ToBag(a, EQUIP_TYPE.HELMET, 1, 0, 5401).RLevel = 2;
             ToBag(a, EQUIP_TYPE.CLOTH, 1, 2, 5402);
             ToBag(a, EQUIP_TYPE.SHOE, 1, 4, 5403);
-            KeepFree(a, 0);
+            _server.KeepFree(a, 0);
             lock (_server.World.Lock)
             {
                 a.Client.Self.ReforgeValue = 600;

@@ -292,12 +292,7 @@ namespace Tests.Jobs
             account.Client.Gold = 200000;
             // The cheap one holds a weapon, and the bag has no free slot.
             armed.ESlots[EQUIP_TYPE.MAIN_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.MAIN_HAND, armed.Career, 1, 1);
-            foreach (var id in account.Client.FreeESlots.ToList())
-            {
-                account.Client.FreeESlots.Remove(id);
-                account.Client.AllESlots.Remove(id);
-                account.Client.PackCap--;
-            }
+            _server.KeepFree(account, 0);
             const string Ok = "UI Root/ConfirmPop/introbox/bgborder/ok";
             using (var p = _server.LoggedIn("inherit03"))
             {
@@ -361,12 +356,7 @@ namespace Tests.Jobs
                 m.ESlots[EQUIP_TYPE.MAIN_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.MAIN_HAND, m.Career, 1, 1);
             }
             orange.ESlots[EQUIP_TYPE.OFF_HAND].Equip = Rules.NewEquip(EQUIP_TYPE.OFF_HAND, orange.Career, 1, 1);
-            foreach (var id in account.Client.FreeESlots.Skip(1).ToList())
-            {
-                account.Client.FreeESlots.Remove(id);
-                account.Client.AllESlots.Remove(id);
-                account.Client.PackCap--;
-            }
+            _server.KeepFree(account, 1);
             using (var p = _server.LoggedIn("inherit04"))
             {
                 // The orange one's two hand items have no room: said before the orange prompt.

@@ -68,6 +68,21 @@ namespace Tests.Support
             return p;
         }
 
+        /// <summary>Leaves the account's bag only this many free slots.</summary>
+        public void KeepFree(Account a, int free)
+        {
+            lock (World.Lock)
+            {
+                var c = a.Client;
+                foreach (var id in c.FreeESlots.Skip(free).ToList())
+                {
+                    c.FreeESlots.Remove(id);
+                    c.AllESlots.Remove(id);
+                    c.PackCap--;
+                }
+            }
+        }
+
         /// <summary>Reads the server's state under its lock.</summary>
         public T Read<T>(Func<T> read)
         {
